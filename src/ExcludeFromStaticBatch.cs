@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no members; its presence alone is what counts.
+/// </summary>
+public class ExcludeFromStaticBatch : MonoBehaviour {
+}
