@@ -81,7 +81,7 @@ namespace UnityEngine
 				{
 					m_WaitUntilTime = Time.realtimeSinceStartup + waitTime;
 				}
-				bool wait = Time.realtimeSinceStartup < m_WaitUntilTime;
+				bool wait = Time.realtimeSinceStartup < m_WaitUntilTime - Coroutines.TimeTolerance;
 				if (!wait)
 				{
 					m_WaitUntilTime = -1f;
@@ -184,6 +184,9 @@ namespace UnityEngine
 	/// <summary>The scheduler behind StartCoroutine and Invoke, driven by the frame loop.</summary>
 	internal static class Coroutines
 	{
+		/// <summary>Waits end on the frame whose clock reaches the target, despite float rounding of the summed frame steps.</summary>
+		internal const float TimeTolerance = 1E-04f;
+
 		internal enum Wait
 		{
 			None,
@@ -366,7 +369,7 @@ namespace UnityEngine
 							ready = phase == Lifecycle.PhaseCoroutines;
 							break;
 						case Wait.Seconds:
-							ready = phase == Lifecycle.PhaseCoroutines && Time.time >= c.resumeTime;
+							ready = phase == Lifecycle.PhaseCoroutines && Time.time >= c.resumeTime - TimeTolerance;
 							break;
 						case Wait.EndOfFrame:
 							ready = phase == Lifecycle.PhaseEndOfFrame;
@@ -477,7 +480,7 @@ namespace UnityEngine
 					invokes.Remove(e);
 					continue;
 				}
-				if (frame <= e.addedFrame || Time.time < e.time || !e.owner.gameObject.activeInHierarchy)
+				if (frame <= e.addedFrame || Time.time < e.time - TimeTolerance || !e.owner.gameObject.activeInHierarchy)
 				{
 					continue;
 				}

@@ -526,7 +526,7 @@ namespace UnityEngine
 		{
 			for (int i = delayedDestroys.Count - 1; i >= 0; i--)
 			{
-				if (Time.time >= delayedDestroys[i].Value)
+				if (Time.time >= delayedDestroys[i].Value - Coroutines.TimeTolerance)
 				{
 					destroyQueue.Add(delayedDestroys[i].Key);
 					delayedDestroys.RemoveAt(i);
