@@ -180,7 +180,7 @@ namespace UnityEngine
 			string stackTrace = "";
 			if (Application.GetStackTraceLogType(logType) != StackTraceLogType.None)
 			{
-				stackTrace = new StackTrace(2, true).ToString();
+				stackTrace = new StackTrace(2, false).ToString();
 			}
 			Write(logType, message, stackTrace);
 		}

@@ -4,16 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum PrimitiveType
-	{
-		Sphere = 0,
-		Capsule = 1,
-		Cylinder = 2,
-		Cube = 3,
-		Plane = 4,
-		Quad = 5
-	}
-
 	public enum SendMessageOptions
 	{
 		RequireReceiver = 0,
@@ -446,11 +436,6 @@ namespace UnityEngine
 				if (go.activeInHierarchy && go.CompareTag(tag)) list.Add(go);
 			}
 			return list.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			return new GameObject(type.ToString());
 		}
 	}
 }
