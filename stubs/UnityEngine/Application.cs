@@ -53,7 +53,7 @@ namespace UnityEngine
 		Editor = 5
 	}
 
-	public static class Application
+	public static partial class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 

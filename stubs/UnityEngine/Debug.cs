@@ -221,7 +221,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Debug
+	public static partial class Debug
 	{
 		private static readonly ILogger s_Logger = new Logger(new DebugLogHandler());
 
