@@ -1,0 +1,160 @@
+// Stands in for UnityEngine.Color: an RGBA colour of floats.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Color : IEquatable<Color>
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public Color(float r, float g, float b) : this(r, g, b, 1f)
+		{
+		}
+
+		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
+		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
+		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+
+		public static Color Lerp(Color a, Color b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
+
+		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
+		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
+		public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
+
+		public static bool operator ==(Color lhs, Color rhs)
+		{
+			return (Vector4)lhs == (Vector4)rhs;
+		}
+
+		public static bool operator !=(Color lhs, Color rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public static implicit operator Vector4(Color c)
+		{
+			return new Vector4(c.r, c.g, c.b, c.a);
+		}
+
+		public static implicit operator Color(Vector4 v)
+		{
+			return new Color(v.x, v.y, v.z, v.w);
+		}
+
+		public bool Equals(Color other)
+		{
+			return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Color && Equals((Color)other);
+		}
+
+		public override int GetHashCode()
+		{
+			return HashCode.Combine(r, g, b, a);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+		}
+
+		/// <summary>Hue, saturation and value (each 0..1) to an opaque colour.</summary>
+		public static Color HSVToRGB(float H, float S, float V)
+		{
+			Color result = white;
+			if (S == 0f)
+			{
+				result.r = V;
+				result.g = V;
+				result.b = V;
+				return result;
+			}
+			if (V == 0f)
+			{
+				result.r = 0f;
+				result.g = 0f;
+				result.b = 0f;
+				return result;
+			}
+			float h = H * 6f;
+			int sector = (int)Math.Floor(h);
+			float f = h - sector;
+			float p = V * (1f - S);
+			float q = V * (1f - S * f);
+			float t = V * (1f - S * (1f - f));
+			switch (((sector % 6) + 6) % 6)
+			{
+				case 0: result.r = V; result.g = t; result.b = p; break;
+				case 1: result.r = q; result.g = V; result.b = p; break;
+				case 2: result.r = p; result.g = V; result.b = t; break;
+				case 3: result.r = p; result.g = q; result.b = V; break;
+				case 4: result.r = t; result.g = p; result.b = V; break;
+				default: result.r = V; result.g = p; result.b = q; break;
+			}
+			return result;
+		}
+
+		public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
+		{
+			float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
+			float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
+			float delta = max - min;
+			V = max;
+			S = max > 0f ? delta / max : 0f;
+			if (delta <= 0f)
+			{
+				H = 0f;
+				return;
+			}
+			float h;
+			if (max == rgbColor.r)
+			{
+				h = (rgbColor.g - rgbColor.b) / delta;
+			}
+			else if (max == rgbColor.g)
+			{
+				h = 2f + (rgbColor.b - rgbColor.r) / delta;
+			}
+			else
+			{
+				h = 4f + (rgbColor.r - rgbColor.g) / delta;
+			}
+			h /= 6f;
+			if (h < 0f)
+			{
+				h += 1f;
+			}
+			H = h;
+		}
+	}
+}

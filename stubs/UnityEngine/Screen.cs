@@ -1,0 +1,93 @@
+// Stands in for UnityEngine.Screen: the display. It is not drawn to; it keeps the size, mode and
+// orientation set on it and gives them back (Headless.Reset restores the start-up values).
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		private static readonly Resolution[] available = new Resolution[]
+		{
+			new Resolution() { width = 1024, height = 768, refreshRate = 60 },
+			new Resolution() { width = 1280, height = 720, refreshRate = 60 },
+			new Resolution() { width = 1600, height = 900, refreshRate = 60 },
+			new Resolution() { width = 1920, height = 1080, refreshRate = 60 }
+		};
+
+		private static int currentWidth;
+		private static int currentHeight;
+
+		static Screen()
+		{
+			Restore();
+			Headless.Resetting += Restore;
+		}
+
+		private static void Restore()
+		{
+			currentWidth = 1920;
+			currentHeight = 1080;
+			fullScreen = false;
+			orientation = ScreenOrientation.LandscapeLeft;
+			autorotateToPortrait = true;
+			autorotateToLandscapeLeft = true;
+			autorotateToLandscapeRight = true;
+			sleepTimeout = SleepTimeout.SystemSetting;
+		}
+
+		public static int width { get { return currentWidth; } }
+		public static int height { get { return currentHeight; } }
+		public static bool fullScreen { get; set; }
+		public static float dpi { get { return 96f; } }
+		public static ScreenOrientation orientation { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
+		public static int sleepTimeout { get; set; }
+
+		/// <summary>The display's own (desktop) resolution.</summary>
+		public static Resolution currentResolution
+		{
+			get { return available[available.Length - 1]; }
+		}
+
+		public static Resolution[] resolutions
+		{
+			get { return (Resolution[])available.Clone(); }
+		}
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			currentWidth = width;
+			currentHeight = height;
+			fullScreen = fullscreen;
+		}
+	}
+
+	public struct Resolution
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+		public int refreshRate { get; set; }
+
+		public override string ToString()
+		{
+			return width + " x " + height + " @ " + refreshRate + "Hz";
+		}
+	}
+
+	public enum ScreenOrientation
+	{
+		Unknown = 0,
+		Portrait = 1,
+		PortraitUpsideDown = 2,
+		LandscapeLeft = 3,
+		LandscapeRight = 4,
+		AutoRotation = 5,
+		Landscape = 3
+	}
+
+	public sealed class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+}
