@@ -113,6 +113,7 @@ namespace UnityEngine
 
 				Lifecycle.Phase = Lifecycle.PhaseLate;
 				Lifecycle.RunMessage("LateUpdate");
+				Camera.RenderAll();
 
 				Lifecycle.Phase = Lifecycle.PhaseEndOfFrame;
 				Coroutines.RunPhase(Lifecycle.PhaseEndOfFrame);

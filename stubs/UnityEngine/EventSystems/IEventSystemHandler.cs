@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.EventSystems' handler interfaces: what a component implements to receive pointer events.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public interface IPointerEnterHandler : IEventSystemHandler
+	{
+		void OnPointerEnter(PointerEventData eventData);
+	}
+
+	public interface IPointerExitHandler : IEventSystemHandler
+	{
+		void OnPointerExit(PointerEventData eventData);
+	}
+
+	public interface IPointerClickHandler : IEventSystemHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+}
