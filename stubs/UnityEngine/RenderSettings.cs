@@ -3,6 +3,14 @@ namespace UnityEngine
 {
 	public sealed class RenderSettings : Object
 	{
-		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
+		private static readonly Color DefaultAmbientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+
+		static RenderSettings()
+		{
+			ambientLight = DefaultAmbientLight;
+			Headless.Resetting += () => ambientLight = DefaultAmbientLight;
+		}
+
+		public static Color ambientLight { get; set; }
 	}
 }

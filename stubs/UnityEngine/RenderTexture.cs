@@ -3,6 +3,11 @@ namespace UnityEngine
 {
 	public class RenderTexture : Texture
 	{
+		static RenderTexture()
+		{
+			Headless.Resetting += () => active = null;
+		}
+
 		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;

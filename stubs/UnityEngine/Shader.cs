@@ -8,6 +8,11 @@ namespace UnityEngine
 		private static readonly Dictionary<string, int> propertyIds = new Dictionary<string, int>();
 		private static readonly Dictionary<int, float> globalFloats = new Dictionary<int, float>();
 
+		static Shader()
+		{
+			Headless.Resetting += globalFloats.Clear;
+		}
+
 		internal Shader()
 		{
 		}
