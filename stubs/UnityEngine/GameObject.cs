@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
 		internal bool m_DontDestroyOnLoad;
-		internal bool m_DestroyQueued;
 		private string m_Tag = "Untagged";
 		private int m_Layer;
 

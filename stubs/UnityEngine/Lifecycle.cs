@@ -119,6 +119,17 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Part of a prefab template loaded from Resources.</summary>
+		internal static bool IsAsset(Object obj)
+		{
+			GameObject go = obj as GameObject;
+			if (go == null && obj is Component)
+			{
+				go = ((Component)obj).m_GameObject;
+			}
+			return go != null && go.transform.root.m_GameObject.m_IsAsset;
+		}
+
 		/// <summary>Active in the scene, or for a prefab template, active within the template.</summary>
 		internal static bool ActiveForSearch(GameObject go)
 		{

@@ -170,6 +170,11 @@ namespace UnityEngine
 			{
 				return;
 			}
+			if (Lifecycle.IsAsset(obj))
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+				return;
+			}
 			Lifecycle.QueueDestroy(obj, t);
 		}
 
@@ -182,6 +187,11 @@ namespace UnityEngine
 		{
 			if ((object)obj == null)
 			{
+				return;
+			}
+			if (!allowDestroyingAssets && Lifecycle.IsAsset(obj))
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
 				return;
 			}
 			Lifecycle.DestroyNow(obj);
