@@ -26,7 +26,7 @@ namespace UnityEngine
 		private static readonly List<Object> looseObjects = new List<Object>();
 		private static readonly List<Object> destroyQueue = new List<Object>();
 		private static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
-		private static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
 		private const BindingFlags DeclaredInstance = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -376,9 +376,14 @@ namespace UnityEngine
 		/// <summary>The most derived declaration of a parameterless message method, private ones too.</summary>
 		internal static MethodInfo FindMessage(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name;
+			Dictionary<string, MethodInfo> byName;
+			if (!methodCache.TryGetValue(type, out byName))
+			{
+				byName = new Dictionary<string, MethodInfo>();
+				methodCache[type] = byName;
+			}
 			MethodInfo m;
-			if (methodCache.TryGetValue(key, out m))
+			if (byName.TryGetValue(name, out m))
 			{
 				return m;
 			}
@@ -387,7 +392,7 @@ namespace UnityEngine
 				m = t.GetMethod(name, DeclaredInstance, null, Type.EmptyTypes, null);
 				if (m != null) break;
 			}
-			methodCache[key] = m;
+			byName[name] = m;
 			return m;
 		}
 
