@@ -367,6 +367,22 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end)
 		{
 		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
+		{
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+		{
+		}
 	}
 }
 
