@@ -100,7 +100,8 @@ namespace UnityEngine
 			public readonly List<Action> FieldSetters = new List<Action>();
 		}
 
-		internal static GameObject LoadPrefab(string file, string resourcePath)
+		/// <summary>Builds the template; built is told of it before its fields are set, so a prefab may refer to itself.</summary>
+		internal static GameObject LoadPrefab(string file, string resourcePath, Action<GameObject> built)
 		{
 			Context ctx = new Context();
 			ctx.File = file;
@@ -108,6 +109,7 @@ namespace UnityEngine
 			int slash = resourcePath.LastIndexOf('/');
 			string defaultName = slash < 0 ? resourcePath : resourcePath.Substring(slash + 1);
 			ctx.Root = BuildNode(json, null, defaultName, ctx);
+			built(ctx.Root);
 			foreach (Action a in ctx.FieldSetters)
 			{
 				a();

@@ -131,7 +131,8 @@ namespace UnityEngine
 			{
 				bool wantsComponent = typeof(Component).IsAssignableFrom(type) || type.IsInterface;
 				if (!wantsComponent && !type.IsAssignableFrom(typeof(GameObject))) return null;
-				GameObject go = (GameObject)Cached(key + PrefabSuffix, delegate { return PrefabLoader.LoadPrefab(file, key); });
+				string cacheKey = key + PrefabSuffix;
+				GameObject go = (GameObject)Cached(cacheKey, delegate { return PrefabLoader.LoadPrefab(file, key, delegate(GameObject root) { s_Cache[cacheKey] = root; }); });
 				if (go == null) return null;
 				if (wantsComponent) return go.GetComponent(type) as Object;
 				return go;
@@ -160,7 +161,15 @@ namespace UnityEngine
 			{
 				return o;
 			}
-			o = load();
+			try
+			{
+				o = load();
+			}
+			catch
+			{
+				s_Cache.Remove(cacheKey);
+				throw;
+			}
 			s_Cache[cacheKey] = o;
 			return o;
 		}
