@@ -9,9 +9,10 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-	/// <summary>Finds a script or engine type by simple or full name in the loaded assemblies.</summary>
+	/// <summary>Finds a script or engine type by full name, or by simple name (the game's scripts first) in the loaded assemblies.</summary>
 	internal static class TypeFinder
 	{
+		private const string GameAssembly = "Assembly-CSharp";
 		private static readonly Dictionary<string, Type> s_Cache = new Dictionary<string, Type>();
 		private static bool s_Loaded;
 
@@ -53,7 +54,7 @@ namespace UnityEngine
 						found = t;
 						break;
 					}
-					if (bySimpleName == null && t.Name == name && typeof(Object).IsAssignableFrom(t))
+					if (t.Name == name && typeof(Object).IsAssignableFrom(t) && (bySimpleName == null || (t.Assembly.GetName().Name == GameAssembly && bySimpleName.Assembly.GetName().Name != GameAssembly)))
 					{
 						bySimpleName = t;
 					}
