@@ -292,6 +292,11 @@ namespace UnityEngine
 			{
 				return ConvertStructArray((JArray)tok, target, ctx);
 			}
+			if (target.IsValueType && tok is JValue)
+			{
+				// a one-field struct such as LayerMask, given as its value
+				return ConvertStructArray(new JArray(tok), target, ctx);
+			}
 			if (tok is JObject && (target.IsValueType || target.IsClass))
 			{
 				object instance = Activator.CreateInstance(target, true);
