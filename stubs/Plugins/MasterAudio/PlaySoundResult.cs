@@ -1,0 +1,10 @@
+// Stand-in for MasterAudio's PlaySoundResult: what a play call started.
+namespace DarkTonic.MasterAudio
+{
+	public class PlaySoundResult
+	{
+		public bool SoundPlayed;
+		public bool SoundScheduled;
+		public SoundGroupVariation ActingVariation;
+	}
+}
