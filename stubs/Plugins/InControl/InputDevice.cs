@@ -23,7 +23,6 @@ namespace InControl
 		protected Dictionary<InputControlType, InputControl> controls = new Dictionary<InputControlType, InputControl>();
 
 		public string Name { get; protected set; }
-		public string Meta { get; protected set; }
 		public bool IsAttached { get; internal set; }
 
 		/// <summary>
@@ -45,15 +44,9 @@ namespace InControl
 		public InputDevice(string name)
 		{
 			Name = name;
-			Meta = string.Empty;
 			LeftStick = new TwoAxisInputControl(GetControl(InputControlType.LeftStickUp), GetControl(InputControlType.LeftStickDown), GetControl(InputControlType.LeftStickLeft), GetControl(InputControlType.LeftStickRight));
 			RightStick = new TwoAxisInputControl(GetControl(InputControlType.RightStickUp), GetControl(InputControlType.RightStickDown), GetControl(InputControlType.RightStickLeft), GetControl(InputControlType.RightStickRight));
 			DPad = new TwoAxisInputControl(GetControl(InputControlType.DPadUp), GetControl(InputControlType.DPadDown), GetControl(InputControlType.DPadLeft), GetControl(InputControlType.DPadRight));
-		}
-
-		public IEnumerable<InputControl> Controls
-		{
-			get { return controls.Values; }
 		}
 
 		/// <summary>
@@ -87,18 +80,6 @@ namespace InControl
 		protected void UpdateWithValue(InputControlType controlType, float value, ulong updateTick, float deltaTime)
 		{
 			GetControl(controlType).UpdateWithValue(value, updateTick, deltaTime);
-		}
-
-		protected void UpdateLeftStickWithValue(Vector2 value, ulong updateTick, float deltaTime)
-		{
-			UpdateWithValue(InputControlType.LeftStickX, value.x, updateTick, deltaTime);
-			UpdateWithValue(InputControlType.LeftStickY, value.y, updateTick, deltaTime);
-		}
-
-		protected void UpdateRightStickWithValue(Vector2 value, ulong updateTick, float deltaTime)
-		{
-			UpdateWithValue(InputControlType.RightStickX, value.x, updateTick, deltaTime);
-			UpdateWithValue(InputControlType.RightStickY, value.y, updateTick, deltaTime);
 		}
 
 		/// <summary>
@@ -233,11 +214,6 @@ namespace InControl
 		{
 			LeftVibration = leftMotor;
 			RightVibration = rightMotor;
-		}
-
-		public void StopVibration()
-		{
-			Vibrate(0f, 0f);
 		}
 
 		internal void ClearInputState()

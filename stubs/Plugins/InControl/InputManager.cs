@@ -1,5 +1,4 @@
 // Stand-in for InControl's InputManager: the attached devices, the active device and the per-frame update of devices and action sets (run by InControlManager).
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using UnityEngine;
@@ -8,10 +7,6 @@ namespace InControl
 {
 	public static class InputManager
 	{
-		public static event Action<InputDevice> OnDeviceAttached;
-		public static event Action<InputDevice> OnDeviceDetached;
-		public static event Action<InputDevice> OnActiveDeviceChanged;
-
 		private static List<InputDevice> devices = new List<InputDevice>();
 		private static ReadOnlyCollection<InputDevice> readOnlyDevices = new ReadOnlyCollection<InputDevice>(devices);
 		private static List<PlayerActionSet> playerActionSets = new List<PlayerActionSet>();
@@ -69,10 +64,6 @@ namespace InControl
 			}
 			devices.Add(inputDevice);
 			inputDevice.IsAttached = true;
-			if (OnDeviceAttached != null)
-			{
-				OnDeviceAttached(inputDevice);
-			}
 		}
 
 		public static void DetachDevice(InputDevice inputDevice)
@@ -85,11 +76,7 @@ namespace InControl
 			inputDevice.ClearInputState();
 			if (activeDevice == inputDevice)
 			{
-				SetActiveDevice(InputDevice.Null);
-			}
-			if (OnDeviceDetached != null)
-			{
-				OnDeviceDetached(inputDevice);
+				activeDevice = InputDevice.Null;
 			}
 		}
 
@@ -118,22 +105,10 @@ namespace InControl
 					newest = device;
 				}
 			}
-			if (newest != activeDevice)
-			{
-				SetActiveDevice(newest);
-			}
+			activeDevice = newest;
 			foreach (PlayerActionSet actionSet in new List<PlayerActionSet>(playerActionSets))
 			{
 				actionSet.Update(CurrentTick, deltaTime);
-			}
-		}
-
-		private static void SetActiveDevice(InputDevice device)
-		{
-			activeDevice = device;
-			if (OnActiveDeviceChanged != null)
-			{
-				OnActiveDeviceChanged(device);
 			}
 		}
 

@@ -37,7 +37,6 @@ public class LTDescr
 
 	internal Action<float> onUpdateFloat;
 	internal Action<Color> onUpdateColor;
-	internal Action<Vector3> onUpdateVector3;
 	internal Action onComplete;
 	internal Action<object> onCompleteObject;
 	internal object onCompleteParam;
@@ -73,12 +72,6 @@ public class LTDescr
 	public LTDescr setOnUpdate(Action<Color> onUpdate)
 	{
 		onUpdateColor = onUpdate;
-		return this;
-	}
-
-	public LTDescr setOnUpdate(Action<Vector3> onUpdate)
-	{
-		onUpdateVector3 = onUpdate;
 		return this;
 	}
 
@@ -218,10 +211,6 @@ public class LTDescr
 		if (onUpdateFloat != null)
 		{
 			onUpdateFloat(value.x);
-		}
-		if (onUpdateVector3 != null)
-		{
-			onUpdateVector3(value);
 		}
 	}
 

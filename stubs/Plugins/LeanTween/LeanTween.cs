@@ -67,17 +67,6 @@ public class LeanTween : MonoBehaviour
 		}
 	}
 
-	public static void cancel(int uniqueId)
-	{
-		foreach (LTDescr tween in tweens)
-		{
-			if (tween.id == uniqueId)
-			{
-				tween.cancel();
-			}
-		}
-	}
-
 	public static bool isTweening(GameObject gameObject)
 	{
 		foreach (LTDescr tween in tweens)

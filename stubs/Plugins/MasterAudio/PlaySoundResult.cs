@@ -4,7 +4,6 @@ namespace DarkTonic.MasterAudio
 	public class PlaySoundResult
 	{
 		public bool SoundPlayed;
-		public bool SoundScheduled;
 		public SoundGroupVariation ActingVariation;
 	}
 }

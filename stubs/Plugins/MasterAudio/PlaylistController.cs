@@ -33,11 +33,6 @@ namespace DarkTonic.MasterAudio
 
 		public MusicSetting CurrentPlaylistClip { get; private set; }
 
-		public bool IsPlaying
-		{
-			get { return CurrentPlaylistClip != null; }
-		}
-
 		public float PlaylistVolume
 		{
 			get { return playlistVolume; }
@@ -46,11 +41,6 @@ namespace DarkTonic.MasterAudio
 				fading = false;
 				playlistVolume = value;
 			}
-		}
-
-		public List<MusicSetting> QueuedSongs
-		{
-			get { return queue; }
 		}
 
 		private void Start()

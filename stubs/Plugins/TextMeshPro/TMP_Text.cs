@@ -266,7 +266,6 @@ namespace TMPro
 			TMP_TextInfo info = new TMP_TextInfo();
 			info.lineCount = lines;
 			info.characterCount = plain.Replace("\n", string.Empty).Replace("\r", string.Empty).Length;
-			info.wordCount = plain.Split(new char[] { ' ', '\n', '\r', '\t' }, System.StringSplitOptions.RemoveEmptyEntries).Length;
 			m_bounds = ComputeBounds(width, lines * EmSize(size) * LINE_HEIGHT_EMS);
 			return info;
 		}

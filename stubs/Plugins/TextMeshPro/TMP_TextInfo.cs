@@ -4,7 +4,6 @@ namespace TMPro
 	public class TMP_TextInfo
 	{
 		public int characterCount;
-		public int wordCount;
 		public int lineCount;
 	}
 }
