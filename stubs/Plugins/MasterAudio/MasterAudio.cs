@@ -33,6 +33,7 @@ namespace DarkTonic.MasterAudio
 		private static MasterAudio instance;
 		private static float masterVolumeLevel = 1f;
 		private HashSet<string> mutedBuses = new HashSet<string>();
+		private bool createdOnDemand;
 
 		/// <summary>
 		/// The scene's MasterAudio, made on first use when the scene has none.
@@ -49,6 +50,7 @@ namespace DarkTonic.MasterAudio
 						GameObject go = new GameObject("MasterAudio");
 						DontDestroyOnLoad(go);
 						instance = go.AddComponent<MasterAudio>();
+						instance.createdOnDemand = true;
 					}
 				}
 				return instance;
@@ -61,10 +63,19 @@ namespace DarkTonic.MasterAudio
 			set { masterVolumeLevel = value; }
 		}
 
+		/// <summary>
+		/// A scene's own MasterAudio (with its playlists) replaces one made on demand, keeping the
+		/// muted buses.
+		/// </summary>
 		private void Awake()
 		{
-			if (instance == null)
+			if (instance == null || instance.createdOnDemand)
 			{
+				if (instance != null && instance != this)
+				{
+					mutedBuses.UnionWith(instance.mutedBuses);
+					Destroy(instance.gameObject);
+				}
 				instance = this;
 			}
 		}

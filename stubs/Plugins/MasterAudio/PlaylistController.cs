@@ -60,7 +60,7 @@ namespace DarkTonic.MasterAudio
 			MasterAudio.Playlist playlist = MasterAudio.GrabPlaylist(playlistName);
 			if (playlist == null)
 			{
-				Debug.LogError("MasterAudio: no playlist named \"" + playlistName + "\"");
+				Debug.LogWarning("MasterAudio: no playlist named \"" + playlistName + "\"");
 				return;
 			}
 			currentPlaylist = playlist;
@@ -147,7 +147,7 @@ namespace DarkTonic.MasterAudio
 					return;
 				}
 			}
-			Debug.LogError("MasterAudio: playlist \"" + currentPlaylist.playlistName + "\" has no song \"" + clipName + "\"");
+			Debug.LogWarning("MasterAudio: playlist \"" + currentPlaylist.playlistName + "\" has no song \"" + clipName + "\"");
 		}
 
 		public void ClearQueue()
