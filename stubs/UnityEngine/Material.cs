@@ -21,8 +21,12 @@ namespace UnityEngine
 		private List<string> keywords = new List<string>();
 		private Vector2 mainTexOffset;
 
+		/// <summary>
+		/// A placeholder material (loaded art), on the standard shader.
+		/// </summary>
 		internal Material()
 		{
+			shaderValue = Shader.Find("Standard");
 		}
 
 		public Material(Shader shader)
