@@ -5,6 +5,8 @@ using UnityEngine;
 
 namespace Assets.Scripts.Test
 {
+	using Input = UnityEngine.Input;
+
 	/// <summary>
 	/// Turns red while the chosen input is held and green otherwise.
 	/// </summary>
