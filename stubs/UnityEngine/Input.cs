@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Input: keyboard, mouse and touch screen. Nothing is pressed unless a test sets it
-// through the stand-in's own setters (SetKey, SetMouseButton, mousePosition, mouseScrollDelta, SetTouches);
+// through the stand-in's own setters (SetKey, SetMouseButton, mousePosition, SetTouches);
 // at the start of each frame it takes the edges since the last frame, so GetKeyDown/GetKeyUp hold for one frame;
 // Headless.Reset releases everything.
 using System.Collections.Generic;
@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 mousePosition { get; set; }
-		public static Vector2 mouseScrollDelta { get; set; }
 		public static bool touchSupported { get; set; }
 
 		/// <summary>Presses (down = true) or releases a key; mouse buttons are KeyCode.Mouse0 and up.</summary>
@@ -91,7 +90,6 @@ namespace UnityEngine
 				}
 				currentTouches = remaining.ToArray();
 			}
-			mouseScrollDelta = Vector2.zero;
 		}
 
 		private static void ResetDevice()
@@ -103,7 +101,6 @@ namespace UnityEngine
 			currentTouches = new Touch[0];
 			touchesSetThisFrame = false;
 			mousePosition = Vector3.zero;
-			mouseScrollDelta = Vector2.zero;
 		}
 
 		public static bool GetKey(KeyCode key)

@@ -25,14 +25,14 @@ namespace UnityEngine
 			get { return (float)(generator.Next(0, 16777217) / 16777216.0); }
 		}
 
-		/// <summary>An integer in [min, max): the top is excluded; min when max &lt;= min.</summary>
+		/// <summary>An integer in [min, max): the top is excluded (in (max, min] when max &lt; min; min when equal).</summary>
 		public static int Range(int min, int max)
 		{
-			if (max <= min)
+			if (max < min)
 			{
-				return min;
+				return generator.Next(max + 1, min + 1);
 			}
-			return generator.Next(min, max);
+			return max == min ? min : generator.Next(min, max);
 		}
 
 		/// <summary>A float in [min, max]: both ends included.</summary>
