@@ -12,12 +12,6 @@ namespace UnityEngine
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
 
-		public Plane(Vector3 inNormal, float d)
-		{
-			m_Normal = inNormal.normalized;
-			m_Distance = d;
-		}
-
 		/// <summary>The plane through three points, facing the side from which they run clockwise.</summary>
 		public Plane(Vector3 a, Vector3 b, Vector3 c)
 		{
@@ -27,11 +21,6 @@ namespace UnityEngine
 
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-		public float GetDistanceToPoint(Vector3 point)
-		{
-			return Vector3.Dot(m_Normal, point) + m_Distance;
-		}
 
 		/// <summary>Where the ray meets the plane: true when it hits in front of its origin. A ray parallel to
 		/// the plane gives false and enter 0; a plane behind gives false and a negative enter.</summary>
