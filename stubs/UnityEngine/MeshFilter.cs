@@ -3,7 +3,13 @@ namespace UnityEngine
 {
 	public sealed class MeshFilter : Component
 	{
+		[SerializeField]
 		private Mesh shared;
+
+		/// <summary>
+		/// The copy this filter made or was given; a clone of the object makes its own.
+		/// </summary>
+		[System.NonSerialized]
 		private Mesh instance;
 
 		public Mesh sharedMesh

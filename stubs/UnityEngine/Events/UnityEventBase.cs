@@ -8,6 +8,10 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
+		/// <summary>
+		/// Added at run time, so a copy made by Instantiate starts without them, as in Unity.
+		/// </summary>
+		[NonSerialized]
 		private readonly List<Delegate> listeners = new List<Delegate>();
 
 		protected void AddDelegate(Delegate call)
