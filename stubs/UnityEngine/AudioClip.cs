@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.AudioClip: a sound's name and length; no sound data is decoded or played.
-using System;
-
 namespace UnityEngine
 {
 	public sealed class AudioClip : Object
