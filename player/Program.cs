@@ -1,0 +1,22 @@
+// The host example: does Unity's part for the game's scripts. It registers a builder for each
+// scene the game loads, loads the first scene and runs frames until the game quits or the
+// simulated-time limit given with -seconds passes. Other arguments reach the game through
+// Environment.GetCommandLineArgs.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+float seconds = 60f;
+string[] args = Environment.GetCommandLineArgs();
+for (int i = 0; i < args.Length - 1; i++)
+{
+	if (args[i] == "-seconds")
+	{
+		seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
+	}
+}
+
+GameScenes.Register();
+UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
+Headless.RunUntil(() => false, seconds);
+Console.WriteLine(Headless.QuitRequested ? "The game quit." : string.Format("Stopped after {0} simulated seconds.", seconds));
