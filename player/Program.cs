@@ -7,12 +7,12 @@ using System.Globalization;
 using UnityEngine;
 
 float seconds = 60f;
-string[] args = Environment.GetCommandLineArgs();
-for (int i = 0; i < args.Length - 1; i++)
+string[] commandLine = Environment.GetCommandLineArgs();
+for (int i = 0; i < commandLine.Length - 1; i++)
 {
-	if (args[i] == "-seconds")
+	if (commandLine[i] == "-seconds")
 	{
-		seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
+		seconds = float.Parse(commandLine[i + 1], CultureInfo.InvariantCulture);
 	}
 }
 
