@@ -19,5 +19,27 @@ namespace Assets.Scripts.Rules
 			}
 			return text;
 		}
+
+		public static Rule CreateRule(Solution solution, params Query[] queries)
+		{
+			Rule rule = new Rule();
+			rule.Solution = solution;
+			rule.Queries.AddRange(queries);
+			return rule;
+		}
+
+		/// <summary>
+		/// A query with one int argument, or none when argName is null.
+		/// </summary>
+		public static Query CreateQuery(QueryableProperty property, string argName, int argValue)
+		{
+			Query query = new Query();
+			query.Property = property;
+			if (argName != null)
+			{
+				query.Args[argName] = argValue;
+			}
+			return query;
+		}
 	}
 }

@@ -1,5 +1,4 @@
 using Assets.Scripts.Rules;
-using Assets.Scripts.Maze;
 using Assets.Scripts.Missions;
 using System;
 using System.Linq;
