@@ -4,16 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum PrimitiveType
-	{
-		Sphere = 0,
-		Capsule = 1,
-		Cylinder = 2,
-		Cube = 3,
-		Plane = 4,
-		Quad = 5
-	}
-
 	public enum SendMessageOptions
 	{
 		RequireReceiver = 0,
@@ -27,7 +17,6 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
 		internal bool m_DontDestroyOnLoad;
-		internal bool m_DestroyQueued;
 		private string m_Tag = "Untagged";
 		private int m_Layer;
 
@@ -446,11 +435,6 @@ namespace UnityEngine
 				if (go.activeInHierarchy && go.CompareTag(tag)) list.Add(go);
 			}
 			return list.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			return new GameObject(type.ToString());
 		}
 	}
 }
