@@ -395,7 +395,7 @@ public class GamepadControls : AbstractControls
         if (isButtonHeld)
         {
             //From 290 to (beyond) 360, the face is front. If from 0 to 70 it's also front. From 70-290 is back face.
-            if (selectableManager.GetActiveFace() == SelectableManager.ControlsSubFace.Front)
+            if (selectableManager.GetActiveFace() == FaceEnum.Front)
             {
                 // Front covers 290 to 360 and 0 to 70; values between 100 and 270 are left alone.
                 if (currentZSpin > 270.0f)

@@ -423,9 +423,9 @@ public class SelectableManager : MonoBehaviour
             }
 
             currentFloatingHoldable.ActiveFace = face;
-            // Defocus runs with no rotation or position tween, so flipping faces does not animate
-            // the held object back.
-            currentFloatingHoldable.Defocus(rotatePosition: false, rotateRotation: false);
+            // Defocus runs without rotating the base object or the controls, so flipping faces does
+            // not turn the held object back.
+            currentFloatingHoldable.Defocus(rotateBaseObject: false, rotateControls: false);
         }
 
         

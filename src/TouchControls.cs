@@ -428,7 +428,7 @@ public class TouchControls : AbstractControls
 		// otherwise it is unbounded.
 		if ( isButtonHeld )
 		{
-			if ( selectableManager.GetActiveFace() == SelectableFace.Front )
+			if ( selectableManager.GetActiveFace() == FaceEnum.Front )
 			{
 				if ( spin > 270 )
 				{

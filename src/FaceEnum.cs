@@ -1,0 +1,8 @@
+/// <summary>
+/// The side of a holdable that faces the player.
+/// </summary>
+public enum FaceEnum
+{
+	Front,
+	Rear
+}
