@@ -1,0 +1,117 @@
+using System;
+using System.Collections;
+using System.IO;
+using Assets.Scripts.Input;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The game starts as the program does (preloading scene, which sets up KTInputManager and the
+	/// player); DefuseBot then presses its virtual gamepad, and the selection, interaction and held
+	/// object follow. The input is given a small grid of Selectables.
+	/// </summary>
+	public class InputTests
+	{
+		private static DefuseBot StartGameWithBot()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			GameScenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
+			Assert.True(Headless.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoadingManager>() != null && UnityEngine.Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
+			Assert.True(InControl.InputManager.IsSetup);
+			Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
+			return new GameObject("DefuseBot").AddComponent<DefuseBot>();
+		}
+
+		/// <summary>
+		/// A rows x columns grid under a root, which becomes the input's root; returns the children.
+		/// </summary>
+		private static Selectable[] MakeGrid(int columns, int rows)
+		{
+			Selectable root = new GameObject("Root").AddComponent<Selectable>();
+			root.ChildRowLength = columns;
+			root.UseRowBasedChildSelection = true;
+			root.Children = new Selectable[columns * rows];
+			for (int i = 0; i < root.Children.Length; i++)
+			{
+				Selectable child = new GameObject("Child" + i).AddComponent<Selectable>();
+				child.transform.parent = root.transform;
+				child.Parent = root;
+				child.Children = new Selectable[0];
+				root.Children[i] = child;
+			}
+			Headless.Step();
+			KTInputManager.Instance.RootSelectable = root;
+			KTInputManager.Instance.SelectRootDefault();
+			return root.Children;
+		}
+
+		private static void Run(MonoBehaviour host, IEnumerator routine)
+		{
+			bool done = false;
+			host.StartCoroutine(RunThen(routine, () => done = true));
+			Assert.True(Headless.RunUntil(() => done, 10f));
+		}
+
+		private static IEnumerator RunThen(IEnumerator routine, Action then)
+		{
+			yield return routine;
+			then();
+		}
+
+		[Fact]
+		public void GamepadMovesTheSelectionAndPressesTheInteractiveObject()
+		{
+			DefuseBot bot = StartGameWithBot();
+			Selectable[] grid = MakeGrid(2, 2);
+			InteractiveObject button = grid[3].gameObject.AddComponent<InteractiveObject>();
+			int pressed = 0;
+			int released = 0;
+			button.OnInteract += delegate { pressed++; };
+			button.OnInteractEnded += delegate { released++; };
+			Assert.Same(grid[0], KTInputManager.Instance.GetCurrentSelectable());
+
+			Run(bot, bot.ChangeToAndSelect(grid[3]));
+			Headless.RunFrames(3);
+
+			Assert.Same(grid[3], KTInputManager.Instance.GetCurrentSelectable());
+			Assert.Equal(1, pressed);
+			Assert.Equal(1, released);
+			Assert.False(button.IsInteracting());
+		}
+
+		[Fact]
+		public void GamepadPicksAHoldableUpAndPutsItDown()
+		{
+			DefuseBot bot = StartGameWithBot();
+			// The room's scene manager gives held objects the player's target; its loading stops
+			// here, as no room states are given.
+			GameObject sceneManager = new GameObject("SceneManager");
+			sceneManager.AddComponent<SceneManager>();
+			sceneManager.SetActive(false);
+
+			Selectable[] grid = MakeGrid(2, 1);
+			Selectable face = new GameObject("Face").AddComponent<Selectable>();
+			face.transform.parent = grid[1].transform;
+			face.Parent = grid[1];
+			face.Children = new Selectable[0];
+			grid[1].Children = new Selectable[] { face };
+			grid[1].gameObject.AddComponent<Rigidbody>();
+			grid[1].transform.position = new Vector3(1f, 0f, 2f);
+			FloatingHoldable holdable = grid[1].gameObject.AddComponent<FloatingHoldable>();
+
+			Run(bot, bot.PickupHoldable(holdable));
+			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, holdable.HoldState);
+			Assert.Same(face, KTInputManager.Instance.GetCurrentSelectable());
+
+			Run(bot, bot.DropHoldable());
+			Assert.True(Headless.RunUntil(() => holdable.HoldState == FloatingHoldable.HoldStateEnum.Idle, 2f));
+			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
+			Assert.Same(grid[1], KTInputManager.Instance.GetCurrentSelectable());
+			Assert.Equal(new Vector3(1f, 0f, 2f), holdable.transform.position);
+		}
+	}
+}
