@@ -19,6 +19,12 @@ public class KMHoldable : MonoBehaviour
 		Secondary
 	}
 
+	/// <summary>
+	/// Where the object is held before the player, and its rotation there in Euler degrees.
+	/// </summary>
+	public Vector3 targetPosition;
+	public Vector3 targetRotation;
+
 	public Func<AxisEnum, float> OnGetAxisValue;
 	public Func<ButtonEnum, bool> OnGetButton;
 	public Func<Transform> OnGetAnchorTransform;
