@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Stats
+{
+	public enum StatType
+	{
+		Int
+	}
+}
