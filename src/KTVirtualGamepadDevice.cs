@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using InControl;
+
+/// <summary>
+/// A gamepad with no hardware behind it, for the game's own automated player (DefuseBot): an
+/// action is pressed by pressing the controls the action is bound to. A tap shows as pressed for
+/// one input update and released on the next; a hold stays down until cleared.
+/// </summary>
+public class KTVirtualGamepadDevice : InputDevice
+{
+	protected static readonly InputControlType[] ControlTypes =
+	{
+		InputControlType.DPadUp, InputControlType.DPadDown, InputControlType.DPadLeft, InputControlType.DPadRight,
+		InputControlType.LeftStickUp, InputControlType.LeftStickDown, InputControlType.LeftStickLeft, InputControlType.LeftStickRight,
+		InputControlType.RightStickUp, InputControlType.RightStickDown, InputControlType.RightStickLeft, InputControlType.RightStickRight,
+		InputControlType.Action1, InputControlType.Action2, InputControlType.Action3, InputControlType.Action4,
+		InputControlType.LeftBumper, InputControlType.RightBumper, InputControlType.LeftTrigger, InputControlType.RightTrigger,
+		InputControlType.Start, InputControlType.Menu
+	};
+
+	/// <summary>
+	/// The controls down now, each with whether it is held (true) or a tap (false).
+	/// </summary>
+	protected Dictionary<InputControlType, bool> pressedControls = new Dictionary<InputControlType, bool>();
+
+	public KTVirtualGamepadDevice() : base("Virtual Gamepad")
+	{
+		foreach (InputControlType controlType in ControlTypes)
+		{
+			AddControl(controlType, controlType.ToString());
+		}
+	}
+
+	public void DoAction(PlayerAction action, bool hold)
+	{
+		foreach (InputControlType control in GetBoundControls(action))
+		{
+			pressedControls[control] = hold;
+		}
+	}
+
+	public void ClearAction(PlayerAction action)
+	{
+		foreach (InputControlType control in GetBoundControls(action))
+		{
+			pressedControls.Remove(control);
+		}
+	}
+
+	protected static List<InputControlType> GetBoundControls(PlayerAction action)
+	{
+		List<InputControlType> controls = new List<InputControlType>();
+		foreach (BindingSource binding in action.Bindings)
+		{
+			DeviceBindingSource deviceBinding = binding as DeviceBindingSource;
+			if (deviceBinding != null)
+			{
+				controls.Add(deviceBinding.Control);
+			}
+		}
+		return controls;
+	}
+
+	public override void Update(ulong updateTick, float deltaTime)
+	{
+		foreach (InputControlType controlType in ControlTypes)
+		{
+			UpdateWithState(controlType, pressedControls.ContainsKey(controlType), updateTick, deltaTime);
+		}
+
+		// A tap has now been seen once; it is released on the next update.
+		List<InputControlType> taps = new List<InputControlType>();
+		foreach (KeyValuePair<InputControlType, bool> pressed in pressedControls)
+		{
+			if (!pressed.Value)
+			{
+				taps.Add(pressed.Key);
+			}
+		}
+		foreach (InputControlType tap in taps)
+		{
+			pressedControls.Remove(tap);
+		}
+	}
+}
