@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.FloatingHolds;
 using Assets.Scripts.Props;
 using Assets.Scripts.Input;
 using JetBrains.Annotations;
