@@ -12,7 +12,7 @@ using Assets.Scripts.Records;
 using Assets.Scripts.Rules;
 using Assets.Scripts.Stats;
 
-using Events;
+using Assets.Scripts.Events;
 
 
 /// <summary>

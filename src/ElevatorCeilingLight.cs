@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Assets.Scripts.Props;
-using Events;
+using Assets.Scripts.Events;
 
 using UnityEngine;
 

@@ -690,7 +690,7 @@ public class GameplayState : MonoBehaviour
                 KTInputManager.Instance.DisableInteraction();
 
                 mDefusedAnimationUI.gameObject.SetActive(true);
-                mDefusedAnimationUI.DimScreenAndPlayAnimation();
+                mDefusedAnimationUI.DimScreenAndPlayAnimation(0f);
             }
 
             RecordManager.Instance.SetResult(GameResultEnum.Defused, this.Bomb.GetTimer().TimeElapsed, SceneManager.Instance.GameplayState.GetElapsedRealTime());

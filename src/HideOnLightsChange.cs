@@ -1,5 +1,5 @@
 using UnityEngine;
-using Events;
+using Assets.Scripts.Events;
 
 /// <summary>
 /// Shows or hides an object's renderers when the room lights turn on or off.
@@ -25,7 +25,7 @@ public class HideOnLightsChange : MonoBehaviour
 
         if (SceneManager.Instance != null)
         {
-            Room room = SceneManager.Instance.CurrentRoom;
+            Assets.Scripts.Room room = SceneManager.Instance.CurrentRoom;
             if (room != null)
             {
                 LightmapRoom lightmapRoom = room.GetComponent<LightmapRoom>();

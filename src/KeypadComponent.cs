@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Events;
+using Assets.Scripts.Events;
 using Assets.Scripts.Rules;
 using Assets.Scripts.Records;
 using Assets.Scripts.Missions;

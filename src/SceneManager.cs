@@ -84,9 +84,9 @@ public class SceneManager : MonoBehaviour
 		{
 			try
 			{
-				if (Events.GameEvents.OnGameStateChange != null)
+				if (Assets.Scripts.Events.GameEvents.OnGameStateChange != null)
 				{
-					Events.GameEvents.OnGameStateChange(value);
+					Assets.Scripts.Events.GameEvents.OnGameStateChange(value);
 				}
 			}
 			catch (Exception ex)

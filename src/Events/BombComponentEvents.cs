@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Events
+namespace Assets.Scripts.Events
 {
 	/// <summary>
 	/// Static hooks raised by bomb components; null until something subscribes.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Events
+namespace Assets.Scripts.Events
 {
 	/// <summary>
 	/// Static hooks for the end of a bomb, solved or detonated.

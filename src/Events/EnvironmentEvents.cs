@@ -1,4 +1,4 @@
-namespace Events
+namespace Assets.Scripts.Events
 {
 	/// <summary>
 	/// Static hooks for room lights and the alarm clock.

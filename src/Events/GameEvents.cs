@@ -1,4 +1,4 @@
-namespace Events
+namespace Assets.Scripts.Events
 {
 	/// <summary>
 	/// Static hooks for game state, manual viewing and mod enabling.

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of bomb the generator builds.
+/// </summary>
+public enum BombTypeEnum
+{
+	Default
+}
