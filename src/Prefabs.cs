@@ -1,11 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The shared prefabs the round makes at run time. The scene holds one; it registers itself on Awake.
+/// The shared prefabs the round makes at run time. The scene's SceneManager holds the one in use.
 /// </summary>
 public class Prefabs : MonoBehaviour
 {
-	public static Prefabs Instance { get; protected set; }
+	public static Prefabs Instance
+	{
+		get { return SceneManager.Instance.Prefabs; }
+	}
 
 	public BombGenerator BombGenerator;
 
@@ -14,9 +17,4 @@ public class Prefabs : MonoBehaviour
 	public DeathBar DeathBarPrefab;
 
 	public StatusLight StatusLightPrefab;
-
-	protected void Awake()
-	{
-		Instance = this;
-	}
 }

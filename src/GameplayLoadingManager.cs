@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The loading scene's one job: go on to the gameplay scene.
 /// </summary>
-public class GameplayLoader : MonoBehaviour
+public class GameplayLoadingManager : MonoBehaviour
 {
 	public string GameplaySceneName = "gameplayScene";
 
