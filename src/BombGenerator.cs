@@ -67,6 +67,11 @@ public class BombGenerator : MonoBehaviour
 		List<KeyValuePair<BombFace, BombFace.ComponentSpawnPoint>> slots = new List<KeyValuePair<BombFace, BombFace.ComponentSpawnPoint>>();
 		foreach (BombFace face in faces)
 		{
+			Selectable faceSelectable = face.GetComponent<Selectable>();
+			if (faceSelectable != null)
+			{
+				faceSelectable.Children = new Selectable[face.Anchors.Count];
+			}
 			foreach (BombFace.ComponentSpawnPoint point in face.ComponentSpawnPoints)
 			{
 				slots.Add(new KeyValuePair<BombFace, BombFace.ComponentSpawnPoint>(face, point));
