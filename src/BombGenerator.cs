@@ -46,6 +46,9 @@ public class BombGenerator : MonoBehaviour
 			holdable.HoldableTarget = spawnPoint.HoldableTarget;
 		}
 
+		// The edgework comes first, so modules that read it find it in place.
+		bomb.WidgetManager.CreateWidgets(rand);
+
 		List<ComponentTypeEnum> types = new List<ComponentTypeEnum>();
 		foreach (ComponentPool pool in generatorSetting.ComponentPools)
 		{
@@ -108,7 +111,6 @@ public class BombGenerator : MonoBehaviour
 			AddComponent(bomb, prefab, slot.Key, slot.Value);
 		}
 
-		bomb.WidgetManager.CreateWidgets(rand);
 		return bomb;
 	}
 
