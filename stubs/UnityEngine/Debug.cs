@@ -180,7 +180,7 @@ namespace UnityEngine
 			string stackTrace = "";
 			if (Application.GetStackTraceLogType(logType) != StackTraceLogType.None)
 			{
-				stackTrace = new StackTrace(2, true).ToString();
+				stackTrace = new StackTrace(2, false).ToString();
 			}
 			Write(logType, message, stackTrace);
 		}
@@ -221,7 +221,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Debug
+	public static partial class Debug
 	{
 		private static readonly ILogger s_Logger = new Logger(new DebugLogHandler());
 
