@@ -240,6 +240,18 @@ namespace InControl
 			Vibrate(0f, 0f);
 		}
 
+		public float LightFlashOnDuration { get; protected set; }
+		public float LightFlashOffDuration { get; protected set; }
+
+		/// <summary>
+		/// Flashes the pad's light on and off for the given times; the stand-in keeps them.
+		/// </summary>
+		public virtual void SetLightFlash(float flashOnDuration, float flashOffDuration)
+		{
+			LightFlashOnDuration = flashOnDuration;
+			LightFlashOffDuration = flashOffDuration;
+		}
+
 		internal void ClearInputState()
 		{
 			foreach (InputControl control in controls.Values)
