@@ -221,7 +221,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Debug
+	public static partial class Debug
 	{
 		private static readonly ILogger s_Logger = new Logger(new DebugLogHandler());
 
@@ -365,6 +365,22 @@ namespace UnityEngine
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end)
+		{
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
+		{
+		}
+
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color)
+		{
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
 		{
 		}
 	}

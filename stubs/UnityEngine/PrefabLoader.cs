@@ -9,9 +9,10 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-	/// <summary>Finds a script or engine type by simple or full name in the loaded assemblies.</summary>
+	/// <summary>Finds a script or engine type by full name, or by simple name (the game's scripts first) in the loaded assemblies.</summary>
 	internal static class TypeFinder
 	{
+		private const string GameAssembly = "Assembly-CSharp";
 		private static readonly Dictionary<string, Type> s_Cache = new Dictionary<string, Type>();
 		private static bool s_Loaded;
 
@@ -53,7 +54,7 @@ namespace UnityEngine
 						found = t;
 						break;
 					}
-					if (bySimpleName == null && t.Name == name && typeof(Object).IsAssignableFrom(t))
+					if (t.Name == name && typeof(Object).IsAssignableFrom(t) && (bySimpleName == null || (t.Assembly.GetName().Name == GameAssembly && bySimpleName.Assembly.GetName().Name != GameAssembly)))
 					{
 						bySimpleName = t;
 					}
@@ -100,7 +101,8 @@ namespace UnityEngine
 			public readonly List<Action> FieldSetters = new List<Action>();
 		}
 
-		internal static GameObject LoadPrefab(string file, string resourcePath)
+		/// <summary>Builds the template; built is told of it before its fields are set, so a prefab may refer to itself.</summary>
+		internal static GameObject LoadPrefab(string file, string resourcePath, Action<GameObject> built)
 		{
 			Context ctx = new Context();
 			ctx.File = file;
@@ -108,6 +110,7 @@ namespace UnityEngine
 			int slash = resourcePath.LastIndexOf('/');
 			string defaultName = slash < 0 ? resourcePath : resourcePath.Substring(slash + 1);
 			ctx.Root = BuildNode(json, null, defaultName, ctx);
+			built(ctx.Root);
 			foreach (Action a in ctx.FieldSetters)
 			{
 				a();
@@ -288,6 +291,11 @@ namespace UnityEngine
 			if (target.IsValueType && tok is JArray)
 			{
 				return ConvertStructArray((JArray)tok, target, ctx);
+			}
+			if (target.IsValueType && tok is JValue)
+			{
+				// a one-field struct such as LayerMask, given as its value
+				return ConvertStructArray(new JArray(tok), target, ctx);
 			}
 			if (tok is JObject && (target.IsValueType || target.IsClass))
 			{
