@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Assets.Scripts.Manual;
+using Assets.Scripts.Rules;
+using BombGame;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Rule sets built by their generators: seeds, the default manual, the answers the modules ask
+	/// for, and the maze images.
+	/// </summary>
+	public class RulesTests
+	{
+		private static readonly Func<AbstractRuleSetGenerator>[] Generators = new Func<AbstractRuleSetGenerator>[]
+		{
+			() => new MazeRuleSetGenerator(), () => new SimonRuleSetGenerator(), () => new WireSequenceRuleSetGenerator(),
+		};
+
+		/// <summary>
+		/// A rule set's data as JSON (delegates left out), to compare two builds.
+		/// </summary>
+		private static string Fingerprint(AbstractRuleSet rules)
+		{
+			return JsonConvert.SerializeObject(rules, new JsonSerializerSettings { ContractResolver = new DataOnlyResolver() });
+		}
+
+		private class DataOnlyResolver : DefaultContractResolver
+		{
+			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+			{
+				JsonProperty property = base.CreateProperty(member, memberSerialization);
+				property.Ignored |= typeof(Delegate).IsAssignableFrom(property.PropertyType);
+				return property;
+			}
+		}
+
+		[Fact]
+		public void SameSeedGivesSameRulesAndAnotherSeedOtherRules()
+		{
+			Headless.Reset();
+			foreach (Func<AbstractRuleSetGenerator> generator in Generators)
+			{
+				string rules = Fingerprint(generator().GenerateRuleSet(2));
+				Assert.Equal(rules, Fingerprint(generator().GenerateRuleSet(2)));
+				Assert.NotEqual(rules, Fingerprint(generator().GenerateRuleSet(3)));
+				Assert.NotEqual(rules, Fingerprint(generator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED)));
+			}
+		}
+
+		[Fact]
+		public void TheDefaultSeedGivesTheDefaultRulesAndTheirAnswers()
+		{
+			Headless.Reset();
+			WireSequenceRuleSet wireSequence = (WireSequenceRuleSet)new WireSequenceRuleSetGenerator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED);
+			// Black: the first is cut on A or B, the second only on C.
+			Assert.True(wireSequence.ShouldBeSnipped(WireColor.black, 1, 0));
+			Assert.False(wireSequence.ShouldBeSnipped(WireColor.black, 1, 2));
+			Assert.True(wireSequence.ShouldBeSnipped(WireColor.black, 2, 2));
+
+			SimonRuleSet simon = (SimonRuleSet)new SimonRuleSetGenerator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED);
+			Assert.Equal(SimonColor.Green, simon.GetButtonToPress(SimonColor.Red, 0, false));
+			Assert.NotEqual(SimonColor.Green, simon.GetButtonToPress(SimonColor.Red, 1, false));
+			// Strikes past the last row count as the last row.
+			Assert.Equal(SimonColor.Red, simon.GetButtonToPress(SimonColor.Yellow, 4, true));
+		}
+
+		[Fact]
+		public void MazesAreConnectedAndToldApartAndTheirImagesAreWritten()
+		{
+			Headless.Reset();
+			foreach (int seed in new int[] { AbstractRuleSetGenerator.DEFAULT_SEED, 2 })
+			{
+				List<Maze> mazes = ((MazeRuleSet)new MazeRuleSetGenerator().GenerateRuleSet(seed)).Mazes;
+				HashSet<string> identifiers = new HashSet<string>();
+				foreach (Maze maze in mazes)
+				{
+					// Every cell is reached from a corner through open sides, open both ways.
+					HashSet<MazeCell> reached = new HashSet<MazeCell> { maze.GetCell(0, 0) };
+					Queue<MazeCell> next = new Queue<MazeCell>(reached);
+					while (next.Count > 0)
+					{
+						MazeCell cell = next.Dequeue();
+						if (cell.IsIdentifier)
+						{
+							Assert.True(identifiers.Add(cell.X + "," + cell.Y));
+						}
+						foreach (List<MazeCell> column in maze.CellGrid)
+						{
+							foreach (MazeCell other in column)
+							{
+								if (!reached.Contains(other) && !MazeCell.WallBetween(cell, other, false))
+								{
+									Assert.False(MazeCell.WallBetween(other, cell, false));
+									reached.Add(other);
+									next.Enqueue(other);
+								}
+							}
+						}
+					}
+					Assert.Equal(36, reached.Count);
+				}
+				Assert.Equal(2 * mazes.Count, identifiers.Count);
+
+				string dir = Directory.CreateTempSubdirectory().FullName;
+				MazeImageGenerator.BuildMazeImages(dir, mazes);
+				for (int i = 0; i < mazes.Count; i++)
+				{
+					string svg = File.ReadAllText(Path.Combine(dir, "maze", "maze" + i + ".svg"));
+					Assert.StartsWith("<svg", svg);
+					Assert.Equal(2, svg.Split("stroke=\"green\"").Length - 1);
+				}
+			}
+		}
+	}
+}
