@@ -118,5 +118,31 @@ namespace Game.Tests
 				}
 			}
 		}
+
+		[Fact]
+		public void PasswordWheelsSpellOnlyTheChosenWord()
+		{
+			Headless.Reset();
+			PasswordRuleSet rules = (PasswordRuleSet)new PasswordRuleSetGenerator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED);
+			Assert.Equal(35, rules.possibleWords.Count);
+			for (int round = 0; round < 20; round++)
+			{
+				string word = rules.GetWord();
+				List<List<char>> wheels = rules.GetCharacterValues(word);
+				List<string> spellable = rules.possibleWords.FindAll(other =>
+				{
+					for (int i = 0; i < wheels.Count; i++)
+					{
+						if (!wheels[i].Contains(other[i]))
+						{
+							return false;
+						}
+					}
+					return true;
+				});
+				Assert.Equal(new List<string> { word }, spellable);
+				Assert.True(wheels.TrueForAll(wheel => wheel.Count <= rules.CharactersPerPosition + 1));
+			}
+		}
 	}
 }
