@@ -21,6 +21,8 @@ namespace Game.Tests
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoadingManager>() != null && UnityEngine.Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
+			// The title screen stops listening, so the bot's Select press does not load the main scene.
+			UnityEngine.Object.FindObjectOfType<LoadingManager>().enabled = false;
 			Assert.True(InControl.InputManager.IsSetup);
 			Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
 			return new GameObject("DefuseBot").AddComponent<DefuseBot>();
@@ -102,6 +104,7 @@ namespace Game.Tests
 			grid[1].gameObject.AddComponent<Rigidbody>();
 			grid[1].transform.position = new Vector3(1f, 0f, 2f);
 			FloatingHoldable holdable = grid[1].gameObject.AddComponent<FloatingHoldable>();
+			holdable.Faces = new FaceSelectable[0];
 
 			Run(bot, bot.PickupHoldable(holdable));
 			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, holdable.HoldState);
