@@ -33,11 +33,6 @@ namespace DarkTonic.MasterAudio
 
 		public MusicSetting CurrentPlaylistClip { get; private set; }
 
-		public bool IsPlaying
-		{
-			get { return CurrentPlaylistClip != null; }
-		}
-
 		public float PlaylistVolume
 		{
 			get { return playlistVolume; }
@@ -46,11 +41,6 @@ namespace DarkTonic.MasterAudio
 				fading = false;
 				playlistVolume = value;
 			}
-		}
-
-		public List<MusicSetting> QueuedSongs
-		{
-			get { return queue; }
 		}
 
 		private void Start()
@@ -70,7 +60,7 @@ namespace DarkTonic.MasterAudio
 			MasterAudio.Playlist playlist = MasterAudio.GrabPlaylist(playlistName);
 			if (playlist == null)
 			{
-				Debug.LogError("MasterAudio: no playlist named \"" + playlistName + "\"");
+				Debug.LogWarning("MasterAudio: no playlist named \"" + playlistName + "\"");
 				return;
 			}
 			currentPlaylist = playlist;
@@ -157,7 +147,7 @@ namespace DarkTonic.MasterAudio
 					return;
 				}
 			}
-			Debug.LogError("MasterAudio: playlist \"" + currentPlaylist.playlistName + "\" has no song \"" + clipName + "\"");
+			Debug.LogWarning("MasterAudio: playlist \"" + currentPlaylist.playlistName + "\" has no song \"" + clipName + "\"");
 		}
 
 		public void ClearQueue()
