@@ -216,7 +216,6 @@ namespace InControl
 			RightVibration = rightMotor;
 		}
 
-<<<<<<< HEAD
 		public void StopVibration()
 		{
 			Vibrate(0f, 0f);
@@ -234,8 +233,6 @@ namespace InControl
 			LightFlashOffDuration = flashOffDuration;
 		}
 
-=======
->>>>>>> vendors
 		internal void ClearInputState()
 		{
 			foreach (InputControl control in controls.Values)
