@@ -79,7 +79,7 @@ public class SimonComponent : BombComponent, IButtonParent
 	public override void Activate()
 	{
 		base.Activate();
-		RestartFlashing(0f);
+		StartFlashing(0f);
 	}
 
 	/// <summary>
@@ -93,6 +93,7 @@ public class SimonComponent : BombComponent, IButtonParent
 
 	public bool ButtonDown(int index)
 	{
+		StopFlashing();
 		StartCoroutine(Flash(index));
 		if (!IsActive || IsSolved)
 		{
@@ -108,11 +109,10 @@ public class SimonComponent : BombComponent, IButtonParent
 				CurrentStage++;
 				if (CurrentStage >= Sequence.Count)
 				{
-					StopFlashing();
 					HandlePass();
 					return false;
 				}
-				RestartFlashing(FlashTime + FlashGap);
+				StartFlashing(FlashTime + FlashGap);
 				return false;
 			}
 		}
@@ -122,7 +122,7 @@ public class SimonComponent : BombComponent, IButtonParent
 			InputIndex = 0;
 			HandleStrike(InteractionTypeEnum.PushButton);
 		}
-		RestartFlashing(RepeatDelay);
+		StartFlashing(RepeatDelay);
 		// The buttons spring back up after every press.
 		return false;
 	}
@@ -137,6 +137,9 @@ public class SimonComponent : BombComponent, IButtonParent
 		return Bomb.HasDetonated;
 	}
 
+	/// <summary>
+	/// Stops the replay and puts out its light.
+	/// </summary>
 	protected void StopFlashing()
 	{
 		if (flashRoutine != null)
@@ -144,11 +147,14 @@ public class SimonComponent : BombComponent, IButtonParent
 			StopCoroutine(flashRoutine);
 			flashRoutine = null;
 		}
+		foreach (GameObject light in Lights)
+		{
+			light.SetActive(false);
+		}
 	}
 
-	protected void RestartFlashing(float delay)
+	protected void StartFlashing(float delay)
 	{
-		StopFlashing();
 		flashRoutine = StartCoroutine(FlashSequence(delay));
 	}
 
