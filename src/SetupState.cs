@@ -474,7 +474,7 @@ public class SetupState : MonoBehaviour
 
 		KTInputManager.Instance.EnableInteraction();
 		// Interaction is re-enabled and the screen faded in only after all switching is done.
-		ScreenFaderUtil.StateChangeFader.FadeIn(Color.black, FadeQuickTime);
+		ScreenFaderUtil.StateChangeFader.FadeIn(Color.black, FadeQuickTime, false, null);
 	}
 
 	/// <summary>
@@ -495,7 +495,7 @@ public class SetupState : MonoBehaviour
         }
 
 		KTInputManager.Instance.EnableInteraction();
-		ScreenFaderUtil.StateChangeFader.FadeIn(Color.black, FadeQuickTime);
+		ScreenFaderUtil.StateChangeFader.FadeIn(Color.black, FadeQuickTime, false, null);
 	}
 
 	/// <summary>
