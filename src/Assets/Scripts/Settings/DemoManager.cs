@@ -1,7 +1,8 @@
 using Assets.Scripts.Platform;
+using Assets.Scripts.Settings;
 using log4net;
 
-namespace Assets.Scripts.Settings
+namespace Assets.Scripts
 {
 	/// <summary>
 	/// Holds the demo (show floor) settings, loaded from and saved to the demo settings file.
