@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Scripts;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Rules;
 using BombGame;
@@ -17,16 +18,24 @@ namespace Game.Tests
 	public class ModuleTests
 	{
 		/// <summary>
-		/// A needy module gets a Wires module beside it: a bomb with nothing left to solve counts
-		/// as solved, and its needy modules never wake.
+		/// The program's start (preloading scene): logging, input manager, player.
 		/// </summary>
-		private static T GenerateModule<T>(ComponentTypeEnum type, int seed = 1) where T : BombComponent
+		private static void StartGame()
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
+		}
+
+		/// <summary>
+		/// A needy module gets a Wires module beside it: a bomb with nothing left to solve counts
+		/// as solved, and its needy modules never wake.
+		/// </summary>
+		private static T GenerateModule<T>(ComponentTypeEnum type, int seed = 1) where T : BombComponent
+		{
+			StartGame();
 
 			Mission mission = new Mission() { ID = "moduleTest" };
 			mission.GeneratorSetting.ComponentPools.Add(new ComponentPool() { ComponentTypes = new List<ComponentTypeEnum>() { type } });
@@ -465,7 +474,7 @@ namespace Game.Tests
 		[Fact]
 		public void TutorialWiresAndButton()
 		{
-			GenerateModule<WireSetComponent>(ComponentTypeEnum.Wires);
+			StartGame();
 			TutorialWireSetComponent wireSet = Object.Instantiate(Resources.Load<GameObject>("Modules/TutorialWireSet")).GetComponent<TutorialWireSetComponent>();
 			TutorialButtonComponent button = Object.Instantiate(Resources.Load<GameObject>("Modules/TutorialButton")).GetComponent<TutorialButtonComponent>();
 			Headless.RunFrames(2);
