@@ -210,7 +210,8 @@ namespace Game.Tests
 
 			for (int stage = 0; stage < MemoryComponent.NUM_STAGES; stage++)
 			{
-				Assert.True(Headless.RunUntil(() => module.IsInputValid, 10f));
+				// After the strike the buttons come back up one by one, each unlatched as it rises.
+				Assert.True(Headless.RunUntil(() => module.IsInputValid && module.Buttons.All(button => !button.IsStayingDown), 10f));
 				Assert.Equal(stage, module.CurrentStage);
 				Press(module.Buttons[MemorySolution(module, rules)]);
 			}
