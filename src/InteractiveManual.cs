@@ -59,7 +59,7 @@ public class InteractiveManual : MonoBehaviour
 		}
 	}
 
-	public void ShowLargePage(int page)
+	protected void ShowLargePage(int page)
 	{
 		CurrentView = ViewEnum.LargePages;
 		GridView.gameObject.SetActive(false);

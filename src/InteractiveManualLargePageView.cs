@@ -23,29 +23,27 @@ public class InteractiveManualLargePageView : MonoBehaviour
 
 	public InteractiveManual Manual { get; set; }
 
-	public int CurrentPage { get; protected set; }
-
-	public bool IsSideBySide { get; protected set; }
-
-	public float ZoomLevel { get; protected set; }
+	protected int currentPage;
+	protected bool isSideBySide;
+	protected float zoomLevel;
 
 	public void ShowPage(int page)
 	{
-		CurrentPage = Mathf.Clamp(page, 0, Pages.Length - 1);
-		ZoomLevel = MinZoom;
+		currentPage = Mathf.Clamp(page, 0, Pages.Length - 1);
+		zoomLevel = MinZoom;
 		Content.localPosition = Vector3.zero;
-		Content.localScale = Vector3.one * ZoomLevel;
+		Content.localScale = Vector3.one * zoomLevel;
 		Refresh();
 	}
 
 	public void PreviousPage()
 	{
-		ShowPage(CurrentPage - (IsSideBySide ? 2 : 1));
+		ShowPage(currentPage - (isSideBySide ? 2 : 1));
 	}
 
 	public void NextPage()
 	{
-		ShowPage(CurrentPage + (IsSideBySide ? 2 : 1));
+		ShowPage(currentPage + (isSideBySide ? 2 : 1));
 	}
 
 	public void SwitchToGridView()
@@ -55,13 +53,13 @@ public class InteractiveManualLargePageView : MonoBehaviour
 
 	public void Zoom(float amount)
 	{
-		ZoomLevel = Mathf.Clamp(ZoomLevel + amount, MinZoom, MaxZoom);
-		Content.localScale = Vector3.one * ZoomLevel;
+		zoomLevel = Mathf.Clamp(zoomLevel + amount, MinZoom, MaxZoom);
+		Content.localScale = Vector3.one * zoomLevel;
 	}
 
 	public void ToggleSideBySideView()
 	{
-		IsSideBySide = !IsSideBySide;
+		isSideBySide = !isSideBySide;
 		Refresh();
 	}
 
@@ -70,7 +68,7 @@ public class InteractiveManualLargePageView : MonoBehaviour
 	/// </summary>
 	public void Pan(Vector2 amount)
 	{
-		float limit = (ZoomLevel - 1f) * 0.5f;
+		float limit = (zoomLevel - 1f) * 0.5f;
 		Vector3 position = Content.localPosition;
 		position.x = Mathf.Clamp(position.x - amount.x, -limit, limit);
 		position.y = Mathf.Clamp(position.y - amount.y, -limit, limit);
@@ -84,9 +82,9 @@ public class InteractiveManualLargePageView : MonoBehaviour
 	{
 		for (int i = 0; i < Pages.Length; i++)
 		{
-			bool shown = i == CurrentPage || (IsSideBySide && i == CurrentPage + 1);
+			bool shown = i == currentPage || (isSideBySide && i == currentPage + 1);
 			Pages[i].SetActive(shown);
-			float x = IsSideBySide ? (i - CurrentPage - 0.5f) * SideBySideOffset : 0f;
+			float x = isSideBySide ? (i - currentPage - 0.5f) * SideBySideOffset : 0f;
 			Pages[i].transform.localPosition = new Vector3(x, 0f, 0f);
 		}
 	}

@@ -8,11 +8,8 @@ public class LaserPointer : MonoBehaviour
 {
 	public Transform Beam;
 
-	public bool IsHit { get; protected set; }
-
 	public void OnIntersectionUpdated(Vector3 intersectionPoint, bool isHit)
 	{
-		IsHit = isHit;
 		float length = KTInputManager.Instance.MaxLaserDistance;
 		if (isHit)
 		{

@@ -16,7 +16,7 @@ public class MirroredDisplayOverlay : MonoBehaviour
 		Invoke("HideSpectatorWarning", SpectatorWarningTime);
 	}
 
-	public void HideSpectatorWarning()
+	protected void HideSpectatorWarning()
 	{
 		SpectatorWarning.SetActive(false);
 	}
