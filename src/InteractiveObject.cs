@@ -13,7 +13,8 @@ public class InteractiveObject : MonoBehaviour
 	public InteractiveObjectEvent OnInteract;
 	public InteractiveObjectEvent OnInteractEnded;
 	/// <summary>
-	/// Raised by a derived class when its press has played out (an animation or tween finished).
+	/// Raised when a press has played out (its animation or tween finished) and is no longer held,
+	/// so listeners that end the interaction never cut a held press short.
 	/// </summary>
 	public InteractiveObjectEvent OnInteractComplete;
 	public AnalogEvent OnHandleAnalog;
@@ -43,7 +44,7 @@ public class InteractiveObject : MonoBehaviour
 	/// </summary>
 	public void InvokeOnInteractComplete()
 	{
-		if (OnInteractComplete != null)
+		if (!isInteracting && OnInteractComplete != null)
 		{
 			OnInteractComplete(this);
 		}
