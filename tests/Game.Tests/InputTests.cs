@@ -85,6 +85,46 @@ namespace Game.Tests
 			Assert.False(button.IsInteracting());
 		}
 
+		/// <summary>
+		/// Reports its press complete a second after it starts, as the big button does when its
+		/// press animation ends.
+		/// </summary>
+		private class AnimatedButton : InteractiveObject
+		{
+			public int Releases;
+
+			public override void Interact()
+			{
+				base.Interact();
+				Invoke("InvokeOnInteractComplete", 1f);
+			}
+
+			public override void InteractEnded()
+			{
+				if (isInteracting)
+				{
+					Releases++;
+				}
+				base.InteractEnded();
+			}
+		}
+
+		[Fact]
+		public void AHeldPressLastsPastItsAnimation()
+		{
+			DefuseBot bot = StartGameWithBot();
+			AnimatedButton button = MakeGrid(1, 1)[0].gameObject.AddComponent<AnimatedButton>();
+
+			Run(bot, bot.SelectAndHold());
+			Headless.RunFor(3f);
+			Assert.True(button.IsInteracting());
+			Assert.Equal(0, button.Releases);
+
+			Run(bot, bot.ReleaseHeldSelection());
+			Headless.RunFrames(3);
+			Assert.Equal(1, button.Releases);
+		}
+
 		[Fact]
 		public void GamepadPicksAHoldableUpAndPutsItDown()
 		{
