@@ -34,6 +34,14 @@ public class PlayerController : MonoBehaviour
 	public bool IsInspectRotationReady { get; protected set; }
 
 	/// <summary>
+	/// The platform creates the player once, at the start; it and its rig live through every scene.
+	/// </summary>
+	protected void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	/// <summary>
 	/// The rig is parented under the player and initialized; the holdable target moves onto its
 	/// head, keeping its local pose.
 	/// </summary>
