@@ -13,20 +13,15 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Rule sets built by their generators: seeds, the default manual, the answers the modules ask
-	/// for, and the maze images.
+	/// Rule sets that stand apart from the modules' classes: seeds, default answers, the mazes and
+	/// their images, and the password wheels.
 	/// </summary>
 	public class RulesTests
 	{
-		private static readonly Func<AbstractRuleSetGenerator>[] Generators = new Func<AbstractRuleSetGenerator>[]
-		{
-			() => new MazeRuleSetGenerator(), () => new SimonRuleSetGenerator(), () => new WireSequenceRuleSetGenerator(),
-		};
-
 		/// <summary>
 		/// A rule set's data as JSON (delegates left out), to compare two builds.
 		/// </summary>
-		private static string Fingerprint(AbstractRuleSet rules)
+		internal static string Fingerprint(AbstractRuleSet rules)
 		{
 			return JsonConvert.SerializeObject(rules, new JsonSerializerSettings { ContractResolver = new DataOnlyResolver() });
 		}
@@ -41,11 +36,12 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void SameSeedGivesSameRulesAndAnotherSeedOtherRules()
+		/// <summary>
+		/// The same seed gives the same rules, another seed and the default seed other rules.
+		/// </summary>
+		internal static void AssertSeedsGiveStableAndDifferingRules(params Func<AbstractRuleSetGenerator>[] generators)
 		{
-			Headless.Reset();
-			foreach (Func<AbstractRuleSetGenerator> generator in Generators)
+			foreach (Func<AbstractRuleSetGenerator> generator in generators)
 			{
 				string rules = Fingerprint(generator().GenerateRuleSet(2));
 				Assert.Equal(rules, Fingerprint(generator().GenerateRuleSet(2)));
@@ -55,20 +51,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheDefaultSeedGivesTheDefaultRulesAndTheirAnswers()
+		public void SameSeedGivesSameRulesAndAnotherSeedOtherRules()
 		{
 			Headless.Reset();
-			WireSequenceRuleSet wireSequence = (WireSequenceRuleSet)new WireSequenceRuleSetGenerator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED);
-			// Black: the first is cut on A or B, the second only on C.
-			Assert.True(wireSequence.ShouldBeSnipped(WireColor.black, 1, 0));
-			Assert.False(wireSequence.ShouldBeSnipped(WireColor.black, 1, 2));
-			Assert.True(wireSequence.ShouldBeSnipped(WireColor.black, 2, 2));
+			AssertSeedsGiveStableAndDifferingRules(() => new MazeRuleSetGenerator(), () => new SimonRuleSetGenerator(), () => new WireSequenceRuleSetGenerator());
+		}
 
+		[Fact]
+		public void SimonAndWireSequenceDefaultAnswers()
+		{
+			Headless.Reset();
 			SimonRuleSet simon = (SimonRuleSet)new SimonRuleSetGenerator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED);
 			Assert.Equal(SimonColor.Green, simon.GetButtonToPress(SimonColor.Red, 0, false));
 			Assert.NotEqual(SimonColor.Green, simon.GetButtonToPress(SimonColor.Red, 1, false));
 			// Strikes past the last row count as the last row.
 			Assert.Equal(SimonColor.Red, simon.GetButtonToPress(SimonColor.Yellow, 4, true));
+
+			WireSequenceRuleSet wireSequence = (WireSequenceRuleSet)new WireSequenceRuleSetGenerator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED);
+			// Black: the first is cut on A or B, the second only on C.
+			Assert.True(wireSequence.ShouldBeSnipped(WireColor.black, 1, 0));
+			Assert.False(wireSequence.ShouldBeSnipped(WireColor.black, 1, 2));
+			Assert.True(wireSequence.ShouldBeSnipped(WireColor.black, 2, 2));
 		}
 
 		[Fact]
