@@ -1,0 +1,122 @@
+using System.IO;
+using Assets.Scripts.Input;
+using Assets.Scripts.Missions;
+using Assets.Scripts.Progression;
+using Assets.Scripts.Records;
+using Assets.Scripts.Rules;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The setup room, its binder and freeplay device, and the results after a round, as the program
+	/// runs them from "mainScene". Input goes through the game's SelectableManager.
+	/// </summary>
+	public class MissionTests
+	{
+		/// <summary>
+		/// Starts the program, records the first-time screens as done (as the unlock screens would),
+		/// continues past the title and waits in the setup room.
+		/// </summary>
+		private static SetupRoom StartInSetupRoom()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			GameScenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
+			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
+			ProgressionManager.Instance.RecordHasWatchedGameOverview();
+			ProgressionManager.Instance.RecordCompletedControlsTutorial();
+			ProgressionManager.Instance.RecordUnlockedBombClass(RuleManager.Instance.GetManualVersion());
+
+			Input.SetKey(KeyCode.Space, true);
+			Headless.Step();
+			Input.SetKey(KeyCode.Space, false);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			Headless.RunFrames(2);
+			return Object.FindObjectOfType<SetupRoom>();
+		}
+
+		private static void Interact(Selectable selectable)
+		{
+			KTInputManager.Instance.SelectableManager.Select(selectable, true);
+			KTInputManager.Instance.SelectableManager.HandleInteract();
+			Headless.RunFrames(2);
+		}
+
+		private static Bomb WaitForBomb()
+		{
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay && SceneManager.Instance.GameplayState.Bomb != null, 30f));
+			Assert.Equal("gameplayScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			return SceneManager.Instance.GameplayState.Bomb;
+		}
+
+		/// <summary>
+		/// A freeplay bomb of 30 s, 5 modules with a needy one, hardcore, set with the device's buttons.
+		/// </summary>
+		private static Bomb StartFreeplay(FreeplayDevice device)
+		{
+			Interact(device.GetComponent<Selectable>());
+			while (device.CurrentSettings.Time > 30f)
+			{
+				Interact(device.TimeDecrement);
+			}
+			Interact(device.ModuleCountIncrement);
+			Interact(device.ModuleCountIncrement);
+			Interact(device.NeedyToggle.GetComponent<Selectable>());
+			Interact(device.HardcoreToggle.GetComponent<Selectable>());
+			Interact(device.StartButton);
+			return WaitForBomb();
+		}
+
+		[Fact]
+		public void BinderStartsTheFirstMissionWithItsBomb()
+		{
+			SetupRoom room = StartInSetupRoom();
+			BombBinder binder = room.BombBinder;
+			Interact(binder.Selectable);
+
+			int tocIndex, pageIndex;
+			MissionTableOfContentsMissionEntry entry;
+			Assert.True(binder.MissionTableOfContentsPageManager.FindMissionInBinder("firsttime", out tocIndex, out pageIndex, out entry));
+			Assert.True(entry.IsUnlocked);
+			Interact(entry.Selectable);
+			Assert.True(binder.MissionDetailPage.gameObject.activeSelf);
+			Interact(binder.MissionDetailPage.StartButton);
+
+			Bomb bomb = WaitForBomb();
+			Mission mission = MissionManager.Instance.GetMission("firsttime");
+			Assert.Equal(mission.GeneratorSetting.GetComponentCount(), bomb.BombComponents.Count);
+			Assert.Equal(mission.GeneratorSetting.NumStrikes, bomb.NumStrikesToLose);
+			Assert.Equal(mission.GeneratorSetting.TimeLimit, bomb.GetTimer().TimeRemaining, 0);
+		}
+
+		[Fact]
+		public void FreeplayBombMatchesTheDeviceSettings()
+		{
+			Bomb bomb = StartFreeplay(StartInSetupRoom().FreeplayDevice);
+
+			Assert.Equal(5, bomb.BombComponents.Count);
+			Assert.Single(bomb.BombComponents, c => c.GetComponent<NeedyComponent>() != null);
+			Assert.Equal(1, bomb.NumStrikesToLose);
+			Assert.Equal(30f, bomb.GetTimer().TimeRemaining, 0);
+		}
+
+		[Fact]
+		public void ResultsPageShowsTheRoundAndContinueReturnsToSetup()
+		{
+			StartFreeplay(StartInSetupRoom().FreeplayDevice);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.PostGame, 60f));
+
+			ResultFreeplayRecordPage page = SceneManager.Instance.PostGameState.FreeplayExplodedPage as ResultFreeplayRecordPage;
+			Assert.True(page.gameObject.activeInHierarchy);
+			Assert.Equal(GameResultEnum.ExplodedDueToTime, RecordManager.Instance.GetCurrentRecord().Result);
+			Assert.Equal("BombBinder/results_TimeRanOut", Localization.GetTerm(page.CauseOfExplosion.gameObject));
+
+			Headless.RunFor(10f);
+			Interact(page.ContinueButton);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+		}
+	}
+}
