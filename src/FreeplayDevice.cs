@@ -51,14 +51,14 @@ public class FreeplayDevice : MonoBehaviour
 		ModuleCountIncrement.OnInteract += () => ChangeModuleCount(1);
 		ModuleCountDecrement.OnInteract += () => ChangeModuleCount(-1);
 		StartButton.OnInteract += StartFreeplay;
+		NeedyToggle.OnToggle += state => CurrentSettings.HasNeedy = state;
+		HardcoreToggle.OnToggle += state => CurrentSettings.IsHardCore = state;
 	}
 
 	void Start()
 	{
 		NeedyToggle.SetInitialState(CurrentSettings.HasNeedy);
 		HardcoreToggle.SetInitialState(CurrentSettings.IsHardCore);
-		NeedyToggle.OnToggle += state => CurrentSettings.HasNeedy = state;
-		HardcoreToggle.OnToggle += state => CurrentSettings.IsHardCore = state;
 		UpdateDisplay();
 	}
 

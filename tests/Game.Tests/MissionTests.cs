@@ -16,10 +16,11 @@ namespace Game.Tests
 	public class MissionTests
 	{
 		/// <summary>
-		/// Starts the program, records the first-time screens as done (as the unlock screens would),
-		/// continues past the title and waits in the setup room.
+		/// Starts the program, records the first-time screens as done (as the unlock screens would)
+		/// and, for freeplay, a game already started; continues past the title and waits in the
+		/// setup room.
 		/// </summary>
-		private static SetupRoom StartInSetupRoom()
+		private static SetupRoom StartInSetupRoom(bool hasStartedAGame)
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -29,6 +30,10 @@ namespace Game.Tests
 			ProgressionManager.Instance.RecordHasWatchedGameOverview();
 			ProgressionManager.Instance.RecordCompletedControlsTutorial();
 			ProgressionManager.Instance.RecordUnlockedBombClass(RuleManager.Instance.GetManualVersion());
+			if (hasStartedAGame)
+			{
+				ProgressionManager.Instance.RecordStartedAGame();
+			}
 
 			Input.SetKey(KeyCode.Space, true);
 			Headless.Step();
@@ -53,7 +58,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A freeplay bomb of 30 s, 5 modules with a needy one, hardcore, set with the device's buttons.
+		/// A freeplay bomb of 30 s, 5 modules with a needy one, hardcore, set with the device's buttons
+		/// (the device keeps the last settings, so each is stepped until it matches).
 		/// </summary>
 		private static Bomb StartFreeplay(FreeplayDevice device)
 		{
@@ -62,10 +68,18 @@ namespace Game.Tests
 			{
 				Interact(device.TimeDecrement);
 			}
-			Interact(device.ModuleCountIncrement);
-			Interact(device.ModuleCountIncrement);
-			Interact(device.NeedyToggle.GetComponent<Selectable>());
-			Interact(device.HardcoreToggle.GetComponent<Selectable>());
+			while (device.CurrentSettings.ModuleCount != 5)
+			{
+				Interact(device.CurrentSettings.ModuleCount < 5 ? device.ModuleCountIncrement : device.ModuleCountDecrement);
+			}
+			if (!device.CurrentSettings.HasNeedy)
+			{
+				Interact(device.NeedyToggle.GetComponent<Selectable>());
+			}
+			if (!device.CurrentSettings.IsHardCore)
+			{
+				Interact(device.HardcoreToggle.GetComponent<Selectable>());
+			}
 			Interact(device.StartButton);
 			return WaitForBomb();
 		}
@@ -73,7 +87,7 @@ namespace Game.Tests
 		[Fact]
 		public void BinderStartsTheFirstMissionWithItsBomb()
 		{
-			SetupRoom room = StartInSetupRoom();
+			SetupRoom room = StartInSetupRoom(false);
 			BombBinder binder = room.BombBinder;
 			Interact(binder.Selectable);
 
@@ -95,7 +109,7 @@ namespace Game.Tests
 		[Fact]
 		public void FreeplayBombMatchesTheDeviceSettings()
 		{
-			Bomb bomb = StartFreeplay(StartInSetupRoom().FreeplayDevice);
+			Bomb bomb = StartFreeplay(StartInSetupRoom(true).FreeplayDevice);
 
 			Assert.Equal(5, bomb.BombComponents.Count);
 			Assert.Single(bomb.BombComponents, c => c.GetComponent<NeedyComponent>() != null);
@@ -106,7 +120,7 @@ namespace Game.Tests
 		[Fact]
 		public void ResultsPageShowsTheRoundAndContinueReturnsToSetup()
 		{
-			StartFreeplay(StartInSetupRoom().FreeplayDevice);
+			StartFreeplay(StartInSetupRoom(true).FreeplayDevice);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.PostGame, 60f));
 
 			ResultFreeplayRecordPage page = SceneManager.Instance.PostGameState.FreeplayExplodedPage as ResultFreeplayRecordPage;
