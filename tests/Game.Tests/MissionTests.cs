@@ -16,11 +16,11 @@ namespace Game.Tests
 	public class MissionTests
 	{
 		/// <summary>
-		/// Starts the program, records the first-time screens as done (as the unlock screens would)
-		/// and, for freeplay, a game already started; continues past the title and waits in the
-		/// setup room.
+		/// Starts the program, records the first-time screens as done (as the unlock screens would),
+		/// for freeplay a game already started, and the missions given as beaten; continues past the
+		/// title and waits in the setup room.
 		/// </summary>
-		private static SetupRoom StartInSetupRoom(bool hasStartedAGame)
+		private static SetupRoom StartInSetupRoom(bool hasStartedAGame, params string[] beatenMissions)
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -33,6 +33,10 @@ namespace Game.Tests
 			if (hasStartedAGame)
 			{
 				ProgressionManager.Instance.RecordStartedAGame();
+			}
+			foreach (string missionID in beatenMissions)
+			{
+				ProgressionManager.Instance.RecordBeatMission(missionID);
 			}
 
 			Input.SetKey(KeyCode.Space, true);
@@ -104,6 +108,35 @@ namespace Game.Tests
 			Assert.Equal(mission.GeneratorSetting.GetComponentCount(), bomb.BombComponents.Count);
 			Assert.Equal(mission.GeneratorSetting.NumStrikes, bomb.NumStrikesToLose);
 			Assert.Equal(mission.GeneratorSetting.TimeLimit, bomb.GetTimer().TimeRemaining, 0);
+		}
+
+		private static MissionTableOfContentsMissionEntry FindEntry(SetupRoom room, string missionID)
+		{
+			int tocIndex, pageIndex;
+			MissionTableOfContentsMissionEntry entry;
+			Assert.True(room.BombBinder.MissionTableOfContentsPageManager.FindMissionInBinder(missionID, out tocIndex, out pageIndex, out entry), missionID);
+			return entry;
+		}
+
+		/// <summary>
+		/// With the first two missions beaten the second section opens and the third stays
+		/// redacted, as the game's save-file fixture expects; beaten missions carry the check stamp.
+		/// </summary>
+		[Fact]
+		public void SectionsOpenAsMissionsAreBeaten()
+		{
+			SetupRoom room = StartInSetupRoom(false, "firsttime", "somethingoldsomethingnew");
+
+			foreach (string id in new[] { "firsttime", "somethingoldsomethingnew", "doubleyourmoney", "pickupthepace", "onestepup" })
+			{
+				Assert.True(FindEntry(room, id).IsUnlocked, id);
+			}
+			foreach (string id in new[] { "ahiddenmessage", "asmallwrinkle", "wireseverywhere", "pickupthepacefour", "blinkenlights" })
+			{
+				Assert.False(FindEntry(room, id).IsUnlocked, id);
+			}
+			Assert.True(FindEntry(room, "firsttime").CheckStamp.activeSelf);
+			Assert.False(FindEntry(room, "doubleyourmoney").CheckStamp.activeSelf);
 		}
 
 		[Fact]
