@@ -6,6 +6,7 @@ using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Records;
 using Assets.Scripts.Tournaments;
+using Assets.Scripts.Utility;
 using log4net;
 
 /// <summary>
