@@ -24,13 +24,6 @@ namespace Assets.Scripts.Rules
 			QueryFunc = (comp, args) => GetSerialLastDigit(comp.Bomb) % 2 == 1
 		};
 
-		public static QueryableBombProperty SerialLastDigitEven = new QueryableBombProperty
-		{
-			Name = "serialLastDigitEven",
-			Text = "the last digit of the serial number is even",
-			QueryFunc = (comp, args) => GetSerialLastDigit(comp.Bomb) % 2 == 0
-		};
-
 		public static QueryableBombProperty MoreBatteriesThan = new QueryableBombProperty
 		{
 			Name = "moreBatteriesThan",
