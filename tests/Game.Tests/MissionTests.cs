@@ -139,6 +139,31 @@ namespace Game.Tests
 			Assert.False(FindEntry(room, "doubleyourmoney").CheckStamp.activeSelf);
 		}
 
+		/// <summary>
+		/// The binder turns to the next page and back; cancel leaves a detail page for its entry,
+		/// then puts the binder down.
+		/// </summary>
+		[Fact]
+		public void BinderPagesTurnAndCancelLeadsBackOut()
+		{
+			SetupRoom room = StartInSetupRoom(false);
+			MissionTableOfContentsPageManager pages = room.BombBinder.MissionTableOfContentsPageManager;
+			Interact(room.BombBinder.Selectable);
+			Interact(pages.CurrentToCPage.NextButton.GetComponent<Selectable>());
+			Assert.Equal(1, pages.GetCurrentPage());
+			Interact(pages.CurrentToCPage.PreviousButton.GetComponent<Selectable>());
+			Assert.Equal(0, pages.GetCurrentPage());
+
+			MissionTableOfContentsMissionEntry entry = FindEntry(room, MissionManager.GAME_OVERVIEW_MISSION_ID);
+			Interact(entry.Selectable);
+			Assert.True(room.BombBinder.TutorialDetailPage.gameObject.activeSelf);
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+			Assert.False(room.BombBinder.TutorialDetailPage.gameObject.activeSelf);
+			Assert.Same(entry.Selectable, KTInputManager.Instance.SelectableManager.GetCurrentSelectable());
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
+		}
+
 		[Fact]
 		public void FreeplayBombMatchesTheDeviceSettings()
 		{
