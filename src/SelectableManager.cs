@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.FloatingHolds;
 using Assets.Scripts.Props;
 using Assets.Scripts.Input;
 using JetBrains.Annotations;
@@ -423,9 +422,9 @@ public class SelectableManager : MonoBehaviour
             }
 
             currentFloatingHoldable.ActiveFace = face;
-            // Defocus runs with no rotation or position tween, so flipping faces does not animate
-            // the held object back.
-            currentFloatingHoldable.Defocus(rotatePosition: false, rotateRotation: false);
+            // Defocus runs without rotating the base object or the controls, so flipping faces does
+            // not turn the held object back.
+            currentFloatingHoldable.Defocus(rotateBaseObject: false, rotateControls: false);
         }
 
         
