@@ -40,7 +40,7 @@ public class DossierTitleMenuScreen : MenuScreen
 		this.MainMenu.transform.parent = this.BaseTrans;
 		this.MainMenu.transform.localScale = UnityEngine.Vector3.one;
 		// Opens straight onto the setup page when that is the menu's single entry.
-		this.MainMenu.PageToShowOnPickup = this.MainMenu.HasSingleEntry(MenuPageEnum.SetupMenu) ? MenuPageEnum.SetupMenu : MenuPageEnum.MainMenu;
+		this.MainMenu.PageToShowOnPickup = this.MainMenu.HasSingleEntry(MenuPageEnum.SetupMenu) ? MenuPageEnum.SetupMenu : MenuPageEnum.SetupMenu;
 		this.MainMenu.InTitleMenu = true;
 		this.MainMenu.ParentMenuManager = this.ParentMenuManager;
 		MenuAnimateInLocalScaleDefaultEase menuAnimateInLocalScaleDefaultEase = this.MainMenu.gameObject.AddComponent<MenuAnimateInLocalScaleDefaultEase>();

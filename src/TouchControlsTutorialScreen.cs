@@ -355,7 +355,7 @@ public class TouchControlsTutorialScreen : MenuScreen
 							TutorialController tutorialController = AbstractPlatformUtil.Instance.PlayerController.TutorialController;
 							if (tutorialController != null)
 							{
-								tutorialController.SetVisible(visible: false);
+								tutorialController.SetVisible(value: false);
 							}
 							SceneManager.Instance.UnlockState.SetCameraAnimationTarget(-1);
 							ParentMenuManager.TransitionToScreen(MenuManager.ScreenType.ControlsTutorialComplete, MenuManager.TransitionType.Swap, null);
@@ -456,7 +456,7 @@ public class TouchControlsTutorialScreen : MenuScreen
 		TutorialController tutorialController = AbstractPlatformUtil.Instance.PlayerController.TutorialController;
 		if (tutorialController != null)
 		{
-			tutorialController.SetVisible(visible: true);
+			tutorialController.SetVisible(value: true);
 		}
 		// Start is delayed 0.75 s; if paused by then, Resume starts it instead.
 		StartCoroutine(Util.PerformDelegateAfterDelayRoutine(0.75f, delegate
