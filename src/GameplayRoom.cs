@@ -18,6 +18,8 @@ public class GameplayRoom : Room
 
 	public CeilingLight CeilingLight;
 
+	public AlarmClock AlarmClock;
+
 	public MainMenu DossierMenuPrefab;
 
 	/// <summary>
@@ -68,9 +70,27 @@ public class GameplayRoom : Room
 		}
 	}
 
+	/// <summary>
+	/// A clock still ringing when the round ends is silenced.
+	/// </summary>
+	public override void OnRoundEnd()
+	{
+		if (AlarmClock != null && AlarmClock.IsOn)
+		{
+			AlarmClock.TurnOff();
+		}
+	}
+
 	protected virtual void PopulatePacingActions()
 	{
 		PacingActions.Clear();
+		if (AlarmClock != null)
+		{
+			PacingActions.Add(new PacingAction("Turn on Alarm Clock", PaceEvent.Idle_DoingWell)
+			{
+				Action = AlarmClock.TurnOn
+			});
+		}
 		if (CeilingLight != null)
 		{
 			PacingActions.Add(new PacingAction("Cut the lights", PaceEvent.Idle_DoingWell)
