@@ -1,6 +1,5 @@
 using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
-using log4net;
 using UnityEngine;
 
 /// <summary>
@@ -9,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class BombBinder : MonoBehaviour
 {
-	protected static ILog logger = LogManager.GetLogger(typeof(BombBinder));
-
 	public Selectable Selectable;
 	public BombBinderStamp StampPrefab;
 	public MissionTableOfContentsPageManager MissionTableOfContentsPageManager;

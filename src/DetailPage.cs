@@ -1,4 +1,3 @@
-using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
 using log4net;
 using TMPro;

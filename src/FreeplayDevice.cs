@@ -1,7 +1,7 @@
 using System;
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
-using Assets.Scripts;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Settings;
 using DarkTonic.MasterAudio;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.BombBinder;
-using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Progression;
 using log4net;
