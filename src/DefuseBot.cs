@@ -13,7 +13,6 @@ using Assets.Scripts.Missions;
 using Assets.Scripts.Platform;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Rules;
-using Assets.Scripts.Weather;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

@@ -9,7 +9,6 @@ using log4net;
 using Assets.Scripts.Platform;
 using Assets.Scripts.Settings;
 using Assets.Scripts.Records;
-using Assets.Scripts.Serialization;
 using Assets.Scripts.Stats;
 using Assets.Scripts.Services;
 using Assets.Scripts.Services.Leaderboard;
