@@ -1,0 +1,43 @@
+using Assets.Scripts.Missions;
+using System.Collections;
+using UnityEngine;
+
+namespace Assets.Scripts.AutomatedTesting.Solvers
+{
+    public class NeedyDischargeSolver : AbstractSolver
+    {
+        public NeedyDischargeSolver(DefuseBot bot) : base(bot, ComponentTypeEnum.NeedyCapacitor) { }
+
+        public override bool IsReadyToBeSolved(BombComponent component)
+        {
+            return ((NeedyComponent)component).State == NeedyComponent.NeedyStateEnum.Running;
+        }
+
+        public override bool CanBeInterrupted()
+        {
+            // The lever is held down until the capacitor is discharged.
+            return false;
+        }
+
+        /// <summary>
+        /// Holds the lever down until the capacitor's timer is back near full, then lets go.
+        /// </summary>
+        public override IEnumerator PerformSolveStep(BombComponent component)
+        {
+            NeedyDischargeComponent discharge = (NeedyDischargeComponent)component;
+            yield return defuseBot.ChangeToAndSelect(discharge.DischargeButton.GetComponent<Selectable>());
+            yield return defuseBot.SelectAndHold();
+            while (discharge.State == NeedyComponent.NeedyStateEnum.Running && discharge.TimeRemaining < discharge.CountdownTime - 1f)
+            {
+                yield return new WaitForEndOfFrame();
+            }
+            yield return defuseBot.ReleaseHeldSelection();
+        }
+
+        public override IEnumerator PerformStrikeStep(BombComponent component)
+        {
+            // Leaving the lever alone lets the capacitor overload when its timer runs out.
+            yield return null;
+        }
+    }
+}
