@@ -25,7 +25,8 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
         public override IEnumerator PerformSolveStep(BombComponent component)
         {
             NeedyDischargeComponent discharge = (NeedyDischargeComponent)component;
-            yield return defuseBot.ChangeToAndSelect(discharge.DischargeButton.GetComponent<Selectable>());
+            Selectable lever = discharge.DischargeButton.GetComponent<Selectable>();
+            yield return defuseBot.ChangeSelectionTo(lever.x, lever.y);
             yield return defuseBot.SelectAndHold();
             while (discharge.State == NeedyComponent.NeedyStateEnum.Running && discharge.TimeRemaining < discharge.CountdownTime - 1f)
             {
