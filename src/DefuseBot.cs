@@ -1286,14 +1286,24 @@ public class DefuseBot : MonoBehaviour
         yield return new WaitUntil(() => loadingManager.IsListeningForContinue);
     }
 
-    public IEnumerator TakeScreenshot(int renderWidth, int renderHeight, string customFilename = null, bool disableHighlights = true, bool allLanguages = false, Camera cameraToCopy = null, bool antialiasing = true)
+    public IEnumerator TakeScreenshot(int renderWidth, int renderHeight, string customFilename = null, bool disableHighlights = true, bool takeScreenshotsAllLanguages = false, Camera camPrefab = null, bool antialiasing = true, bool clearAlphaChannel = false, bool isPNG = true)
     {
         // The rect (0,0,1,1) is the full viewport in normalized coordinates.
-        yield return this.TakeScreenshot(new Rect(0, 0, 1, 1), renderWidth, renderHeight, customFilename, disableHighlights, allLanguages, cameraToCopy, antialiasing);
+        yield return this.TakeScreenshot(new Rect(0, 0, 1, 1), renderWidth, renderHeight, customFilename, disableHighlights, takeScreenshotsAllLanguages, camPrefab, antialiasing, clearAlphaChannel, isPNG);
     }
 
-    public IEnumerator TakeScreenshot(Rect viewRect, int renderWidth, int renderHeight, string customFilename = null, bool disableHighlights = true, bool allLanguages = false, Camera cameraToCopy = null, bool antialiasing = true)
+    public IEnumerator TakeScreenshot(Rect viewRect, int renderWidth, int renderHeight, string customFilename = null, bool disableHighlights = true, bool takeScreenshotsAllLanguages = false, Camera camPrefab = null, bool antialiasing = true, bool clearAlphaChannel = false, bool isPNG = true)
     {
+        bool allLanguages = takeScreenshotsAllLanguages;
+        Camera cameraToCopy = camPrefab;
+        bool prevTransparentBackground = this.ScreenshotCapture.TransparentBackground;
+        DefuseBotScreenshotCapture.ImageTypeEnum prevImageType = this.ScreenshotCapture.ImageType;
+        this.ScreenshotCapture.TransparentBackground &= !clearAlphaChannel;
+        if (!isPNG)
+        {
+            this.ScreenshotCapture.ImageType = DefuseBotScreenshotCapture.ImageTypeEnum.JPEG;
+        }
+
         // The overlay flag is restored after capture. An exception in between would leave it off.
         bool prevDrawOnGUI = TestManager.Instance.DrawOnGUI;
 
@@ -1332,6 +1342,8 @@ public class DefuseBot : MonoBehaviour
 
         // re-enable overlays
         TestManager.Instance.DrawOnGUI = prevDrawOnGUI;
+        this.ScreenshotCapture.TransparentBackground = prevTransparentBackground;
+        this.ScreenshotCapture.ImageType = prevImageType;
     }
 
     protected void VerifyState(SceneManager.State expectedState)

@@ -29,7 +29,7 @@ namespace Assets.Scripts.AutomatedTesting.TestFixtures
             // Skip Title
             yield return new WaitUntil(() => FindObjectOfType<LoadingManager>().IsListeningForContinue);
             yield return defuseBot.ProgressPastTitleScreen();
-            yield return defuseBot.HandleModWarningScreen();
+            yield return defuseBot.HandleModWarningScreen(true);
             yield return defuseBot.WaitForState(SceneManager.State.Unlock);
 
             // Handle game overview
