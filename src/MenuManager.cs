@@ -4,11 +4,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Props;
-using Assets.Scripts.State;
 using Assets.Scripts.UI;
 using Assets.Scripts.Records;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Pools;
 
 /// <summary>
 /// Keeps a stack of menu screens. The top screen is at depth 0 and sits in front, while deeper
