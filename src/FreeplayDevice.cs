@@ -1,7 +1,7 @@
 using System;
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
-using Assets.Scripts;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Settings;
 using DarkTonic.MasterAudio;
@@ -51,14 +51,14 @@ public class FreeplayDevice : MonoBehaviour
 		ModuleCountIncrement.OnInteract += () => ChangeModuleCount(1);
 		ModuleCountDecrement.OnInteract += () => ChangeModuleCount(-1);
 		StartButton.OnInteract += StartFreeplay;
+		NeedyToggle.OnToggle += state => CurrentSettings.HasNeedy = state;
+		HardcoreToggle.OnToggle += state => CurrentSettings.IsHardCore = state;
 	}
 
 	void Start()
 	{
 		NeedyToggle.SetInitialState(CurrentSettings.HasNeedy);
 		HardcoreToggle.SetInitialState(CurrentSettings.IsHardCore);
-		NeedyToggle.OnToggle += state => CurrentSettings.HasNeedy = state;
-		HardcoreToggle.OnToggle += state => CurrentSettings.IsHardCore = state;
 		UpdateDisplay();
 	}
 
