@@ -17,9 +17,10 @@ namespace Game.Tests
 	{
 		/// <summary>
 		/// Starts the program, records the first-time screens as done (as the unlock screens would),
-		/// continues past the title and waits in the setup room.
+		/// for freeplay a game already started, and the missions given as beaten; continues past the
+		/// title and waits in the setup room.
 		/// </summary>
-		private static SetupRoom StartInSetupRoom()
+		private static SetupRoom StartInSetupRoom(bool hasStartedAGame, params string[] beatenMissions)
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -29,6 +30,14 @@ namespace Game.Tests
 			ProgressionManager.Instance.RecordHasWatchedGameOverview();
 			ProgressionManager.Instance.RecordCompletedControlsTutorial();
 			ProgressionManager.Instance.RecordUnlockedBombClass(RuleManager.Instance.GetManualVersion());
+			if (hasStartedAGame)
+			{
+				ProgressionManager.Instance.RecordStartedAGame();
+			}
+			foreach (string missionID in beatenMissions)
+			{
+				ProgressionManager.Instance.RecordBeatMission(missionID);
+			}
 
 			Input.SetKey(KeyCode.Space, true);
 			Headless.Step();
@@ -53,7 +62,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A freeplay bomb of 30 s, 5 modules with a needy one, hardcore, set with the device's buttons.
+		/// A freeplay bomb of 30 s, 5 modules with a needy one, hardcore, set with the device's buttons
+		/// (the device keeps the last settings, so each is stepped until it matches).
 		/// </summary>
 		private static Bomb StartFreeplay(FreeplayDevice device)
 		{
@@ -62,10 +72,18 @@ namespace Game.Tests
 			{
 				Interact(device.TimeDecrement);
 			}
-			Interact(device.ModuleCountIncrement);
-			Interact(device.ModuleCountIncrement);
-			Interact(device.NeedyToggle.GetComponent<Selectable>());
-			Interact(device.HardcoreToggle.GetComponent<Selectable>());
+			while (device.CurrentSettings.ModuleCount != 5)
+			{
+				Interact(device.CurrentSettings.ModuleCount < 5 ? device.ModuleCountIncrement : device.ModuleCountDecrement);
+			}
+			if (!device.CurrentSettings.HasNeedy)
+			{
+				Interact(device.NeedyToggle.GetComponent<Selectable>());
+			}
+			if (!device.CurrentSettings.IsHardCore)
+			{
+				Interact(device.HardcoreToggle.GetComponent<Selectable>());
+			}
 			Interact(device.StartButton);
 			return WaitForBomb();
 		}
@@ -73,7 +91,7 @@ namespace Game.Tests
 		[Fact]
 		public void BinderStartsTheFirstMissionWithItsBomb()
 		{
-			SetupRoom room = StartInSetupRoom();
+			SetupRoom room = StartInSetupRoom(false);
 			BombBinder binder = room.BombBinder;
 			Interact(binder.Selectable);
 
@@ -92,10 +110,64 @@ namespace Game.Tests
 			Assert.Equal(mission.GeneratorSetting.TimeLimit, bomb.GetTimer().TimeRemaining, 0);
 		}
 
+		private static MissionTableOfContentsMissionEntry FindEntry(SetupRoom room, string missionID)
+		{
+			int tocIndex, pageIndex;
+			MissionTableOfContentsMissionEntry entry;
+			Assert.True(room.BombBinder.MissionTableOfContentsPageManager.FindMissionInBinder(missionID, out tocIndex, out pageIndex, out entry), missionID);
+			return entry;
+		}
+
+		/// <summary>
+		/// With the first two missions beaten the second section opens and the third stays
+		/// redacted, as the game's save-file fixture expects; beaten missions carry the check stamp.
+		/// </summary>
+		[Fact]
+		public void SectionsOpenAsMissionsAreBeaten()
+		{
+			SetupRoom room = StartInSetupRoom(false, "firsttime", "somethingoldsomethingnew");
+
+			foreach (string id in new[] { "firsttime", "somethingoldsomethingnew", "doubleyourmoney", "pickupthepace", "onestepup" })
+			{
+				Assert.True(FindEntry(room, id).IsUnlocked, id);
+			}
+			foreach (string id in new[] { "ahiddenmessage", "asmallwrinkle", "wireseverywhere", "pickupthepacefour", "blinkenlights" })
+			{
+				Assert.False(FindEntry(room, id).IsUnlocked, id);
+			}
+			Assert.True(FindEntry(room, "firsttime").CheckStamp.activeSelf);
+			Assert.False(FindEntry(room, "doubleyourmoney").CheckStamp.activeSelf);
+		}
+
+		/// <summary>
+		/// The binder turns to the next page and back; cancel leaves a detail page for its entry,
+		/// then puts the binder down.
+		/// </summary>
+		[Fact]
+		public void BinderPagesTurnAndCancelLeadsBackOut()
+		{
+			SetupRoom room = StartInSetupRoom(false);
+			MissionTableOfContentsPageManager pages = room.BombBinder.MissionTableOfContentsPageManager;
+			Interact(room.BombBinder.Selectable);
+			Interact(pages.CurrentToCPage.NextButton.GetComponent<Selectable>());
+			Assert.Equal(1, pages.GetCurrentPage());
+			Interact(pages.CurrentToCPage.PreviousButton.GetComponent<Selectable>());
+			Assert.Equal(0, pages.GetCurrentPage());
+
+			MissionTableOfContentsMissionEntry entry = FindEntry(room, MissionManager.GAME_OVERVIEW_MISSION_ID);
+			Interact(entry.Selectable);
+			Assert.True(room.BombBinder.TutorialDetailPage.gameObject.activeSelf);
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+			Assert.False(room.BombBinder.TutorialDetailPage.gameObject.activeSelf);
+			Assert.Same(entry.Selectable, KTInputManager.Instance.SelectableManager.GetCurrentSelectable());
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
+		}
+
 		[Fact]
 		public void FreeplayBombMatchesTheDeviceSettings()
 		{
-			Bomb bomb = StartFreeplay(StartInSetupRoom().FreeplayDevice);
+			Bomb bomb = StartFreeplay(StartInSetupRoom(true).FreeplayDevice);
 
 			Assert.Equal(5, bomb.BombComponents.Count);
 			Assert.Single(bomb.BombComponents, c => c.GetComponent<NeedyComponent>() != null);
@@ -106,7 +178,7 @@ namespace Game.Tests
 		[Fact]
 		public void ResultsPageShowsTheRoundAndContinueReturnsToSetup()
 		{
-			StartFreeplay(StartInSetupRoom().FreeplayDevice);
+			StartFreeplay(StartInSetupRoom(true).FreeplayDevice);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.PostGame, 60f));
 
 			ResultFreeplayRecordPage page = SceneManager.Instance.PostGameState.FreeplayExplodedPage as ResultFreeplayRecordPage;
