@@ -1,0 +1,30 @@
+using TMPro;
+using Assets.Scripts.Mods;
+
+/// <summary>
+/// One mod's title, author, version and description.
+/// </summary>
+public class ModDetailScreen : MenuScreen
+{
+	public TextMeshPro TitleText;
+	public TextMeshPro DescriptionText;
+	public Selectable BackButton;
+	public ModInfo Mod;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		BackButton.OnInteract = delegate
+		{
+			ParentMenuManager.PopScreen();
+			return true;
+		};
+	}
+
+	public override void Load()
+	{
+		base.Load();
+		TitleText.text = Mod.Title;
+		DescriptionText.text = string.Format("{0} {1}\n{2}", Mod.Author, Mod.Version, Mod.Description);
+	}
+}

@@ -1,0 +1,27 @@
+using TMPro;
+
+/// <summary>
+/// Tells where mods and their manuals go: each mod's folder under the mods folder, manuals in its
+/// Manual folder.
+/// </summary>
+public class ModManagerManualInstructionScreen : MenuScreen
+{
+	public TextMeshPro PathText;
+	public Selectable BackButton;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		BackButton.OnInteract = delegate
+		{
+			ParentMenuManager.PopScreen();
+			return true;
+		};
+	}
+
+	public override void Load()
+	{
+		base.Load();
+		PathText.text = ModManager.ModsFolderPath;
+	}
+}

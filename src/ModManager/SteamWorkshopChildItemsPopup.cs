@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.IO;
+using Assets.Scripts.Mods;
+
+/// <summary>
+/// What one mod's folder holds: its assemblies and bundles.
+/// </summary>
+public class SteamWorkshopChildItemsPopup : MenuScreen
+{
+	public Selectable BackButton;
+	public ModInfo Item;
+	public List<string> ChildItems = new List<string>();
+
+	protected override void Awake()
+	{
+		base.Awake();
+		BackButton.OnInteract = delegate
+		{
+			ParentMenuManager.PopScreen();
+			return true;
+		};
+	}
+
+	public override void Load()
+	{
+		base.Load();
+		ChildItems.Clear();
+		foreach (string path in Directory.GetFiles(Item.FilePath))
+		{
+			string extension = Path.GetExtension(path).ToLowerInvariant();
+			if (extension == ".dll" || extension == ".bundle")
+			{
+				ChildItems.Add(Path.GetFileName(path));
+			}
+		}
+	}
+}
