@@ -20,25 +20,12 @@ public class GameplayRoom : Room
 
 	public AlarmClock AlarmClock;
 
-	public MainMenu DossierMenuPrefab;
-
 	/// <summary>
 	/// A casing the bomb generator uses instead of its own; null for the default one.
 	/// </summary>
 	public GameObject BombPrefabOverride;
 
 	public List<PacingAction> PacingActions = new List<PacingAction>();
-
-	/// <summary>
-	/// The dossier menu lies at its spawn point, a child of the room's selection grid.
-	/// </summary>
-	protected void Awake()
-	{
-		MainMenu = Instantiate(DossierMenuPrefab, DossierSpawn.transform.position, DossierSpawn.transform.rotation);
-		MainMenu.transform.parent = transform;
-		MainMenu.Selectable.Parent = GetComponent<Selectable>();
-		MainMenu.FloatingHoldable.HoldableTarget = DossierSpawn.HoldableTarget;
-	}
 
 	public void CombineStaticBatches()
 	{
