@@ -252,7 +252,33 @@ namespace UnityEngine
 				Debug.LogException(e.InnerException ?? e, c);
 			}
 			c.m_GameObject = go;
+			EmptySerializedCollections(c);
 			return c;
+		}
+
+		/// <summary>
+		/// Unity's serializer gives a script's serialized arrays and lists an empty value, never null.
+		/// </summary>
+		private static void EmptySerializedCollections(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null)
+					{
+						continue;
+					}
+					if (f.FieldType.IsArray)
+					{
+						f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					}
+					else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						f.SetValue(c, Activator.CreateInstance(f.FieldType));
+					}
+				}
+			}
 		}
 
 		private static Component ReplaceTransform(GameObject go, Type type)
