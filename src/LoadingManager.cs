@@ -69,6 +69,10 @@ public class LoadingManager : MonoBehaviour
 		{
 			DontDestroyOnLoad(Instantiate(Resources.Load<GameObject>("All/Prefabs/KTInputManager")));
 		}
+		if (MusicManager.Instance == null)
+		{
+			Instantiate(Resources.Load<GameObject>("All/Prefabs/MusicManager"));
+		}
 		KTInputManager.Instance.SetPlayerController(AbstractPlatformUtil.Instance.PlayerController);
 		AbstractPlatformUtil.Instance.PlayerController.FloatingHoldableTargetTransform.Initialize();
 		KTInputManager.Instance.SetControlType(ControlType.Gamepad);

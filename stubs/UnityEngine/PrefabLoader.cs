@@ -299,7 +299,8 @@ namespace UnityEngine
 			}
 			if (tok is JObject && (target.IsValueType || target.IsClass))
 			{
-				object instance = Activator.CreateInstance(target, true);
+				// Like Unity's serializer, a class without a parameterless constructor is made without one.
+				object instance = target.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || target.IsValueType ? Activator.CreateInstance(target, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(target);
 				SetFields(instance, (JObject)tok, ctx);
 				return instance;
 			}

@@ -1,0 +1,107 @@
+using System.IO;
+using Assets.Scripts.Input;
+using Assets.Scripts.Progression;
+using Assets.Scripts.Rules;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The program from its first scene: the title, then the unlock screens of a first start, walked
+	/// with the game's virtual gamepad bound as DefuseBot binds it.
+	/// </summary>
+	public class MenuTests
+	{
+		private DefuserActions actions;
+		private KTVirtualGamepadDevice pad;
+
+		private void StartToTitle()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			GameScenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
+			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
+			actions = new DefuserActions();
+			actions.ChangeSelectionLeft.AddDefaultBinding(InControl.InputControlType.DPadLeft);
+			actions.ChangeSelectionUp.AddDefaultBinding(InControl.InputControlType.DPadUp);
+			actions.ChangeSelectionRight.AddDefaultBinding(InControl.InputControlType.DPadRight);
+			actions.ChangeSelectionDown.AddDefaultBinding(InControl.InputControlType.DPadDown);
+			actions.Select.AddDefaultBinding(InControl.InputControlType.Action1);
+			actions.Deselect.AddDefaultBinding(InControl.InputControlType.Action2);
+			pad = new KTVirtualGamepadDevice();
+			InControl.InputManager.AttachDevice(pad);
+			KTInputManager.Instance.SetCurrentDevice(pad);
+		}
+
+		private void Press(InControl.PlayerAction action)
+		{
+			pad.DoAction(action, false);
+			Headless.RunFrames(3);
+		}
+
+		/// <summary>
+		/// Steps the selection to target with the d-pad, then presses Select on it.
+		/// </summary>
+		private void Choose(Selectable target)
+		{
+			for (int i = 0; i < 20 && KTInputManager.Instance.GetCurrentSelectable() != target; i++)
+			{
+				Selectable current = KTInputManager.Instance.GetCurrentSelectable();
+				if (current.y < target.y) Press(actions.ChangeSelectionDown);
+				else if (current.y > target.y) Press(actions.ChangeSelectionUp);
+				else if (current.x < target.x) Press(actions.ChangeSelectionRight);
+				else Press(actions.ChangeSelectionLeft);
+			}
+			Assert.Same(target, KTInputManager.Instance.GetCurrentSelectable());
+			Press(actions.Select);
+		}
+
+		private T WaitForScreen<T>() where T : MenuScreen
+		{
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is T && KTInputManager.Instance.GetCurrentSelectable() != null && KTInputManager.Instance.GetCurrentSelectable().Parent == MenuManager.Instance.CurrentScreen.GetComponent<Selectable>(), 20f), "waiting for " + typeof(T).Name);
+			return (T)MenuManager.Instance.CurrentScreen;
+		}
+
+		private void EnterCode(VerificationScreen screen, string code)
+		{
+			Selectable[] keys = screen.GetComponent<Selectable>().Children;
+			foreach (char c in code)
+			{
+				int digit = c - '0';
+				// Digits 1-9 fill three rows of a four-column keypad; 0 sits at 13.
+				int slot = digit == 0 ? 13 : (digit - 1) / 3 * 4 + (digit - 1) % 3;
+				Choose(keys[slot]);
+			}
+			Choose(keys[15]);
+			Headless.RunFrames(5);
+		}
+
+		[Fact]
+		public void FirstStartShowsTheOverviewThenTheLockCodeUnlocksOnlyWithTheManualsCode()
+		{
+			StartToTitle();
+			Press(actions.Select);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Unlock, 20f));
+
+			LearnMoreScreenNonVR overview = WaitForScreen<LearnMoreScreenNonVR>();
+			for (int page = 0; page < overview.PanelsTablet.Length; page++)
+			{
+				Choose(overview.NextButton.GetComponent<Selectable>());
+			}
+			Assert.True(ProgressionManager.Instance.HasWatchedGameOverview());
+
+			VerificationScreen verification = WaitForScreen<VerificationScreen>();
+			string code = RuleManager.Instance.CurrentRules.ManualMetaData.LockCode;
+			string wrong = (code[0] == '9' ? "1" : "9") + code.Substring(1);
+			EnterCode(verification, wrong);
+			Assert.False(ProgressionManager.Instance.HasUnlockedCurrentBombClass());
+			Assert.Equal(string.Empty, verification.Digits[0].text);
+
+			EnterCode(verification, code);
+			Assert.True(Headless.RunUntil(() => ProgressionManager.Instance.HasUnlockedCurrentBombClass(), 5f));
+			WaitForScreen<ControlsTutorialIntro>();
+		}
+	}
+}
