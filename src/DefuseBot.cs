@@ -1,5 +1,4 @@
 using InControl;
-using KMPuzzle.ScriptableObjects;
 using log4net;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using KMHelper;
 using TMPro;
 using Assets.Scripts.Records;
 using Assets.Scripts.Missions;

@@ -1,5 +1,4 @@
 using System.Collections;
-using KMHelper;
 using UnityEngine;
 using Assets.Scripts;
 using Assets.Scripts.Services;

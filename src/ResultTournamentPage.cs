@@ -1,6 +1,5 @@
 using System.Collections;
 using DarkTonic.MasterAudio;
-using KMHelper;
 using UnityEngine;
 using Assets.Scripts.Input;
 using Assets.Scripts.Missions;

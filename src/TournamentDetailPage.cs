@@ -1,5 +1,4 @@
 using DarkTonic.MasterAudio;
-using KMHelper;
 using System;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.IO;
 using DarkTonic.MasterAudio;
-using KMHelper;
 using UnityEngine;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Platform;

@@ -1,4 +1,3 @@
-using KMFramework;
 
 using System;
 using System.Collections;
