@@ -109,7 +109,8 @@ namespace Assets.Scripts.Records
 
 		/// <summary>
 		/// Closes the current round: a defusal with more time left than the mission's best record
-		/// becomes the new best. The current record stays readable for the results.
+		/// becomes the new best, and a running tournament scores it for the team whose turn it is. The
+		/// current record stays readable for the results.
 		/// </summary>
 		public void FinalizeRound()
 		{
@@ -126,6 +127,7 @@ namespace Assets.Scripts.Records
 					saveData.BestRecords.Add(currentRecord);
 				}
 			}
+			Tournaments.TournamentManager.Instance.RecordGameResult(currentRecord);
 		}
 
 		/// <summary>

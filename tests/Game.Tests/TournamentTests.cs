@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.IO;
+using Assets.Scripts.Missions;
+using Assets.Scripts.Records;
+using Assets.Scripts.Tournaments;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TournamentTests
+	{
+		/// <summary>
+		/// Ends a turn as the game does: the round's record is closed (PostGameState), then the
+		/// results page's dismissal starts the next turn (ResultTournamentPage).
+		/// </summary>
+		private static void PlayTurn(GameResultEnum result, float timeElapsed)
+		{
+			Tournament tournament = TournamentManager.Instance.CurrentTournament;
+			RecordManager.Instance.StartNewRound(MissionManager.Instance.GetMission(tournament.Settings.MissionID), null, null);
+			RecordManager.Instance.SetResult(result, timeElapsed, timeElapsed);
+			RecordManager.Instance.FinalizeRound();
+			tournament.StartNextTurn();
+		}
+
+		[Fact]
+		public void TeamsTakeTurnsOnTheRoundsSeedAndScoreTheTimeLeft()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			RecordManager.Instance.Initialize();
+			MissionManager.Instance.Initialize();
+			TournamentManager.Instance.CurrentTournament = new Tournament(new TournamentSettings() { TeamNames = new List<string>() { "Red", "Blue" }, NumRounds = 2, Seed = 7 });
+			Tournament tournament = TournamentManager.Instance.CurrentTournament;
+			Assert.False(TournamentManager.Instance.IsRunningTournament());
+			tournament.Start();
+			int firstSeed = tournament.CurrentRound.GetSeed();
+			float timeLimit = MissionManager.Instance.GetMission(tournament.Settings.MissionID).GeneratorSetting.TimeLimit;
+
+			PlayTurn(GameResultEnum.Defused, timeLimit - 100.5f);
+			Assert.Equal("Blue", tournament.CurrentRound.CurrentTeam.Name);
+			Assert.Equal(firstSeed, tournament.CurrentRound.GetSeed());
+			PlayTurn(GameResultEnum.ExplodedDueToStrikes, 30f);
+
+			Assert.Equal(100, tournament.Teams[0].TotalScore);
+			Assert.Equal(0, tournament.Teams[1].TotalScore);
+			Assert.Equal(2, tournament.CurrentRoundDisplayNum);
+			Assert.Equal("Red", tournament.CurrentRound.CurrentTeam.Name);
+			Assert.True(TournamentManager.Instance.IsActive);
+		}
+
+		[Fact]
+		public void ATiedLeadPlaysATieBreakerBetweenTheLeaders()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			RecordManager.Instance.Initialize();
+			MissionManager.Instance.Initialize();
+			TournamentManager.Instance.CurrentTournament = new Tournament(new TournamentSettings() { TeamNames = new List<string>() { "Red", "Blue", "Green" }, NumRounds = 1 });
+			Tournament tournament = TournamentManager.Instance.CurrentTournament;
+			tournament.Start();
+			float timeLimit = MissionManager.Instance.GetMission(tournament.Settings.MissionID).GeneratorSetting.TimeLimit;
+
+			PlayTurn(GameResultEnum.Defused, timeLimit - 50f);
+			PlayTurn(GameResultEnum.Defused, timeLimit - 50f);
+			PlayTurn(GameResultEnum.ExplodedDueToTime, timeLimit);
+
+			Assert.True(tournament.IsTieBreaker);
+			Assert.Equal(new List<string>() { "Red", "Blue" }, tournament.CurrentRound.Teams.ConvertAll(team => team.Name));
+			PlayTurn(GameResultEnum.Defused, timeLimit - 10f);
+			PlayTurn(GameResultEnum.Defused, timeLimit - 20f);
+
+			Assert.True(tournament.IsComplete);
+			Assert.False(TournamentManager.Instance.IsRunningTournament());
+			Assert.Equal(70, tournament.Teams[1].TotalScore);
+		}
+	}
+}
