@@ -1,16 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The mod brochure in the setup room; picking it up opens the mod manager.
+/// The mod brochure in the setup room; once it is picked up, the mod manager opens.
 /// </summary>
 public class ModManagerHoldable : MonoBehaviour
 {
 	protected void Awake()
 	{
-		GetComponent<Selectable>().OnInteract = delegate
+		GetComponent<FloatingHoldable>().OnHoldComplete += delegate
 		{
 			SceneManager.Instance.EnterModManagerStateFromSetup();
-			return true;
 		};
 	}
 }

@@ -59,7 +59,9 @@ public class ModManagerState : MonoBehaviour
 		}
 		else
 		{
-			ExitTransition();
+			// Nothing to show: straight on to the setup room.
+			ExitState();
+			SceneManager.Instance.EnterSetupState();
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using TMPro;
 using Assets.Scripts.Mods;
 
@@ -21,10 +22,13 @@ public class ModDetailScreen : MenuScreen
 		};
 	}
 
-	public override void Load()
+	/// <summary>
+	/// Filled on entering: the screen is loaded before the caller sets what it shows.
+	/// </summary>
+	public override void EnterScreen(Action onComplete)
 	{
-		base.Load();
 		TitleText.text = Mod.Title;
 		DescriptionText.text = string.Format("{0} {1}\n{2}", Mod.Author, Mod.Version, Mod.Description);
+		base.EnterScreen(onComplete);
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using TMPro;
 
 /// <summary>
@@ -19,9 +20,12 @@ public class ModManagerErrorScreen : MenuScreen
 		};
 	}
 
-	public override void Load()
+	/// <summary>
+	/// Filled on entering: the screen is loaded before the caller sets what it shows.
+	/// </summary>
+	public override void EnterScreen(Action onComplete)
 	{
-		base.Load();
 		MessageText.text = Message;
+		base.EnterScreen(onComplete);
 	}
 }

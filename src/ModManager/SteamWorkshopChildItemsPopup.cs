@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Mods;
@@ -21,9 +22,11 @@ public class SteamWorkshopChildItemsPopup : MenuScreen
 		};
 	}
 
-	public override void Load()
+	/// <summary>
+	/// Filled on entering: the screen is loaded before the caller sets what it shows.
+	/// </summary>
+	public override void EnterScreen(Action onComplete)
 	{
-		base.Load();
 		ChildItems.Clear();
 		foreach (string path in Directory.GetFiles(Item.FilePath))
 		{
@@ -33,5 +36,6 @@ public class SteamWorkshopChildItemsPopup : MenuScreen
 				ChildItems.Add(Path.GetFileName(path));
 			}
 		}
+		base.EnterScreen(onComplete);
 	}
 }
