@@ -42,6 +42,15 @@ public class MissionTableOfContentsPageManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The pages are built while the binder is awake, so a binder that the setup room then hides
+	/// (tournament play) still has them.
+	/// </summary>
+	private void Awake()
+	{
+		Init(false);
+	}
+
+	/// <summary>
 	/// Builds the pages; with forceRebuild false, pages already built are kept.
 	/// </summary>
 	public void Init(bool forceRebuild)

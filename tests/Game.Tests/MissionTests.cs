@@ -20,7 +20,7 @@ namespace Game.Tests
 		/// for freeplay a game already started, and the missions given as beaten; continues past the
 		/// title and waits in the setup room.
 		/// </summary>
-		private static SetupRoom StartInSetupRoom(bool hasStartedAGame, params string[] beatenMissions)
+		internal static SetupRoom StartInSetupRoom(bool hasStartedAGame, params string[] beatenMissions)
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -47,14 +47,14 @@ namespace Game.Tests
 			return Object.FindObjectOfType<SetupRoom>();
 		}
 
-		private static void Interact(Selectable selectable)
+		internal static void Interact(Selectable selectable)
 		{
 			KTInputManager.Instance.SelectableManager.Select(selectable, true);
 			KTInputManager.Instance.SelectableManager.HandleInteract();
 			Headless.RunFrames(2);
 		}
 
-		private static Bomb WaitForBomb()
+		internal static Bomb WaitForBomb()
 		{
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay && SceneManager.Instance.GameplayState.Bomb != null, 30f));
 			Assert.Equal("gameplayScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -74,5 +74,26 @@ namespace Game.Tests
 			Assert.False(TournamentManager.Instance.IsRunningTournament());
 			Assert.Equal(70, tournament.Teams[1].TotalScore);
 		}
+
+		[Fact]
+		public void TheSetupRoomsWhiteboardStartsTheTurnsSeededBomb()
+		{
+			Tournament tournament = new Tournament(new TournamentSettings() { TeamNames = new List<string>() { "Red", "Blue" }, NumRounds = 1, Seed = 3 });
+			TournamentManager.Instance.CurrentTournament = tournament;
+			tournament.Start();
+			try
+			{
+				SetupRoom room = MissionTests.StartInSetupRoom(false);
+				Assert.True(room.TournamentWhiteboard.gameObject.activeInHierarchy);
+				Assert.False(room.BombBinder.gameObject.activeSelf);
+
+				MissionTests.Interact(room.TournamentWhiteboard.TournamentDetailPage.StartButton);
+				Assert.Equal(tournament.CurrentRound.GetSeed(), MissionTests.WaitForBomb().Seed);
+			}
+			finally
+			{
+				TournamentManager.Instance.CurrentTournament = null;
+			}
+		}
 	}
 }
