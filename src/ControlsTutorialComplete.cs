@@ -42,6 +42,6 @@ public class ControlsTutorialComplete : MenuScreen
 		ProgressionManager.Instance.RecordBeatMission(MissionManager.CONTROLS_TUTORIAL_MISSION_ID);
 		ReleaseSelection();
 		SceneManager.Instance.UnlockState.ExitTransition();
-		return true;
+		return false;
 	}
 }

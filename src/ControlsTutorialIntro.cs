@@ -37,6 +37,6 @@ public class ControlsTutorialIntro : MenuScreen
 		MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed", ContinueButton.transform, 1f, null, 0f, null);
 		ReleaseSelection();
 		ParentMenuManager.TransitionToScreen(MenuManager.ScreenType.ControlsTutorialScreen, MenuManager.TransitionType.Swap, null);
-		return true;
+		return false;
 	}
 }

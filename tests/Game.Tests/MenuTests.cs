@@ -30,6 +30,7 @@ namespace Game.Tests
 			actions.ChangeSelectionDown.AddDefaultBinding(InControl.InputControlType.DPadDown);
 			actions.Select.AddDefaultBinding(InControl.InputControlType.Action1);
 			actions.Deselect.AddDefaultBinding(InControl.InputControlType.Action2);
+			actions.RotateLeft.AddDefaultBinding(InControl.InputControlType.RightStickLeft);
 			pad = new KTVirtualGamepadDevice();
 			InControl.InputManager.AttachDevice(pad);
 			KTInputManager.Instance.SetCurrentDevice(pad);
@@ -79,7 +80,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FirstStartShowsTheOverviewThenTheLockCodeUnlocksOnlyWithTheManualsCode()
+		public void FirstStartWalksTheOverviewTheLockCodeAndTheControlsTutorialToTheSetupRoom()
 		{
 			StartToTitle();
 			Press(actions.Select);
@@ -101,7 +102,39 @@ namespace Game.Tests
 
 			EnterCode(verification, code);
 			Assert.True(Headless.RunUntil(() => ProgressionManager.Instance.HasUnlockedCurrentBombClass(), 5f));
-			WaitForScreen<ControlsTutorialIntro>();
+			ControlsTutorialIntro intro = WaitForScreen<ControlsTutorialIntro>();
+			Choose(intro.ContinueButton);
+
+			ControlsTutorialScreen tutorial = WaitForScreen<ControlsTutorialScreen>();
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.SelectBomb, 5f));
+			Choose(tutorial.Bomb1);
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.CutWire, 5f));
+			TutorialWireSetComponent wires = tutorial.Bomb1.GetComponentInChildren<TutorialWireSetComponent>();
+			Headless.RunFor(1f);
+			Choose(wires.GetComponent<Selectable>());
+			Choose(wires.wires[2].GetComponent<Selectable>());
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState >= ControlsTutorialScreen.State.SelectNewBombA, 5f));
+			Press(actions.Deselect);
+			Press(actions.Deselect);
+			Headless.RunFor(1f);
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState >= ControlsTutorialScreen.State.SelectNewBombB, 5f));
+			Choose(tutorial.Bomb2);
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.PressButton, 5f));
+			Headless.RunFor(1f);
+			TutorialButtonComponent button = tutorial.Bomb2.GetComponentInChildren<TutorialButtonComponent>();
+			Choose(button.GetComponent<Selectable>());
+			Choose(button.button.GetComponent<Selectable>());
+			Headless.RunFor(1f);
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.Rotate, 5f));
+			pad.DoAction(actions.RotateLeft, true);
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.DeselectAndFinish, 10f));
+			pad.ClearAction(actions.RotateLeft);
+			Press(actions.Deselect);
+			Press(actions.Deselect);
+			ControlsTutorialComplete complete = WaitForScreen<ControlsTutorialComplete>();
+			Choose(complete.ContinueButton);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.Setup, 10f));
+			Assert.True(ProgressionManager.Instance.HasCompletedControlsTutorial());
 		}
 	}
 }
