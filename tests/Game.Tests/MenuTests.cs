@@ -79,6 +79,10 @@ namespace Game.Tests
 			Headless.RunFrames(5);
 		}
 
+		/// <summary>
+		/// A first start from the title through the overview, a wrong then the right lock code and the
+		/// controls tutorial, to the setup room.
+		/// </summary>
 		[Fact]
 		public void FirstStartWalksTheOverviewTheLockCodeAndTheControlsTutorialToTheSetupRoom()
 		{
