@@ -18,7 +18,7 @@ public class GameplayRoom : Room
 
 	public CeilingLight CeilingLight;
 
-	public MainMenu DossierMenuPrefab;
+	public AlarmClock AlarmClock;
 
 	/// <summary>
 	/// A casing the bomb generator uses instead of its own; null for the default one.
@@ -26,17 +26,6 @@ public class GameplayRoom : Room
 	public GameObject BombPrefabOverride;
 
 	public List<PacingAction> PacingActions = new List<PacingAction>();
-
-	/// <summary>
-	/// The dossier menu lies at its spawn point, a child of the room's selection grid.
-	/// </summary>
-	protected void Awake()
-	{
-		MainMenu = Instantiate(DossierMenuPrefab, DossierSpawn.transform.position, DossierSpawn.transform.rotation);
-		MainMenu.transform.parent = transform;
-		MainMenu.Selectable.Parent = GetComponent<Selectable>();
-		MainMenu.FloatingHoldable.HoldableTarget = DossierSpawn.HoldableTarget;
-	}
 
 	public void CombineStaticBatches()
 	{
@@ -68,9 +57,27 @@ public class GameplayRoom : Room
 		}
 	}
 
+	/// <summary>
+	/// A clock still ringing when the round ends is silenced.
+	/// </summary>
+	public override void OnRoundEnd()
+	{
+		if (AlarmClock != null && AlarmClock.IsOn)
+		{
+			AlarmClock.TurnOff();
+		}
+	}
+
 	protected virtual void PopulatePacingActions()
 	{
 		PacingActions.Clear();
+		if (AlarmClock != null)
+		{
+			PacingActions.Add(new PacingAction("Turn on Alarm Clock", PaceEvent.Idle_DoingWell)
+			{
+				Action = AlarmClock.TurnOn
+			});
+		}
 		if (CeilingLight != null)
 		{
 			PacingActions.Add(new PacingAction("Cut the lights", PaceEvent.Idle_DoingWell)
