@@ -1,7 +1,7 @@
 /// <summary>
 /// Picks what to browse. No workshop service is kept: browsing goes over the local mods folder.
 /// </summary>
-public class SteamWorkshopCategorySelectScreen : MenuScreen
+public class SteamWorkshopCategorySelectScreen : ModManagerMenuScreen
 {
 	public Selectable BrowseButton;
 	public Selectable BackButton;

@@ -82,7 +82,9 @@ namespace Game.Tests
 
 			Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is ModWarningScreen, 20f));
 			Assert.Equal(SceneManager.State.ModManager, SceneManager.Instance.CurrentState);
-			Interact(((ModWarningScreen)MenuManager.Instance.CurrentScreen).ContinueButton);
+			Headless.RunFrames(2);
+			Assert.Same(((ModWarningScreen)MenuManager.Instance.CurrentScreen).ContinueButton, KTInputManager.Instance.SelectableManager.GetCurrentSelectable());
+			KTInputManager.Instance.SelectableManager.HandleInteract();
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
 			Assert.Contains(ModManager.Instance.LoadedMods, m => m.ModID == "brochuremod");
 
