@@ -16,10 +16,10 @@ namespace Game.Tests
 		private DefuserActions actions;
 		private KTVirtualGamepadDevice pad;
 
-		private void StartToTitle()
+		private void StartToTitle(string dataPath = null)
 		{
 			Headless.Reset();
-			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory().FullName;
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
@@ -83,6 +83,19 @@ namespace Game.Tests
 		/// A first start from the title through the overview, a wrong then the right lock code and the
 		/// controls tutorial, to the setup room.
 		/// </summary>
+		private static void Run(MonoBehaviour host, System.Collections.IEnumerator routine)
+		{
+			bool done = false;
+			host.StartCoroutine(RunThen(routine, () => done = true));
+			Assert.True(Headless.RunUntil(() => done, 20f));
+		}
+
+		private static System.Collections.IEnumerator RunThen(System.Collections.IEnumerator routine, System.Action then)
+		{
+			yield return routine;
+			then();
+		}
+
 		[Fact]
 		public void FirstStartWalksTheOverviewTheLockCodeAndTheControlsTutorialToTheSetupRoom()
 		{
@@ -139,6 +152,31 @@ namespace Game.Tests
 			Choose(complete.ContinueButton);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.Setup, 10f));
 			Assert.True(ProgressionManager.Instance.HasCompletedControlsTutorial());
+		}
+
+		[Fact]
+		public void MusicVolumeSteppedOnTheSoundPageIsKeptAfterAFreshStart()
+		{
+			FirstStartWalksTheOverviewTheLockCodeAndTheControlsTutorialToTheSetupRoom();
+			string dataPath = Application.persistentDataPath;
+			Headless.RunFor(2f);
+			DefuseBot bot = new GameObject("DefuseBot").AddComponent<DefuseBot>();
+			MainMenu dossier = Object.FindObjectOfType<MainMenu>();
+			Run(bot, bot.PickupHoldable(dossier.FloatingHoldable));
+			Headless.RunFor(1f);
+			Run(bot, bot.ChangeToAndSelect(GameObject.Find("Options").GetComponent<Selectable>()));
+			Headless.RunFor(1f);
+			Run(bot, bot.ChangeToAndSelect(GameObject.Find("Sound").GetComponent<Selectable>()));
+			Headless.RunFor(1f);
+			Run(bot, bot.ChangeToAndSelect(dossier.SoundMenuPage.MusicEntryLeft));
+			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+			Run(bot, bot.LetGo());
+			Run(bot, bot.LetGo());
+			Run(bot, bot.LetGo());
+			Headless.RunFor(1f);
+
+			StartToTitle(dataPath);
+			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
 		}
 	}
 }
