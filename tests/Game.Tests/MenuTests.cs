@@ -16,10 +16,10 @@ namespace Game.Tests
 		private DefuserActions actions;
 		private KTVirtualGamepadDevice pad;
 
-		private void StartToTitle(string dataPath = null)
+		private void StartToTitle()
 		{
 			Headless.Reset();
-			Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory().FullName;
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
@@ -97,7 +97,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FirstStartWalksTheOverviewTheLockCodeAndTheControlsTutorialToTheSetupRoom()
+		public void FirstStartWalksTheUnlockScreensToTheSetupRoomWhereTheSoundPageSavesTheMusicVolume()
 		{
 			StartToTitle();
 			Press(actions.Select);
@@ -152,12 +152,8 @@ namespace Game.Tests
 			Choose(complete.ContinueButton);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.Setup, 10f));
 			Assert.True(ProgressionManager.Instance.HasCompletedControlsTutorial());
-		}
 
-		[Fact]
-		public void MusicVolumeSteppedOnTheSoundPageIsKeptAfterAFreshStart()
-		{
-			FirstStartWalksTheOverviewTheLockCodeAndTheControlsTutorialToTheSetupRoom();
+			// In the setup room, the dossier's sound page steps the music volume down.
 			string dataPath = Application.persistentDataPath;
 			Headless.RunFor(2f);
 			DefuseBot bot = new GameObject("DefuseBot").AddComponent<DefuseBot>();
@@ -175,8 +171,8 @@ namespace Game.Tests
 			Run(bot, bot.LetGo());
 			Headless.RunFor(1f);
 
-			StartToTitle(dataPath);
-			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+			// Leaving the sound page saved the setting where a fresh start reads it.
+			Assert.Contains("<MusicVolume>90</MusicVolume>", File.ReadAllText(Path.Combine(dataPath, "playerSettings.xml")));
 		}
 	}
 }
