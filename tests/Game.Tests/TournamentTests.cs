@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Missions;
@@ -8,8 +9,16 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class TournamentTests
+	public class TournamentTests : IDisposable
 	{
+		/// <summary>
+		/// The tournament manager outlives a test; no other test may find a tournament running.
+		/// </summary>
+		public void Dispose()
+		{
+			TournamentManager.Instance.CurrentTournament = null;
+		}
+
 		/// <summary>
 		/// Ends a turn as the game does: the round's record is closed (PostGameState), then the
 		/// results page's dismissal starts the next turn (ResultTournamentPage).
@@ -81,19 +90,12 @@ namespace Game.Tests
 			Tournament tournament = new Tournament(new TournamentSettings() { TeamNames = new List<string>() { "Red", "Blue" }, NumRounds = 1, Seed = 3 });
 			TournamentManager.Instance.CurrentTournament = tournament;
 			tournament.Start();
-			try
-			{
-				SetupRoom room = MissionTests.StartInSetupRoom(false);
-				Assert.True(room.TournamentWhiteboard.gameObject.activeInHierarchy);
-				Assert.False(room.BombBinder.gameObject.activeSelf);
+			SetupRoom room = MissionTests.StartInSetupRoom(false);
+			Assert.True(room.TournamentWhiteboard.gameObject.activeInHierarchy);
+			Assert.False(room.BombBinder.gameObject.activeSelf);
 
-				MissionTests.Interact(room.TournamentWhiteboard.TournamentDetailPage.StartButton);
-				Assert.Equal(tournament.CurrentRound.GetSeed(), MissionTests.WaitForBomb().Seed);
-			}
-			finally
-			{
-				TournamentManager.Instance.CurrentTournament = null;
-			}
+			MissionTests.Interact(room.TournamentWhiteboard.TournamentDetailPage.StartButton);
+			Assert.Equal(tournament.CurrentRound.GetSeed(), MissionTests.WaitForBomb().Seed);
 		}
 	}
 }
