@@ -1,0 +1,52 @@
+using System.IO;
+using Assets.Scripts.Input;
+using Assets.Scripts.Progression;
+using Assets.Scripts.Rules;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class RemainingTests
+	{
+		/// <summary>
+		/// With the in-game manual allowed, the setup room's manual's View button fades to the
+		/// manual (made from its prefab, the camera rig off, input in manual mode); Exit brings the room back.
+		/// </summary>
+		[Fact]
+		public void ViewManualButtonOpensInGameManualAndExitReturns()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			GameScenes.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
+			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
+			ProgressionManager.Instance.RecordHasWatchedGameOverview();
+			ProgressionManager.Instance.RecordCompletedControlsTutorial();
+			ProgressionManager.Instance.RecordUnlockedBombClass(RuleManager.Instance.GetManualVersion());
+			ProgressionManager.Instance.RecordStartedAGame();
+			Cheats.Instance.EnableCheat(Cheats.CheatEnum.AllowInGameManual);
+			Input.SetKey(KeyCode.Space, true);
+			Headless.Step();
+			Input.SetKey(KeyCode.Space, false);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup && !ScreenFaderUtil.StateChangeFader.IsFading, 20f));
+
+			SetupRoom room = Object.FindObjectOfType<SetupRoom>();
+			Assert.True(room.ManualHoldable.ViewManualButton.gameObject.activeSelf);
+			KTInputManager.Instance.SelectableManager.Select(room.ManualHoldable.ViewManualButton, true);
+			KTInputManager.Instance.SelectableManager.HandleInteract();
+			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<InGameManual>() != null && !ScreenFaderUtil.StateChangeFader.IsFading, 10f));
+
+			InGameManual manual = Object.FindObjectOfType<InGameManual>();
+			Assert.Equal(InteractiveManual.ViewEnum.GridView, manual.InteractiveManual.CurrentView);
+			Assert.Same(manual.InteractiveManual, KTInputManager.Instance.InGameManualControls.InteractiveManual);
+			Assert.True(KTInputManager.Instance.InGameManualControls.enabled);
+			Assert.False(SceneManager.Instance.PlayerController.CameraRig.gameObject.activeSelf);
+
+			Assert.True(SceneManager.Instance.SetupState.ExitInGameManual());
+			Assert.True(Headless.RunUntil(() => !manual.gameObject.activeSelf && !ScreenFaderUtil.StateChangeFader.IsFading, 10f));
+			Assert.True(SceneManager.Instance.PlayerController.CameraRig.gameObject.activeSelf);
+			Assert.False(KTInputManager.Instance.InGameManualControls.enabled);
+		}
+	}
+}
