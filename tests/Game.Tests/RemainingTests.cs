@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Assets.Scripts.Input;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Rules;
@@ -47,6 +48,29 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => !manual.gameObject.activeSelf && !ScreenFaderUtil.StateChangeFader.IsFading, 10f));
 			Assert.True(SceneManager.Instance.PlayerController.CameraRig.gameObject.activeSelf);
 			Assert.False(KTInputManager.Instance.InGameManualControls.enabled);
+		}
+			/// <summary>
+		/// The web manual loads the page from StreamingAssets for the current language; the page has
+		/// every anchor its contents buttons scroll to, and a button sends the scroll to the web view.
+		/// </summary>
+		[Fact]
+		public void WebManualLoadsThePageWithEveryContentsAnchor()
+		{
+			Headless.Reset();
+			GameObject webManual = (GameObject)Object.Instantiate(Resources.Load("Manual/WebManual"));
+			Headless.Step();
+
+			UniWebView view = webManual.GetComponentInChildren<UniWebView>(true);
+			string page = File.ReadAllText(new System.Uri(view.Url).LocalPath);
+			WebManualButton[] buttons = webManual.GetComponentsInChildren<WebManualButton>(true).Where(b => b.name != "TemplateButton").ToArray();
+			Assert.Equal(21, buttons.Length);
+			foreach (WebManualButton button in buttons)
+			{
+				Assert.Contains("id=\"" + button.name + "\"", page);
+			}
+
+			buttons.First(b => b.name == "Wires").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			Assert.Contains(view.EvaluatedScripts, s => s.Contains("getElementById('Wires')"));
 		}
 	}
 }
