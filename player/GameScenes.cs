@@ -17,6 +17,7 @@ public static class GameScenes
 
 	private static void BuildPreloading()
 	{
+		new GameObject("ProblemReporter").AddComponent<ProblemReporter>();
 		GameObject root = new GameObject("LoadingManager");
 		root.SetActive(false);
 		root.AddComponent<BuildVersionLogger>();
