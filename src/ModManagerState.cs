@@ -33,7 +33,6 @@ public class ModManagerState : MonoBehaviour
 	public void EnterState()
 	{
 		exiting = false;
-		Room.gameObject.SetActive(true);
 		firstScreen = MenuManager.ScreenType.None;
 		if (SceneManager.Instance.SetupState == null)
 		{
@@ -47,6 +46,9 @@ public class ModManagerState : MonoBehaviour
 		logger.InfoFormat("Entering mod manager state ({0})", firstScreen);
 		if (firstScreen != MenuManager.ScreenType.None)
 		{
+			// The room holds the state's menu manager, which wakes (and so becomes
+			// MenuManager.Instance) only here, when it has a screen to show.
+			Room.gameObject.SetActive(true);
 			MenuManager.LoadScreen(firstScreen);
 		}
 	}
@@ -60,7 +62,6 @@ public class ModManagerState : MonoBehaviour
 		else
 		{
 			// Nothing to show: straight on to the setup room.
-			ExitState();
 			SceneManager.Instance.EnterSetupState();
 		}
 	}
