@@ -98,6 +98,9 @@ namespace Game.Tests
 			{
 				ModManager.Instance.UnloadMod(mod);
 			}
+			// The progression manager loads its save once per process; the progress recorded here
+			// must not reach later tests' first starts.
+			typeof(ProgressionManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		}
 
 		private static void Interact(Selectable selectable)
