@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Input;
 using Assets.Scripts.Platform;
 using Assets.Scripts.Services;
-using Assets.Scripts.Services.Leaderboards;
 using Assets.Scripts.Settings;
 using BombGame;
 using Assets.Scripts.VR;
