@@ -20,6 +20,7 @@ namespace Game.Tests
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
