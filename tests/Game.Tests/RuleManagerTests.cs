@@ -173,7 +173,8 @@ namespace Game.Tests
 		{
 			RuleManager rules = InitializedRules();
 			Bomb bomb = MakeBomb("AB3CD4", "05:00");
-			WireSetComponent wires = MakeInactive<WireSetComponent>();
+			// Awake, as a module is when the game asks its rules: Awake gives it its logger.
+			WireSetComponent wires = new GameObject("Wires").AddComponent<WireSetComponent>();
 			wires.Bomb = bomb;
 			wires.wires = new List<SnippableWire>();
 			foreach (WireColor color in new WireColor[] { WireColor.red, WireColor.yellow, WireColor.blue, WireColor.red })
