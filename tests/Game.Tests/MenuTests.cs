@@ -20,6 +20,8 @@ namespace Game.Tests
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			// A program start: the saved-data managers of an earlier start are gone and read their files again.
+			PlatformTests.FreshStart();
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));

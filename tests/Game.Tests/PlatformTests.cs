@@ -18,7 +18,7 @@ namespace Game.Tests
 		/// <summary>
 		/// A new program start: the saved-data managers are created again and read their files.
 		/// </summary>
-		private static void FreshStart()
+		internal static void FreshStart()
 		{
 			foreach (System.Type type in new[] { typeof(PlayerSettingsManager), typeof(DemoManager), typeof(ProgressionManager), typeof(RecordManager) })
 			{
