@@ -38,8 +38,6 @@ public class UnlockState : MonoBehaviour
 
 	public float FadeInTime = 1f;
 
-	public float FadeOutTime = 1f;
-
 	protected MenuManager.ScreenType firstScreen;
 
 	protected bool exiting;
@@ -115,7 +113,7 @@ public class UnlockState : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fades out of the unlock screens into the setup room.
+	/// Leaves the unlock screens for the setup room, which fades in.
 	/// </summary>
 	public void ExitTransition()
 	{
@@ -124,10 +122,7 @@ public class UnlockState : MonoBehaviour
 			return;
 		}
 		exiting = true;
-		SceneManager.Instance.FadeOut(FadeOutTime, delegate
-		{
-			SceneManager.Instance.EnterSetupState();
-		});
+		SceneManager.Instance.EnterSetupState();
 	}
 
 	public void ExitState()

@@ -32,8 +32,12 @@ namespace Assets.Scripts.AutomatedTesting
 		protected bool caseRunning;
 		protected bool anyCaseFailed;
 
+		/// <summary>
+		/// The fixture and its bot drive the game across scene loads, so they outlive them.
+		/// </summary>
 		protected virtual void Awake()
 		{
+			DontDestroyOnLoad(gameObject);
 			logger = LogManager.GetLogger(GetType());
 			defuseBot = gameObject.AddComponent<DefuseBot>();
 		}
