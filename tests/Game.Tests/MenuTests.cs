@@ -175,5 +175,32 @@ namespace Game.Tests
 			// Leaving the sound page saved the setting where a fresh start reads it.
 			Assert.Contains("<MusicVolume>90</MusicVolume>", File.ReadAllText(Path.Combine(dataPath, "playerSettings.xml")));
 		}
+
+		/// <summary>
+		/// The dossier's language entry: choosing French and confirming reloads the game through
+		/// the preloading scene in French.
+		/// </summary>
+		[Fact]
+		public void ChoosingAnotherLanguageReloadsTheGameInIt()
+		{
+			SetupRoom room = MissionTests.StartInSetupRoom(false);
+			try
+			{
+				MissionTests.Interact(room.MainMenu.Selectable);
+				MissionTests.Interact(room.MainMenu.SetupMenuPage.LanguageEntry);
+				Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is LanguageScreen, 10f));
+				LanguageScreen languages = (LanguageScreen)MenuManager.Instance.CurrentScreen;
+				MissionTests.Interact(languages.LanguageSelectButtons.Find(button => button.LangCode == "fr").Selectable);
+				Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is LanguageConfirmScreen, 10f));
+				MissionTests.Interact(((LanguageConfirmScreen)MenuManager.Instance.CurrentScreen).ContinueButton);
+
+				Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 20f));
+				Assert.Equal("fr", Localization.GetCurrentLanguageCode());
+			}
+			finally
+			{
+				Localization.ChangeLanguageByLanguageCode("en", true);
+			}
+		}
 	}
 }
