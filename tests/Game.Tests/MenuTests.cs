@@ -155,7 +155,6 @@ namespace Game.Tests
 			Assert.True(ProgressionManager.Instance.HasCompletedControlsTutorial());
 
 			// In the setup room, the dossier's sound page steps the music volume down.
-			string dataPath = Application.persistentDataPath;
 			Headless.RunFor(2f);
 			DefuseBot bot = new GameObject("DefuseBot").AddComponent<DefuseBot>();
 			MainMenu dossier = Object.FindObjectOfType<MainMenu>();
@@ -172,8 +171,10 @@ namespace Game.Tests
 			Run(bot, bot.LetGo());
 			Headless.RunFor(1f);
 
-			// Leaving the sound page saved the setting where a fresh start reads it.
-			Assert.Contains("<MusicVolume>90</MusicVolume>", File.ReadAllText(Path.Combine(dataPath, "playerSettings.xml")));
+			// Leaving the sound page saved the setting; a fresh start reads it back.
+			PlatformTests.FreshStart();
+			Assets.Scripts.Settings.PlayerSettingsManager.Instance.Initialize();
+			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
 		}
 
 		/// <summary>
