@@ -85,7 +85,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheSetupRoomsWhiteboardStartsTheTurnsSeededBomb()
+		public void TheSetupRoomsWhiteboardStartsTheTurnsSeededBombAndItsResultsPageEndsTheTurn()
 		{
 			Tournament tournament = new Tournament(new TournamentSettings() { TeamNames = new List<string>() { "Red", "Blue" }, NumRounds = 1, Seed = 3 });
 			TournamentManager.Instance.CurrentTournament = tournament;
@@ -95,7 +95,17 @@ namespace Game.Tests
 			Assert.False(room.BombBinder.gameObject.activeSelf);
 
 			MissionTests.Interact(room.TournamentWhiteboard.TournamentDetailPage.StartButton);
-			Assert.Equal(tournament.CurrentRound.GetSeed(), MissionTests.WaitForBomb().Seed);
+			Bomb bomb = MissionTests.WaitForBomb();
+			Assert.Equal(tournament.CurrentRound.GetSeed(), bomb.Seed);
+
+			bomb.GetTimer().TimeRemaining = 1f;
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.PostGame, 30f));
+			ResultPage page = SceneManager.Instance.PostGameState.TournamentPage;
+			Assert.True(page.gameObject.activeInHierarchy);
+			Headless.RunFor(10f);
+			MissionTests.Interact(page.ContinueButton);
+			Assert.Equal("Blue", tournament.CurrentRound.CurrentTeam.Name);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
 		}
 	}
 }
