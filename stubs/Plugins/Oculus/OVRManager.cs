@@ -1,4 +1,5 @@
-// Stand-in for the Oculus OVRManager and OVRDisplay: no headset is present (isHmdPresent is false); recentring raises the recentred event.
+// Stand-in for the Oculus OVRManager and OVRDisplay: the headset is the one the engine's XR stand-in reports (none unless a test
+// connects one); recentring raises the recentred event.
 using System;
 using UnityEngine;
 
@@ -22,7 +23,7 @@ public class OVRManager : MonoBehaviour
 
 	public static bool isHmdPresent
 	{
-		get { return false; }
+		get { return UnityEngine.XR.XRDevice.isPresent; }
 	}
 
 	public static float volumeLevel

@@ -1,0 +1,76 @@
+using System;
+using System.Reflection;
+using Assets.Scripts.Platform;
+using Assets.Scripts.VR;
+using UnityEngine;
+using UnityEngine.XR;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The program started with VR requested (the default setting) and a stand-in headset: the PC
+	/// platform puts the rig of the loaded XR device on the player.
+	/// </summary>
+	public class VRTests : IDisposable
+	{
+		public void Dispose()
+		{
+			XRDevice.SetPresent(false);
+			XRSettings.LoadDeviceByName("");
+			XRSettings.enabled = false;
+			XRSettings.showDeviceView = true;
+			NewProgram();
+		}
+
+		/// <summary>
+		/// A new program picks its platform and headset wrapper again, and reads its settings.
+		/// </summary>
+		private static void NewProgram()
+		{
+			PlatformTests.FreshStart();
+			foreach (Type type in new[] { typeof(AbstractPlatformUtil), typeof(AbstractVRDevice) })
+			{
+				type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			}
+		}
+
+		private static PlayerController StartWithHeadset(string deviceName)
+		{
+			XRDevice.SetPresent(true);
+			XRSettings.LoadDeviceByName(deviceName);
+			XRSettings.enabled = true;
+			NewProgram();
+			SetupRoom room = MissionTests.StartInSetupRoom(false);
+			Assert.True(AbstractPlatformUtil.Instance.IsVRMode());
+			PlayerController player = AbstractPlatformUtil.Instance.PlayerController;
+			Assert.Same(player.CameraRig.GetActiveCenterTransform(), player.FloatingHoldableTargetTransform.transform.parent);
+
+			// The binder comes up before the headset with the gamepad scheme (no tracked hand input).
+			FloatingHoldable binder = room.BombBinder.GetComponent<FloatingHoldable>();
+			MissionTests.Interact(room.BombBinder.Selectable);
+			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, binder.HoldState);
+			Assert.Same(binder, KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
+			return player;
+		}
+
+		[Fact]
+		public void HeadsetRigOfTheLoadedDeviceCarriesThePlayerIntoSetup()
+		{
+			PlayerController player = StartWithHeadset("Oculus");
+			KTOVRCameraRig ovrRig = Assert.IsType<KTOVRCameraRig>(player.CameraRig);
+			Assert.IsType<Assets.Scripts.VR.Oculus.KTOVRDevice>(AbstractVRDevice.Instance);
+			Assert.Same(ovrRig.OVRCameraRig.centerEyeAnchor.GetComponent<Camera>(), player.GetMainCamera());
+			// The Touch controllers sit on the hand anchors and are the device's tracked controllers.
+			Assert.Same(ovrRig.OVRCameraRig.leftHandAnchor, ovrRig.TouchDevices[0].transform.parent);
+			Assert.Same(ovrRig.OVRCameraRig.rightHandAnchor, ovrRig.TouchDevices[1].transform.parent);
+			Assert.Equal(2, AbstractVRDevice.Instance.GetTrackedControllers().FindAll(c => c != null).Count);
+
+			player = StartWithHeadset("OpenVR");
+			KTSteamVRCameraRig steamRig = Assert.IsType<KTSteamVRCameraRig>(player.CameraRig);
+			Assert.Same(steamRig.HeadCamera, player.GetMainCamera());
+			Assert.Equal(AbstractPlatformUtil.PlatformSubtypeEnum.SteamVR, AbstractPlatformUtil.Instance.PlatformSubtype);
+			Assert.Equal(2, AbstractVRDevice.Instance.GetTrackedControllers().Count);
+		}
+	}
+}
