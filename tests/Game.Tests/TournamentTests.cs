@@ -97,5 +97,36 @@ namespace Game.Tests
 			MissionTests.Interact(room.TournamentWhiteboard.TournamentDetailPage.StartButton);
 			Assert.Equal(tournament.CurrentRound.GetSeed(), MissionTests.WaitForBomb().Seed);
 		}
+
+		/// <summary>
+		/// The tournament tester's commands beside the setup room's whiteboard: a new tournament
+		/// from its settings, started, then a defused and an exploded made-up turn; the defused
+		/// one scores the time its mission had left, and the board shows it.
+		/// </summary>
+		[Fact]
+		public void TheTesterSetsStartsAndFakesTurnsOnTheWhiteboard()
+		{
+			TournamentManager.Instance.CurrentTournament = new Tournament(new TournamentSettings() { TeamNames = new List<string>() { "Red", "Blue" }, NumRounds = 1 });
+			TournamentManager.Instance.CurrentTournament.Start();
+			SetupRoom room = MissionTests.StartInSetupRoom(false);
+			TournamentTester tester = new GameObject("TournamentTester").AddComponent<TournamentTester>();
+			tester.TournamentSettings = new TournamentSettings() { TeamNames = new List<string>() { "Green", "Gold" }, NumRounds = 2 };
+
+			tester.SetTournament();
+			tester.StartTournament();
+			tester.FakeTurnDefuse();
+			tester.FakeTurnExplode();
+			Headless.Step();
+
+			Tournament tournament = TournamentManager.Instance.CurrentTournament;
+			Assert.Same(tester.TournamentSettings, tournament.Settings);
+			Assert.Equal(2, tournament.CurrentRoundDisplayNum);
+			int timeLimit = (int)MissionManager.Instance.GetMission("firsttime").GeneratorSetting.TimeLimit;
+			Assert.InRange(tournament.Teams[0].TotalScore, timeLimit - 299, timeLimit);
+			Assert.Equal(0, tournament.Teams[1].TotalScore);
+			Transform greenRow = room.TournamentWhiteboard.ScoreTable.GetChild(1);
+			Assert.Equal("Green", greenRow.Find("Team").GetComponent<TMPro.TextMeshPro>().text);
+			Assert.Equal(tournament.Teams[0].TotalScore.ToString(), greenRow.Find("Total").GetComponent<TMPro.TextMeshPro>().text);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Missions;
 using Assets.Scripts.Records;
 using log4net;
 
@@ -61,11 +62,12 @@ namespace Assets.Scripts.Tournaments
 		}
 
 		/// <summary>
-		/// A defused bomb scores the time left on its timer; an explosion scores nothing.
+		/// A defused bomb scores the time left on its timer (the record's mission's time limit less
+		/// the time elapsed); an explosion scores nothing.
 		/// </summary>
 		public void RecordResult(GameRecord record)
 		{
-			int score = (record.Result == GameResultEnum.Defused) ? TournamentUtil.GetScore(record.TimeRemaining) : 0;
+			int score = (record.Result == GameResultEnum.Defused) ? TournamentUtil.GetScore(MissionManager.Instance.GetMission(record.MissionID).GeneratorSetting.TimeLimit - record.TimeElapsed) : 0;
 			CurrentRound.CurrentTeam.Scores[CurrentRoundIndex] = score;
 			logger.InfoFormat("Round {0}, team {1}: {2}", CurrentRoundDisplayNum, CurrentRound.CurrentTeam.Name, score);
 		}

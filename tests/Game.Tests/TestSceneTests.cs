@@ -1,0 +1,56 @@
+using System.IO;
+using Assets.Scripts.Input;
+using Assets.Scripts.Settings;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TestSceneTests
+	{
+		/// <summary>
+		/// A test scene as the editor had them: the bootstrap starts the managers and the input
+		/// manager without the title, so a test keypad on a bomb can be pressed; each press shows
+		/// the next four pooled symbols, blanks past the end and starts over.
+		/// </summary>
+		[Fact]
+		public void TheBootstrapStartsTheManagersForATestKeypadThatPagesThroughTheSymbols()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
+			new GameObject("TestSceneBootstrap").AddComponent<TestSceneBootstrap>().GlobalPrefabsPrefab = Resources.Load<GameObject>("All/Prefabs/KTInputManager").GetComponent<GlobalPrefabs>();
+			GameObject bombObject = new GameObject("Bomb");
+			new GameObject("Timer").AddComponent<TimerComponent>().transform.parent = bombObject.transform;
+			GameObject keypadObject = new GameObject("TestKeypad");
+			keypadObject.SetActive(false);
+			keypadObject.transform.parent = bombObject.transform;
+			TestKeypad keypad = keypadObject.AddComponent<TestKeypad>();
+			keypad.Bomb = bombObject.AddComponent<Bomb>();
+			keypad.buttons = new KeypadButton[4];
+			for (int i = 0; i < 4; i++)
+			{
+				keypad.buttons[i] = new GameObject("Button" + i).AddComponent<KeypadButton>();
+				keypad.buttons[i].transform.parent = keypadObject.transform;
+				keypad.buttons[i].Text = new GameObject("Text").AddComponent<TextMeshPro>();
+			}
+			keypadObject.SetActive(true);
+			Headless.RunFrames(2);
+
+			Assert.True(PlayerSettingsManager.Instance.Initialized);
+			Assert.NotNull(KTInputManager.Instance.SelectableManager);
+			Assert.Equal(ControlType.Mouse, KTInputManager.Instance.CurrentControlType);
+			Assert.Equal(SymbolPool.Symbols[3], keypad.buttons[3].Text.text);
+			for (int page = 1; page < 7; page++)
+			{
+				keypad.buttons[page % 4].Interact();
+			}
+			Assert.Equal(SymbolPool.Symbols[26], keypad.buttons[2].Text.text);
+			Assert.Equal(string.Empty, keypad.buttons[3].Text.text);
+			keypad.buttons[0].Interact();
+			Assert.Equal(SymbolPool.Symbols[0], keypad.buttons[0].Text.text);
+			Assert.Equal(0, keypad.Bomb.NumStrikes);
+		}
+	}
+}
