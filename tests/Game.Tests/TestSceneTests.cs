@@ -52,5 +52,31 @@ namespace Game.Tests
 			Assert.Equal(SymbolPool.Symbols[0], keypad.buttons[0].Text.text);
 			Assert.Equal(0, keypad.Bomb.NumStrikes);
 		}
+
+		/// <summary>
+		/// The game's right-to-left self-check: every Hebrew case comes out of the fix in the
+		/// visual order it expects (a mismatch is logged as an error), and the first cases are shown.
+		/// </summary>
+		[Fact]
+		public void TheRtlFixerSelfCheckPassesEveryCase()
+		{
+			Headless.Reset();
+			int errors = 0;
+			Application.LogCallback countErrors = (condition, stackTrace, type) => errors += type == LogType.Error ? 1 : 0;
+			Application.logMessageReceived += countErrors;
+			try
+			{
+				TestRTLFixer fixer = new GameObject("TestRTLFixer").AddComponent<TestRTLFixer>();
+				fixer.TextMeshes = new[] { new GameObject("Fixed").AddComponent<TextMeshPro>() };
+				fixer.DesiredTextMeshes = new TextMeshPro[0];
+				Headless.Step();
+				Assert.Equal(0, errors);
+				Assert.Equal(".ונקתוהש םידומ ואצמנ אל", fixer.TextMeshes[0].text);
+			}
+			finally
+			{
+				Application.logMessageReceived -= countErrors;
+			}
+		}
 	}
 }
