@@ -240,6 +240,9 @@ namespace Game.Tests
 			{
 				Press(module.CurrentFrequency < module.ChosenFrequency ? module.UpButton : module.DownButton);
 			}
+			// The dial's marker slides to the tuned frequency's place between 500 and 600.
+			Headless.RunFor(4f);
+			Assert.Equal(-0.04f + 0.08f * (module.ChosenFrequency - 500) / 100f, module.GetComponentInChildren<FreqMarker>().transform.localPosition.x, 3);
 			Press(module.TransmitButton);
 			AssertSolved(module);
 		}
