@@ -24,7 +24,6 @@ namespace Game.Tests
 			GameObject bombObject = new GameObject("Bomb");
 			new GameObject("Timer").AddComponent<TimerComponent>().transform.parent = bombObject.transform;
 			GameObject keypadObject = new GameObject("TestKeypad");
-			keypadObject.SetActive(false);
 			keypadObject.transform.parent = bombObject.transform;
 			TestKeypad keypad = keypadObject.AddComponent<TestKeypad>();
 			keypad.Bomb = bombObject.AddComponent<Bomb>();
@@ -35,11 +34,10 @@ namespace Game.Tests
 				keypad.buttons[i].transform.parent = keypadObject.transform;
 				keypad.buttons[i].Text = new GameObject("Text").AddComponent<TextMeshPro>();
 			}
-			keypadObject.SetActive(true);
 			Headless.RunFrames(2);
 
 			Assert.True(PlayerSettingsManager.Instance.Initialized);
-			Assert.NotNull(KTInputManager.Instance.SelectableManager);
+			Assert.True(KTInputManager.Instance != null && KTInputManager.Instance.SelectableManager != null);
 			Assert.Equal(ControlType.Mouse, KTInputManager.Instance.CurrentControlType);
 			Assert.Equal(SymbolPool.Symbols[3], keypad.buttons[3].Text.text);
 			for (int page = 1; page < 7; page++)
