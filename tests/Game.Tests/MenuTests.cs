@@ -177,6 +177,81 @@ namespace Game.Tests
 			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
 		}
 
+		private static Selectable Entry(Component page, string name)
+		{
+			return page.transform.Find(name).GetComponent<Selectable>();
+		}
+
+		/// <summary>
+		/// In the setup room the dossier's options page toggles vibration, the graphics page steps
+		/// anti-aliasing and the resolution and applies them, the credits page turns to the licences
+		/// and the freeplay vetoes page picks a module to leave out; each page saves as it is left,
+		/// and a fresh start reads the settings back.
+		/// </summary>
+		[Fact]
+		public void DossierPagesChangeAndSaveTheSettings()
+		{
+			SetupRoom room = MissionTests.StartInSetupRoom(false);
+			MainMenu dossier = room.MainMenu;
+			Assets.Scripts.Settings.PlayerSettings settings = Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings;
+			Assert.True(settings.RumbleEnabled);
+			Assert.Equal(2, settings.AntiAliasing);
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "Options"));
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Vibration"));
+			Assert.False(settings.RumbleEnabled);
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Graphics"));
+			int width = Screen.width;
+			MissionTests.Interact(dossier.GraphicsMenuPage.transform.Find("Anti-Aliasing").GetComponent<MenuEntryPlusMinus>().PlusEntry);
+			MissionTests.Interact(dossier.GraphicsMenuPage.transform.Find("Resolution").GetComponent<MenuEntryPlusMinus>().MinusEntry);
+			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Apply"));
+			Assert.Equal(4, QualitySettings.antiAliasing);
+			Assert.True(Screen.width < width);
+			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Back"));
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Credits"));
+			MissionTests.Interact(dossier.CreditsMenuPage.ToggleEntry);
+			Assert.True(dossier.CreditsMenuPage.LicenseText.gameObject.activeInHierarchy);
+			Assert.False(dossier.CreditsMenuPage.CreditsText.gameObject.activeInHierarchy);
+			MissionTests.Interact(dossier.CreditsMenuPage.BackEntry);
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Accessibility"));
+			MissionTests.Interact(Entry(dossier.AccessibilityMenuPage, "FreeplayVetos"));
+			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[0].PlusEntry);
+			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[1].PlusEntry);
+			Assets.Scripts.Missions.ComponentTypeEnum[] vetoes = (Assets.Scripts.Missions.ComponentTypeEnum[])settings.AccessibilitySettings.AccessibilityVeto.Clone();
+			Assert.NotEqual(Assets.Scripts.Missions.ComponentTypeEnum.Empty, vetoes[0]);
+			Assert.NotEqual(vetoes[0], vetoes[1]);
+			MissionTests.Interact(Entry(dossier.FreeplayVetosMenuPage, "Back"));
+			MissionTests.Interact(Entry(dossier.AccessibilityMenuPage, "Back"));
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Back"));
+			Assert.True(dossier.SetupMenuPage.gameObject.activeSelf);
+
+			PlatformTests.FreshStart();
+			Assets.Scripts.Settings.PlayerSettingsManager.Instance.Initialize();
+			settings = Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings;
+			Assert.False(settings.RumbleEnabled);
+			Assert.Equal(4, settings.AntiAliasing);
+			Assert.Equal(vetoes, settings.AccessibilitySettings.AccessibilityVeto);
+		}
+
+		/// <summary>
+		/// During a round the dossier opens on the gameplay page, whose return entry ends the round
+		/// and brings the players back to the setup room.
+		/// </summary>
+		[Fact]
+		public void GameplayPageReturnsToTheSetupRoom()
+		{
+			MissionTests.StartFreeplay(MissionTests.StartInSetupRoom(true).FreeplayDevice);
+			MainMenu dossier = Object.FindObjectOfType<MainMenu>();
+			MissionTests.Interact(dossier.Selectable);
+			Assert.True(dossier.GameplayMenuPage.gameObject.activeSelf);
+			MissionTests.Interact(Entry(dossier.GameplayMenuPage, "ReturnToSetupRoom"));
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			Assert.Equal("mainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		}
+
 		/// <summary>
 		/// The dossier's language entry: choosing French and confirming reloads the game through
 		/// the preloading scene in French.

@@ -65,7 +65,7 @@ namespace Game.Tests
 		/// A freeplay bomb of 30 s, 5 modules with a needy one, hardcore, set with the device's buttons
 		/// (the device keeps the last settings, so each is stepped until it matches).
 		/// </summary>
-		private static Bomb StartFreeplay(FreeplayDevice device)
+		internal static Bomb StartFreeplay(FreeplayDevice device)
 		{
 			Interact(device.GetComponent<Selectable>());
 			while (device.CurrentSettings.Time > 30f)
