@@ -1,7 +1,9 @@
 using System.IO;
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Rules;
+using Assets.Scripts.Settings;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +34,7 @@ namespace Game.Tests
 			actions.Select.AddDefaultBinding(InControl.InputControlType.Action1);
 			actions.Deselect.AddDefaultBinding(InControl.InputControlType.Action2);
 			actions.RotateLeft.AddDefaultBinding(InControl.InputControlType.RightStickLeft);
+			actions.Menu.AddDefaultBinding(InControl.InputControlType.Start);
 			pad = new KTVirtualGamepadDevice();
 			InControl.InputManager.AttachDevice(pad);
 			KTInputManager.Instance.SetCurrentDevice(pad);
@@ -165,7 +168,7 @@ namespace Game.Tests
 			Run(bot, bot.ChangeToAndSelect(GameObject.Find("Sound").GetComponent<Selectable>()));
 			Headless.RunFor(1f);
 			Run(bot, bot.ChangeToAndSelect(dossier.SoundMenuPage.MusicEntryLeft));
-			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+			Assert.Equal(90, PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
 			Run(bot, bot.LetGo());
 			Run(bot, bot.LetGo());
 			Run(bot, bot.LetGo());
@@ -173,8 +176,38 @@ namespace Game.Tests
 
 			// Leaving the sound page saved the setting; a fresh start reads it back.
 			PlatformTests.FreshStart();
-			Assets.Scripts.Settings.PlayerSettingsManager.Instance.Initialize();
-			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+			PlayerSettingsManager.Instance.Initialize();
+			Assert.Equal(90, PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+		}
+
+		/// <summary>
+		/// On the overview screen of a first start the menu button brings up the dossier, already in
+		/// hand; its options page toggles vibration, and putting the dossier down saves that and
+		/// returns to the overview.
+		/// </summary>
+		[Fact]
+		public void MenuButtonOnTheTitleMenusOpensTheDossier()
+		{
+			StartToTitle();
+			Press(actions.Select);
+			LearnMoreScreenNonVR overview = WaitForScreen<LearnMoreScreenNonVR>();
+			Press(actions.Menu);
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen is DossierTitleMenuScreen, 10f));
+			MainMenu dossier = ((DossierTitleMenuScreen)MenuManager.Instance.CurrentScreen).MainMenu;
+			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() == dossier.FloatingHoldable && dossier.SetupMenuPage.gameObject.activeSelf, 10f));
+			Headless.RunFor(1f);
+
+			Choose(Entry(dossier.SetupMenuPage, "Options"));
+			Choose(Entry(dossier.OptionsMenuPage, "Vibration"));
+			Assert.False(PlayerSettingsManager.Instance.PlayerSettings.RumbleEnabled);
+			Press(actions.Deselect);
+			Press(actions.Deselect);
+			Press(actions.Deselect);
+			Assert.Same(overview, WaitForScreen<LearnMoreScreenNonVR>());
+
+			PlatformTests.FreshStart();
+			PlayerSettingsManager.Instance.Initialize();
+			Assert.False(PlayerSettingsManager.Instance.PlayerSettings.RumbleEnabled);
 		}
 
 		private static Selectable Entry(Component page, string name)
@@ -193,7 +226,7 @@ namespace Game.Tests
 		{
 			SetupRoom room = MissionTests.StartInSetupRoom(false);
 			MainMenu dossier = room.MainMenu;
-			Assets.Scripts.Settings.PlayerSettings settings = Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings;
+			PlayerSettings settings = PlayerSettingsManager.Instance.PlayerSettings;
 			Assert.True(settings.RumbleEnabled);
 			Assert.Equal(2, settings.AntiAliasing);
 			MissionTests.Interact(dossier.Selectable);
@@ -229,11 +262,41 @@ namespace Game.Tests
 			Assert.True(dossier.SetupMenuPage.gameObject.activeSelf);
 
 			PlatformTests.FreshStart();
-			Assets.Scripts.Settings.PlayerSettingsManager.Instance.Initialize();
-			settings = Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings;
+			PlayerSettingsManager.Instance.Initialize();
+			settings = PlayerSettingsManager.Instance.PlayerSettings;
 			Assert.False(settings.RumbleEnabled);
 			Assert.Equal(4, settings.AntiAliasing);
 			Assert.Equal(vetoes, settings.AccessibilitySettings.AccessibilityVeto);
+		}
+
+		/// <summary>
+		/// With demo settings that ask for it, the setup page leads to the demo options, whose
+		/// toggles and table of contents are saved as the page is left.
+		/// </summary>
+		[Fact]
+		public void DemoOptionsPageSavesTheDemoSettings()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
+			DemoManager.Instance.Initialize();
+			DemoManager.Instance.Settings.ShowDemoSettingsMenu = true;
+			DemoManager.Instance.SaveDemoSettings(null);
+			PlatformTests.FreshStart();
+			MainMenu dossier = MissionTests.ContinueToSetupRoom(false).MainMenu;
+
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "DemoOptions"));
+			MissionTests.Interact(Entry(dossier.DemoMenuPage, "DisableAlarmClock"));
+			MissionTests.Interact(Entry(dossier.DemoMenuPage, "CustomToC"));
+			Assert.True(DemoManager.Instance.Settings.DisableAlarmClockSound);
+			MissionTests.Interact(Entry(dossier.DemoMenuPage, "Back"));
+			Assert.True(dossier.SetupMenuPage.gameObject.activeSelf);
+
+			PlatformTests.FreshStart();
+			DemoManager.Instance.Initialize();
+			Assert.True(DemoManager.Instance.Settings.DisableAlarmClockSound);
+			Assert.Equal(DemoSettings.CustomTableOfContents.Conference, DemoManager.Instance.Settings.CustomToC);
 		}
 
 		/// <summary>

@@ -24,6 +24,14 @@ namespace Game.Tests
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			return ContinueToSetupRoom(hasStartedAGame, beatenMissions);
+		}
+
+		/// <summary>
+		/// As StartInSetupRoom, in the save folder already set.
+		/// </summary>
+		internal static SetupRoom ContinueToSetupRoom(bool hasStartedAGame, params string[] beatenMissions)
+		{
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
