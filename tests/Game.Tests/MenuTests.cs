@@ -216,15 +216,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// In the setup room the dossier's options page toggles vibration, the graphics page steps
-		/// anti-aliasing and the resolution and applies them, the credits page turns to the licences
-		/// and the freeplay vetoes page picks a module to leave out; each page saves as it is left,
-		/// and a fresh start reads the settings back.
+		/// In the setup room the dossier's options page toggles vibration, the sound page steps the
+		/// effects volume down, the graphics page steps anti-aliasing and the resolution and applies
+		/// them, the credits page turns to the licences and the freeplay vetoes page picks modules
+		/// to leave out of freeplay bombs; each page saves as it is left, and a fresh start reads
+		/// the settings back.
 		/// </summary>
 		[Fact]
 		public void DossierPagesChangeAndSaveTheSettings()
 		{
-			SetupRoom room = MissionTests.StartInSetupRoom(false);
+			SetupRoom room = MissionTests.StartInSetupRoom(true);
 			MainMenu dossier = room.MainMenu;
 			PlayerSettings settings = PlayerSettingsManager.Instance.PlayerSettings;
 			Assert.True(settings.RumbleEnabled);
@@ -233,6 +234,12 @@ namespace Game.Tests
 			MissionTests.Interact(Entry(dossier.SetupMenuPage, "Options"));
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Vibration"));
 			Assert.False(settings.RumbleEnabled);
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Sound"));
+			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
+			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
+			Assert.Equal(0.8f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel, 3);
+			MissionTests.Interact(Entry(dossier.SoundMenuPage, "Back"));
 
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Graphics"));
 			int width = Screen.width;
@@ -253,6 +260,7 @@ namespace Game.Tests
 			MissionTests.Interact(Entry(dossier.AccessibilityMenuPage, "FreeplayVetos"));
 			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[0].PlusEntry);
 			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[1].PlusEntry);
+			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[2].PlusEntry);
 			Assets.Scripts.Missions.ComponentTypeEnum[] vetoes = (Assets.Scripts.Missions.ComponentTypeEnum[])settings.AccessibilitySettings.AccessibilityVeto.Clone();
 			Assert.NotEqual(Assets.Scripts.Missions.ComponentTypeEnum.Empty, vetoes[0]);
 			Assert.NotEqual(vetoes[0], vetoes[1]);
@@ -260,11 +268,17 @@ namespace Game.Tests
 			MissionTests.Interact(Entry(dossier.AccessibilityMenuPage, "Back"));
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Back"));
 			Assert.True(dossier.SetupMenuPage.gameObject.activeSelf);
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+
+			// A freeplay bomb leaves the vetoed modules out.
+			Bomb bomb = MissionTests.StartFreeplay(room.FreeplayDevice);
+			Assert.DoesNotContain(bomb.BombComponents, component => System.Array.IndexOf(vetoes, component.ComponentType) >= 0);
 
 			PlatformTests.FreshStart();
 			PlayerSettingsManager.Instance.Initialize();
 			settings = PlayerSettingsManager.Instance.PlayerSettings;
 			Assert.False(settings.RumbleEnabled);
+			Assert.Equal(80, settings.SFXVolume);
 			Assert.Equal(4, settings.AntiAliasing);
 			Assert.Equal(vetoes, settings.AccessibilitySettings.AccessibilityVeto);
 		}

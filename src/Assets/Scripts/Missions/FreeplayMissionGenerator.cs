@@ -5,7 +5,8 @@ namespace Assets.Scripts.Missions
 {
 	/// <summary>
 	/// Builds the mission for a freeplay bomb from the freeplay device's settings: the time, the
-	/// module count (a needy module takes one of the slots), and one strike in hardcore.
+	/// module count (a needy module takes one of the slots), and one strike in hardcore; the
+	/// player's vetoed modules are left out.
 	/// </summary>
 	public static class FreeplayMissionGenerator
 	{
@@ -31,10 +32,13 @@ namespace Assets.Scripts.Missions
 					ComponentTypes = MissionUtil.GetNeedyComponentList()
 				});
 			}
+			// The player's freeplay vetoes (dossier, accessibility page) leave those modules out.
+			List<ComponentTypeEnum> solvableTypes = MissionUtil.GetBaseGameSpecialComponentList(SpecialComponentTypeEnum.ALL_SOLVABLE);
+			solvableTypes.RemoveAll(type => System.Array.IndexOf(PlayerSettingsManager.Instance.PlayerSettings.AccessibilitySettings.AccessibilityVeto, type) >= 0);
 			mission.GeneratorSetting.ComponentPools.Add(new ComponentPool
 			{
 				Count = solvableCount,
-				ComponentTypes = MissionUtil.GetBaseGameSpecialComponentList(SpecialComponentTypeEnum.ALL_SOLVABLE)
+				ComponentTypes = solvableTypes
 			});
 			return mission;
 		}
