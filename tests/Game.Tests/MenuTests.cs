@@ -180,10 +180,21 @@ namespace Game.Tests
 			Assert.Equal(90, PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
 		}
 
+		private MainMenu OpenTitleDossier()
+		{
+			Press(actions.Menu);
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen is DossierTitleMenuScreen, 10f));
+			MainMenu dossier = ((DossierTitleMenuScreen)MenuManager.Instance.CurrentScreen).MainMenu;
+			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() == dossier.FloatingHoldable && dossier.SetupMenuPage.gameObject.activeSelf, 10f));
+			Headless.RunFor(1f);
+			return dossier;
+		}
+
 		/// <summary>
 		/// On the overview screen of a first start the menu button brings up the dossier, already in
-		/// hand; its options page toggles vibration, and putting the dossier down saves that and
-		/// returns to the overview.
+		/// hand: its options page toggles vibration and saves it when left, its language entry
+		/// opens the language screen, whose cancel returns to the overview, and putting the dossier
+		/// down returns there too.
 		/// </summary>
 		[Fact]
 		public void MenuButtonOnTheTitleMenusOpensTheDossier()
@@ -191,17 +202,17 @@ namespace Game.Tests
 			StartToTitle();
 			Press(actions.Select);
 			LearnMoreScreenNonVR overview = WaitForScreen<LearnMoreScreenNonVR>();
-			Press(actions.Menu);
-			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen is DossierTitleMenuScreen, 10f));
-			MainMenu dossier = ((DossierTitleMenuScreen)MenuManager.Instance.CurrentScreen).MainMenu;
-			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() == dossier.FloatingHoldable && dossier.SetupMenuPage.gameObject.activeSelf, 10f));
-			Headless.RunFor(1f);
+			MainMenu dossier = OpenTitleDossier();
 
 			Choose(Entry(dossier.SetupMenuPage, "Options"));
 			Choose(Entry(dossier.OptionsMenuPage, "Vibration"));
 			Assert.False(PlayerSettingsManager.Instance.PlayerSettings.RumbleEnabled);
 			Press(actions.Deselect);
-			Press(actions.Deselect);
+			Choose(dossier.SetupMenuPage.LanguageEntry);
+			LanguageScreen languages = WaitForScreen<LanguageScreen>();
+			Choose(languages.CancelButton);
+			Assert.Same(overview, WaitForScreen<LearnMoreScreenNonVR>());
+			OpenTitleDossier();
 			Press(actions.Deselect);
 			Assert.Same(overview, WaitForScreen<LearnMoreScreenNonVR>());
 
