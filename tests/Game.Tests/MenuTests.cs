@@ -326,10 +326,11 @@ namespace Game.Tests
 
 		/// <summary>
 		/// During a round the dossier opens on the gameplay page, whose return entry ends the round
-		/// and brings the players back to the setup room.
+		/// and brings the players back to the setup room; there the setup page's quit entry ends
+		/// the program.
 		/// </summary>
 		[Fact]
-		public void GameplayPageReturnsToTheSetupRoom()
+		public void GameplayPageReturnsToSetupAndSetupPageQuits()
 		{
 			MissionTests.StartFreeplay(MissionTests.StartInSetupRoom(true).FreeplayDevice);
 			MainMenu dossier = Object.FindObjectOfType<MainMenu>();
@@ -338,6 +339,12 @@ namespace Game.Tests
 			MissionTests.Interact(Entry(dossier.GameplayMenuPage, "ReturnToSetupRoom"));
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
 			Assert.Equal("mainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+			Headless.RunFrames(2);
+			dossier = Object.FindObjectOfType<SetupRoom>().MainMenu;
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "QuitGame"));
+			Assert.True(Headless.RunUntil(() => Headless.QuitRequested, 10f));
 		}
 
 		/// <summary>
