@@ -1,7 +1,9 @@
 using System.IO;
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Rules;
+using Assets.Scripts.Settings;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +34,7 @@ namespace Game.Tests
 			actions.Select.AddDefaultBinding(InControl.InputControlType.Action1);
 			actions.Deselect.AddDefaultBinding(InControl.InputControlType.Action2);
 			actions.RotateLeft.AddDefaultBinding(InControl.InputControlType.RightStickLeft);
+			actions.Menu.AddDefaultBinding(InControl.InputControlType.Start);
 			pad = new KTVirtualGamepadDevice();
 			InControl.InputManager.AttachDevice(pad);
 			KTInputManager.Instance.SetCurrentDevice(pad);
@@ -165,7 +168,7 @@ namespace Game.Tests
 			Run(bot, bot.ChangeToAndSelect(GameObject.Find("Sound").GetComponent<Selectable>()));
 			Headless.RunFor(1f);
 			Run(bot, bot.ChangeToAndSelect(dossier.SoundMenuPage.MusicEntryLeft));
-			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+			Assert.Equal(90, PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
 			Run(bot, bot.LetGo());
 			Run(bot, bot.LetGo());
 			Run(bot, bot.LetGo());
@@ -173,8 +176,175 @@ namespace Game.Tests
 
 			// Leaving the sound page saved the setting; a fresh start reads it back.
 			PlatformTests.FreshStart();
-			Assets.Scripts.Settings.PlayerSettingsManager.Instance.Initialize();
-			Assert.Equal(90, Assets.Scripts.Settings.PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+			PlayerSettingsManager.Instance.Initialize();
+			Assert.Equal(90, PlayerSettingsManager.Instance.PlayerSettings.MusicVolume);
+		}
+
+		private MainMenu OpenTitleDossier()
+		{
+			Press(actions.Menu);
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen is DossierTitleMenuScreen, 10f));
+			MainMenu dossier = ((DossierTitleMenuScreen)MenuManager.Instance.CurrentScreen).MainMenu;
+			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() == dossier.FloatingHoldable && dossier.SetupMenuPage.gameObject.activeSelf, 10f));
+			Headless.RunFor(1f);
+			return dossier;
+		}
+
+		/// <summary>
+		/// On the overview screen of a first start the menu button brings up the dossier, already in
+		/// hand: its options page toggles vibration and saves it when left, its language entry
+		/// opens the language screen, whose cancel returns to the overview, and putting the dossier
+		/// down returns there too.
+		/// </summary>
+		[Fact]
+		public void MenuButtonOnTheTitleMenusOpensTheDossier()
+		{
+			StartToTitle();
+			Press(actions.Select);
+			LearnMoreScreenNonVR overview = WaitForScreen<LearnMoreScreenNonVR>();
+			MainMenu dossier = OpenTitleDossier();
+
+			Choose(Entry(dossier.SetupMenuPage, "Options"));
+			Choose(Entry(dossier.OptionsMenuPage, "Vibration"));
+			Assert.False(PlayerSettingsManager.Instance.PlayerSettings.RumbleEnabled);
+			Press(actions.Deselect);
+			Choose(dossier.SetupMenuPage.LanguageEntry);
+			LanguageScreen languages = WaitForScreen<LanguageScreen>();
+			Choose(languages.CancelButton);
+			Assert.Same(overview, WaitForScreen<LearnMoreScreenNonVR>());
+			OpenTitleDossier();
+			Press(actions.Deselect);
+			Assert.Same(overview, WaitForScreen<LearnMoreScreenNonVR>());
+
+			PlatformTests.FreshStart();
+			PlayerSettingsManager.Instance.Initialize();
+			Assert.False(PlayerSettingsManager.Instance.PlayerSettings.RumbleEnabled);
+		}
+
+		private static Selectable Entry(Component page, string name)
+		{
+			return page.transform.Find(name).GetComponent<Selectable>();
+		}
+
+		/// <summary>
+		/// In the setup room the dossier's options page toggles vibration, the sound page steps the
+		/// effects volume down, the graphics page steps anti-aliasing and the resolution and applies
+		/// them, the credits page turns to the licences and the freeplay vetoes page picks modules
+		/// to leave out of freeplay bombs; each page saves as it is left, and a fresh start reads
+		/// the settings back.
+		/// </summary>
+		[Fact]
+		public void DossierPagesChangeAndSaveTheSettings()
+		{
+			SetupRoom room = MissionTests.StartInSetupRoom(true);
+			MainMenu dossier = room.MainMenu;
+			PlayerSettings settings = PlayerSettingsManager.Instance.PlayerSettings;
+			Assert.True(settings.RumbleEnabled);
+			Assert.Equal(2, settings.AntiAliasing);
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "Options"));
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Vibration"));
+			Assert.False(settings.RumbleEnabled);
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Sound"));
+			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
+			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
+			Assert.Equal(0.8f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel, 3);
+			MissionTests.Interact(Entry(dossier.SoundMenuPage, "Back"));
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Graphics"));
+			int width = Screen.width;
+			MissionTests.Interact(dossier.GraphicsMenuPage.transform.Find("Anti-Aliasing").GetComponent<MenuEntryPlusMinus>().PlusEntry);
+			MissionTests.Interact(dossier.GraphicsMenuPage.transform.Find("Resolution").GetComponent<MenuEntryPlusMinus>().MinusEntry);
+			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Apply"));
+			Assert.Equal(4, QualitySettings.antiAliasing);
+			Assert.True(Screen.width < width);
+			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Back"));
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Credits"));
+			MissionTests.Interact(dossier.CreditsMenuPage.ToggleEntry);
+			Assert.True(dossier.CreditsMenuPage.LicenseText.gameObject.activeInHierarchy);
+			Assert.False(dossier.CreditsMenuPage.CreditsText.gameObject.activeInHierarchy);
+			MissionTests.Interact(dossier.CreditsMenuPage.BackEntry);
+
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Accessibility"));
+			MissionTests.Interact(Entry(dossier.AccessibilityMenuPage, "FreeplayVetos"));
+			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[0].PlusEntry);
+			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[1].PlusEntry);
+			MissionTests.Interact(dossier.FreeplayVetosMenuPage.Vetos[2].PlusEntry);
+			Assets.Scripts.Missions.ComponentTypeEnum[] vetoes = (Assets.Scripts.Missions.ComponentTypeEnum[])settings.AccessibilitySettings.AccessibilityVeto.Clone();
+			Assert.NotEqual(Assets.Scripts.Missions.ComponentTypeEnum.Empty, vetoes[0]);
+			Assert.NotEqual(vetoes[0], vetoes[1]);
+			MissionTests.Interact(Entry(dossier.FreeplayVetosMenuPage, "Back"));
+			MissionTests.Interact(Entry(dossier.AccessibilityMenuPage, "Back"));
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Back"));
+			Assert.True(dossier.SetupMenuPage.gameObject.activeSelf);
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+
+			// A freeplay bomb leaves the vetoed modules out.
+			Bomb bomb = MissionTests.StartFreeplay(room.FreeplayDevice);
+			Assert.DoesNotContain(bomb.BombComponents, component => System.Array.IndexOf(vetoes, component.ComponentType) >= 0);
+
+			PlatformTests.FreshStart();
+			PlayerSettingsManager.Instance.Initialize();
+			settings = PlayerSettingsManager.Instance.PlayerSettings;
+			Assert.False(settings.RumbleEnabled);
+			Assert.Equal(80, settings.SFXVolume);
+			Assert.Equal(4, settings.AntiAliasing);
+			Assert.Equal(vetoes, settings.AccessibilitySettings.AccessibilityVeto);
+		}
+
+		/// <summary>
+		/// With demo settings that ask for it, the setup page leads to the demo options, whose
+		/// toggles and table of contents are saved as the page is left.
+		/// </summary>
+		[Fact]
+		public void DemoOptionsPageSavesTheDemoSettings()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
+			DemoManager.Instance.Initialize();
+			DemoManager.Instance.Settings.ShowDemoSettingsMenu = true;
+			DemoManager.Instance.SaveDemoSettings(null);
+			PlatformTests.FreshStart();
+			MainMenu dossier = MissionTests.ContinueToSetupRoom(false).MainMenu;
+
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "DemoOptions"));
+			MissionTests.Interact(Entry(dossier.DemoMenuPage, "DisableAlarmClock"));
+			MissionTests.Interact(Entry(dossier.DemoMenuPage, "CustomToC"));
+			Assert.True(DemoManager.Instance.Settings.DisableAlarmClockSound);
+			MissionTests.Interact(Entry(dossier.DemoMenuPage, "Back"));
+			Assert.True(dossier.SetupMenuPage.gameObject.activeSelf);
+
+			PlatformTests.FreshStart();
+			DemoManager.Instance.Initialize();
+			Assert.True(DemoManager.Instance.Settings.DisableAlarmClockSound);
+			Assert.Equal(DemoSettings.CustomTableOfContents.Conference, DemoManager.Instance.Settings.CustomToC);
+		}
+
+		/// <summary>
+		/// During a round the dossier opens on the gameplay page, whose return entry ends the round
+		/// and brings the players back to the setup room; there the setup page's quit entry ends
+		/// the program.
+		/// </summary>
+		[Fact]
+		public void GameplayPageReturnsToSetupAndSetupPageQuits()
+		{
+			MissionTests.StartFreeplay(MissionTests.StartInSetupRoom(true).FreeplayDevice);
+			MainMenu dossier = Object.FindObjectOfType<MainMenu>();
+			MissionTests.Interact(dossier.Selectable);
+			Assert.True(dossier.GameplayMenuPage.gameObject.activeSelf);
+			MissionTests.Interact(Entry(dossier.GameplayMenuPage, "ReturnToSetupRoom"));
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			Assert.Equal("mainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+			Headless.RunFrames(2);
+			dossier = Object.FindObjectOfType<SetupRoom>().MainMenu;
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "QuitGame"));
+			Assert.True(Headless.RunUntil(() => Headless.QuitRequested, 10f));
 		}
 
 		/// <summary>

@@ -24,6 +24,14 @@ namespace Game.Tests
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			return ContinueToSetupRoom(hasStartedAGame, beatenMissions);
+		}
+
+		/// <summary>
+		/// As StartInSetupRoom, in the save folder already set.
+		/// </summary>
+		internal static SetupRoom ContinueToSetupRoom(bool hasStartedAGame, params string[] beatenMissions)
+		{
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
@@ -65,7 +73,7 @@ namespace Game.Tests
 		/// A freeplay bomb of 30 s, 5 modules with a needy one, hardcore, set with the device's buttons
 		/// (the device keeps the last settings, so each is stepped until it matches).
 		/// </summary>
-		private static Bomb StartFreeplay(FreeplayDevice device)
+		internal static Bomb StartFreeplay(FreeplayDevice device)
 		{
 			Interact(device.GetComponent<Selectable>());
 			while (device.CurrentSettings.Time > 30f)
