@@ -1,4 +1,6 @@
+using System.Linq;
 using Assets.Scripts;
+using Assets.Scripts.Platform;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +52,28 @@ namespace Game.Tests
 			room.CeilingLight.TurnOff(false);
 			Headless.Step();
 			Assert.False(shadow.GetComponent<Renderer>().enabled);
+		}
+
+		/// <summary>
+		/// The mouse-glance bands on the fixed rig's HUD (screen height 1) lie along the screen's
+		/// edges, and keep to them when the resolution changes.
+		/// </summary>
+		[Fact]
+		public void MouseGlanceBandsKeepToTheScreenEdges()
+		{
+			MissionTests.StartInSetupRoom(false);
+			float band = MouseControls.SCREEN_BOUNDARY_PERCENT;
+			MouseGlanceBar[] bars = Object.FindObjectsOfType<MouseGlanceBar>();
+			Transform top = bars.Single(b => b.name == "TopBar").transform;
+			Transform right = bars.Single(b => b.name == "RightBar").transform;
+			float extra = (Screen.width - Screen.height) / (float)Screen.height;
+			Assert.Equal(0.5f - band / 2, top.localPosition.y, 4);
+			Assert.Equal(1f - 2 * band + extra, top.localScale.x, 4);
+			Assert.Equal(0.5f - band / 2 + extra / 2, right.localPosition.x, 4);
+
+			AbstractPlatformUtil.Instance.ResolutionChanged(1000, 1000, false);
+			Assert.Equal(1f - 2 * band, top.localScale.x, 4);
+			Assert.Equal(0.5f - band / 2, right.localPosition.x, 4);
 		}
 	}
 }
