@@ -33,6 +33,7 @@ public class FreeplayDevice : MonoBehaviour
 
 	public TextMeshPro TimeText;
 	public TextMeshPro ModuleCountText;
+	public DifficultyIndicator DifficultyIndicator;
 
 	protected static FreeplaySettings lastSettings;
 
@@ -51,8 +52,8 @@ public class FreeplayDevice : MonoBehaviour
 		ModuleCountIncrement.OnInteract += () => ChangeModuleCount(1);
 		ModuleCountDecrement.OnInteract += () => ChangeModuleCount(-1);
 		StartButton.OnInteract += StartFreeplay;
-		NeedyToggle.OnToggle += state => CurrentSettings.HasNeedy = state;
-		HardcoreToggle.OnToggle += state => CurrentSettings.IsHardCore = state;
+		NeedyToggle.OnToggle += state => { CurrentSettings.HasNeedy = state; UpdateDisplay(); };
+		HardcoreToggle.OnToggle += state => { CurrentSettings.IsHardCore = state; UpdateDisplay(); };
 	}
 
 	void Start()
@@ -92,6 +93,7 @@ public class FreeplayDevice : MonoBehaviour
 		TimeSpan time = TimeSpan.FromSeconds(CurrentSettings.Time);
 		TimeText.text = string.Format("{0}:{1:00}", (int)time.TotalMinutes, time.Seconds);
 		ModuleCountText.text = CurrentSettings.ModuleCount.ToString();
+		DifficultyIndicator.Configure(CurrentSettings.Time, CurrentSettings.ModuleCount, CurrentSettings.HasNeedy, CurrentSettings.IsHardCore);
 	}
 
 	protected bool StartFreeplay()

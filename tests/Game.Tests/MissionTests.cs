@@ -175,8 +175,10 @@ namespace Game.Tests
 		[Fact]
 		public void FreeplayBombMatchesTheDeviceSettings()
 		{
-			Bomb bomb = StartFreeplay(StartInSetupRoom(true).FreeplayDevice);
+			FreeplayDevice device = StartInSetupRoom(true).FreeplayDevice;
+			Bomb bomb = StartFreeplay(device);
 
+			Assert.Equal(10f, device.DifficultyIndicator.Difficulty);
 			Assert.Equal(5, bomb.BombComponents.Count);
 			Assert.Single(bomb.BombComponents, c => c.GetComponent<NeedyComponent>() != null);
 			Assert.Equal(1, bomb.NumStrikesToLose);
