@@ -1,4 +1,3 @@
-using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Progression;
 using DarkTonic.MasterAudio;
@@ -8,7 +7,7 @@ using UnityEngine;
 /// Shown when the controls tutorial is done; records it and leaves the unlock screens when its
 /// continue button is pressed.
 /// </summary>
-public class ControlsTutorialComplete : MenuScreen
+public class ControlsTutorialComplete : RootSelectableMenuScreen
 {
 	public Selectable ContinueButton;
 
@@ -16,19 +15,6 @@ public class ControlsTutorialComplete : MenuScreen
 	{
 		base.Awake();
 		ContinueButton.OnInteract += Continue;
-	}
-
-	public override void SetupSelection()
-	{
-		base.SetupSelection();
-		KTInputManager.Instance.RootSelectable = GetComponent<Selectable>();
-		KTInputManager.Instance.SelectRootDefault();
-	}
-
-	public override void ReleaseSelection()
-	{
-		base.ReleaseSelection();
-		KTInputManager.Instance.RootSelectable = null;
 	}
 
 	protected bool Continue()

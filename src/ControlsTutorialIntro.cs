@@ -1,11 +1,10 @@
-using Assets.Scripts.Input;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 
 /// <summary>
 /// The page before the controls tutorial; its continue button starts the tutorial.
 /// </summary>
-public class ControlsTutorialIntro : MenuScreen
+public class ControlsTutorialIntro : RootSelectableMenuScreen
 {
 	public Selectable ContinueButton;
 
@@ -13,19 +12,6 @@ public class ControlsTutorialIntro : MenuScreen
 	{
 		base.Awake();
 		ContinueButton.OnInteract += Continue;
-	}
-
-	public override void SetupSelection()
-	{
-		base.SetupSelection();
-		KTInputManager.Instance.RootSelectable = GetComponent<Selectable>();
-		KTInputManager.Instance.SelectRootDefault();
-	}
-
-	public override void ReleaseSelection()
-	{
-		base.ReleaseSelection();
-		KTInputManager.Instance.RootSelectable = null;
 	}
 
 	protected bool Continue()

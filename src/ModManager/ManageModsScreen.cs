@@ -6,7 +6,7 @@ using Assets.Scripts.Settings;
 /// The installed mods, each of which can be switched off or on (kept in the player's mod
 /// settings) or shown in detail.
 /// </summary>
-public class ManageModsScreen : ModManagerMenuScreen
+public class ManageModsScreen : RootSelectableMenuScreen
 {
 	public Selectable BackButton;
 	public List<ModInfo> Mods = new List<ModInfo>();

@@ -5,7 +5,7 @@ using Assets.Scripts.Mods;
 /// <summary>
 /// One mod's title, author, version and description.
 /// </summary>
-public class ModDetailScreen : ModManagerMenuScreen
+public class ModDetailScreen : RootSelectableMenuScreen
 {
 	public TextMeshPro TitleText;
 	public TextMeshPro DescriptionText;

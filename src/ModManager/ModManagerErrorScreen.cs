@@ -4,7 +4,7 @@ using TMPro;
 /// <summary>
 /// Tells why the mod manager cannot go on; Back leaves the mod manager.
 /// </summary>
-public class ModManagerErrorScreen : ModManagerMenuScreen
+public class ModManagerErrorScreen : RootSelectableMenuScreen
 {
 	public TextMeshPro MessageText;
 	public Selectable BackButton;

@@ -2,7 +2,7 @@
 /// The mod manager's menu: the installed mods, browsing the mods folder, where manuals go, and
 /// back to the game (which loads the mods).
 /// </summary>
-public class ModManagerMainMenuScreen : ModManagerMenuScreen
+public class ModManagerMainMenuScreen : RootSelectableMenuScreen
 {
 	public Selectable ManageModsButton;
 	public Selectable BrowseButton;

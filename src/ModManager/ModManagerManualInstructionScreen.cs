@@ -4,7 +4,7 @@ using TMPro;
 /// Tells where mods and their manuals go: each mod's folder under the mods folder, manuals in its
 /// Manual folder.
 /// </summary>
-public class ModManagerManualInstructionScreen : ModManagerMenuScreen
+public class ModManagerManualInstructionScreen : RootSelectableMenuScreen
 {
 	public TextMeshPro PathText;
 	public Selectable BackButton;

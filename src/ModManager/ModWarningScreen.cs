@@ -1,7 +1,7 @@
 /// <summary>
 /// Warns that installed mods may change the game. Continue loads them; Manage opens the mod manager.
 /// </summary>
-public class ModWarningScreen : ModManagerMenuScreen
+public class ModWarningScreen : RootSelectableMenuScreen
 {
 	public Selectable ContinueButton;
 	public Selectable ManageModsButton;

@@ -4,7 +4,7 @@ using Assets.Scripts.Mods;
 /// <summary>
 /// Lists the mods in the local mods folder; one opens in the child items popup.
 /// </summary>
-public class SteamWorkshopBrowserScreen : ModManagerMenuScreen
+public class SteamWorkshopBrowserScreen : RootSelectableMenuScreen
 {
 	public Selectable BackButton;
 	public List<ModInfo> Items = new List<ModInfo>();

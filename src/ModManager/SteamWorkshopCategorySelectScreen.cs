@@ -1,7 +1,7 @@
 /// <summary>
 /// Picks what to browse. No workshop service is kept: browsing goes over the local mods folder.
 /// </summary>
-public class SteamWorkshopCategorySelectScreen : ModManagerMenuScreen
+public class SteamWorkshopCategorySelectScreen : RootSelectableMenuScreen
 {
 	public Selectable BrowseButton;
 	public Selectable BackButton;

@@ -6,7 +6,7 @@ using Assets.Scripts.Mods;
 /// <summary>
 /// What one mod's folder holds: its assemblies and bundles.
 /// </summary>
-public class SteamWorkshopChildItemsPopup : ModManagerMenuScreen
+public class SteamWorkshopChildItemsPopup : RootSelectableMenuScreen
 {
 	public Selectable BackButton;
 	public ModInfo Item;

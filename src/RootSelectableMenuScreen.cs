@@ -1,8 +1,8 @@
 /// <summary>
-/// A mod manager screen whose buttons are the children of its own Selectable: while the screen
-/// holds selection, that Selectable is the input root with its default button selected.
+/// A menu screen whose buttons are the children of its own Selectable: while the screen holds
+/// selection, that Selectable is the input root with its default button selected.
 /// </summary>
-public class ModManagerMenuScreen : MenuScreen
+public class RootSelectableMenuScreen : MenuScreen
 {
 	public override void SetupSelection()
 	{
