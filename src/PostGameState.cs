@@ -42,6 +42,14 @@ public class PostGameState : MonoBehaviour
 			other.gameObject.SetActive(other == page);
 		}
 		page.ShowResultsPage(OnDismiss, DelayBeforeInteractionAllowed);
+		if (success)
+		{
+			MusicManager.Instance.PlayPostGameWinMusic();
+		}
+		else
+		{
+			MusicManager.Instance.PlayPostGameLoseMusic();
+		}
 	}
 
 	protected ResultPage GetResultPage(bool success)

@@ -195,10 +195,14 @@ namespace Game.Tests
 			Assert.True(page.gameObject.activeInHierarchy);
 			Assert.Equal(GameResultEnum.ExplodedDueToTime, RecordManager.Instance.GetCurrentRecord().Result);
 			Assert.Equal("BombBinder/results_TimeRanOut", Localization.GetTerm(page.CauseOfExplosion.gameObject));
+			DarkTonic.MasterAudio.PlaylistController music = MusicManager.Instance.MusicController.GetComponent<DarkTonic.MasterAudio.PlaylistController>();
+			Assert.Equal("PostGameLose", music.CurrentPlaylist.playlistName);
+			Assert.NotNull(music.CurrentPlaylistClip);
 
 			Headless.RunFor(10f);
 			Interact(page.ContinueButton);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			Assert.StartsWith("SetupRoom", music.CurrentPlaylist.playlistName);
 		}
 	}
 }
