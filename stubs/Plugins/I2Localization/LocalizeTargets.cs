@@ -4,8 +4,14 @@ using UnityEngine;
 
 namespace I2.Loc
 {
-	public class LocalizeTarget_TextMeshPro_Label : LocalizeTarget<TMP_Text>
+	/// <summary>
+	/// A target whose term is its component's text; the three text types share no interface, so each
+	/// says how its text is read and written.
+	/// </summary>
+	public abstract class LocalizeTextTarget<T> : LocalizeTarget<T> where T : Object
 	{
+		protected abstract string Text { get; set; }
+
 		public override eTermType GetPrimaryTermType(Localize cmp) { return eTermType.Text; }
 		public override eTermType GetSecondaryTermType(Localize cmp) { return eTermType.Font; }
 		public override bool CanUseSecondaryTerm() { return true; }
@@ -14,62 +20,31 @@ namespace I2.Loc
 
 		public override void GetFinalTerms(Localize cmp, string Main, string Secondary, out string primaryTerm, out string secondaryTerm)
 		{
-			primaryTerm = mTarget != null ? mTarget.text : null;
+			primaryTerm = mTarget != null ? Text : null;
 			secondaryTerm = string.Empty;
 		}
 
 		public override void DoLocalize(Localize cmp, string mainTranslation, string secondaryTranslation)
 		{
-			if (mainTranslation != null && mTarget.text != mainTranslation)
+			if (mainTranslation != null && Text != mainTranslation)
 			{
-				mTarget.text = mainTranslation;
+				Text = mainTranslation;
 			}
 		}
 	}
 
-	public class LocalizeTarget_UnityStandard_TextMesh : LocalizeTarget<TextMesh>
+	public class LocalizeTarget_TextMeshPro_Label : LocalizeTextTarget<TMP_Text>
 	{
-		public override eTermType GetPrimaryTermType(Localize cmp) { return eTermType.Text; }
-		public override eTermType GetSecondaryTermType(Localize cmp) { return eTermType.Font; }
-		public override bool CanUseSecondaryTerm() { return true; }
-		public override bool AllowMainTermToBeRTL() { return true; }
-		public override bool AllowSecondTermToBeRTL() { return false; }
-
-		public override void GetFinalTerms(Localize cmp, string Main, string Secondary, out string primaryTerm, out string secondaryTerm)
-		{
-			primaryTerm = mTarget != null ? mTarget.text : null;
-			secondaryTerm = string.Empty;
-		}
-
-		public override void DoLocalize(Localize cmp, string mainTranslation, string secondaryTranslation)
-		{
-			if (mainTranslation != null && mTarget.text != mainTranslation)
-			{
-				mTarget.text = mainTranslation;
-			}
-		}
+		protected override string Text { get { return mTarget.text; } set { mTarget.text = value; } }
 	}
 
-	public class LocalizeTarget_UnityUI_Text : LocalizeTarget<UnityEngine.UI.Text>
+	public class LocalizeTarget_UnityStandard_TextMesh : LocalizeTextTarget<TextMesh>
 	{
-		public override eTermType GetPrimaryTermType(Localize cmp) { return eTermType.Text; }
-		public override eTermType GetSecondaryTermType(Localize cmp) { return eTermType.Font; }
-		public override bool CanUseSecondaryTerm() { return true; }
-		public override bool AllowMainTermToBeRTL() { return true; }
-		public override bool AllowSecondTermToBeRTL() { return false; }
+		protected override string Text { get { return mTarget.text; } set { mTarget.text = value; } }
+	}
 
-		public override void GetFinalTerms(Localize cmp, string Main, string Secondary, out string primaryTerm, out string secondaryTerm)
-		{
-			primaryTerm = mTarget != null ? mTarget.text : null;
-			secondaryTerm = string.Empty;
-		}
-
-		public override void DoLocalize(Localize cmp, string mainTranslation, string secondaryTranslation)
-		{
-			if (mainTranslation != null && mTarget.text != mainTranslation)
-			{
-				mTarget.text = mainTranslation;
-			}
-		}
+	public class LocalizeTarget_UnityUI_Text : LocalizeTextTarget<UnityEngine.UI.Text>
+	{
+		protected override string Text { get { return mTarget.text; } set { mTarget.text = value; } }
 	}
 }
