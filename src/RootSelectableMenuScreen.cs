@@ -16,4 +16,13 @@ public class RootSelectableMenuScreen : MenuScreen
 		base.ReleaseSelection();
 		KTInputManager.Instance.RootSelectable = null;
 	}
+
+	/// <summary>
+	/// A back button's handler: returns to the screen below.
+	/// </summary>
+	protected bool PopScreen()
+	{
+		ParentMenuManager.PopScreen();
+		return true;
+	}
 }

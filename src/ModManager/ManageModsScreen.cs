@@ -14,11 +14,7 @@ public class ManageModsScreen : RootSelectableMenuScreen
 	protected override void Awake()
 	{
 		base.Awake();
-		BackButton.OnInteract = delegate
-		{
-			ParentMenuManager.PopScreen();
-			return true;
-		};
+		BackButton.OnInteract = PopScreen;
 	}
 
 	public override void Load()

@@ -12,11 +12,7 @@ public class ModManagerManualInstructionScreen : RootSelectableMenuScreen
 	protected override void Awake()
 	{
 		base.Awake();
-		BackButton.OnInteract = delegate
-		{
-			ParentMenuManager.PopScreen();
-			return true;
-		};
+		BackButton.OnInteract = PopScreen;
 	}
 
 	public override void Load()

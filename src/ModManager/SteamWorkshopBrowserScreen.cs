@@ -12,11 +12,7 @@ public class SteamWorkshopBrowserScreen : RootSelectableMenuScreen
 	protected override void Awake()
 	{
 		base.Awake();
-		BackButton.OnInteract = delegate
-		{
-			ParentMenuManager.PopScreen();
-			return true;
-		};
+		BackButton.OnInteract = PopScreen;
 	}
 
 	public override void Load()

@@ -14,10 +14,6 @@ public class SteamWorkshopCategorySelectScreen : RootSelectableMenuScreen
 			ParentMenuManager.TransitionToScreen(MenuManager.ScreenType.SteamWorkshopBrowser, MenuManager.TransitionType.PushToDepth);
 			return true;
 		};
-		BackButton.OnInteract = delegate
-		{
-			ParentMenuManager.PopScreen();
-			return true;
-		};
+		BackButton.OnInteract = PopScreen;
 	}
 }

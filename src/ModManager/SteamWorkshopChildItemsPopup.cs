@@ -15,11 +15,7 @@ public class SteamWorkshopChildItemsPopup : RootSelectableMenuScreen
 	protected override void Awake()
 	{
 		base.Awake();
-		BackButton.OnInteract = delegate
-		{
-			ParentMenuManager.PopScreen();
-			return true;
-		};
+		BackButton.OnInteract = PopScreen;
 	}
 
 	/// <summary>
