@@ -39,8 +39,8 @@ public class DossierTitleMenuScreen : MenuScreen
 		this.MainMenu.Selectable.Parent = base.GetComponent<Selectable>();
 		this.MainMenu.transform.parent = this.BaseTrans;
 		this.MainMenu.transform.localScale = UnityEngine.Vector3.one;
-		// Opens straight onto the setup page when that is the menu's single entry.
-		this.MainMenu.PageToShowOnPickup = this.MainMenu.HasSingleEntry(MenuPageEnum.SetupMenu) ? MenuPageEnum.SetupMenu : MenuPageEnum.SetupMenu;
+		// Opens on the setup page, the dossier's top page.
+		this.MainMenu.PageToShowOnPickup = MenuPageEnum.SetupMenu;
 		this.MainMenu.InTitleMenu = true;
 		this.MainMenu.ParentMenuManager = this.ParentMenuManager;
 		MenuAnimateInLocalScaleDefaultEase menuAnimateInLocalScaleDefaultEase = this.MainMenu.gameObject.AddComponent<MenuAnimateInLocalScaleDefaultEase>();
