@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Sounds a tune (a list of pitches, one after another) or a single held pitch. Headless it keeps
-/// what is sounding as data: the pitch, the note of the tune and the volume; no sound is made.
+/// Sounds a tune (a list of pitches, one after another) or a single held pitch, and keeps what is
+/// sounding: the pitch, the note of the tune and the volume.
 /// </summary>
 public class ToneGenerator : MonoBehaviour
 {

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Records
 {
-	public enum GameResultEnum
-	{
-		Defused,
-		ExplodedDueToStrikes,
-		ExplodedDueToTime
-	}
+    public enum GameResultEnum
+    {
+        Defused,
+        ExplodedDueToStrikes,
+        ExplodedDueToTime
+    }
 }

@@ -1,10 +1,10 @@
 namespace Assets.Scripts.Stats
 {
-	public enum AchievementType
-	{
-		/// <summary>
-		/// Unlocked when its stat reaches the unlock value.
-		/// </summary>
-		StatValue
-	}
+    public enum AchievementType
+    {
+        /// <summary>
+        /// Unlocked when its stat reaches the unlock value.
+        /// </summary>
+        StatValue
+    }
 }

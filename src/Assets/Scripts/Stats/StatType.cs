@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Stats
 {
-	public enum StatType
-	{
-		Int
-	}
+    public enum StatType
+    {
+        Int
+    }
 }

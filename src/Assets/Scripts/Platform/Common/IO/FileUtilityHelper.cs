@@ -30,7 +30,7 @@ namespace Assets.Scripts.Platform.Common.IO
 				try
 				{
 					using (StreamReader streamReader = new StreamReader(fullPath))
-					using (XmlReader xmlReader = XmlReader.Create(streamReader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
+					using (XmlReader xmlReader = XmlReader.Create(streamReader))
 					{
 						XmlSerializer serializer = new XmlSerializer(typeof(T));
 						result = (T)serializer.Deserialize(xmlReader);
