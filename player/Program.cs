@@ -1,7 +1,7 @@
 // The host example: does Unity's part for the game's scripts. It registers a builder for each
 // scene the game loads, loads the first scene and runs frames until the game quits or the
-// simulated-time limit given with -seconds passes. Other arguments reach the game through
-// Environment.GetCommandLineArgs.
+// simulated-time limit given with -seconds passes; at that limit it ends the game as a quit does.
+// Other arguments reach the game through Environment.GetCommandLineArgs.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -19,4 +19,12 @@ for (int i = 0; i < commandLine.Length - 1; i++)
 GameScenes.Register();
 UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 Headless.RunUntil(() => false, seconds);
-Console.WriteLine(Headless.QuitRequested ? "The game quit." : string.Format("Stopped after {0} simulated seconds.", seconds));
+if (Headless.QuitRequested)
+{
+	Console.WriteLine("The game quit.");
+}
+else
+{
+	Console.WriteLine("Stopped after {0} simulated seconds.", seconds);
+	Application.Quit();
+}

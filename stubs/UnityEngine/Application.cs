@@ -164,7 +164,7 @@ namespace UnityEngine
 			{
 				if (s_PersistentDataPath == null)
 				{
-					string baseDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+					string baseDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
 					if (string.IsNullOrEmpty(baseDir)) baseDir = Path.GetTempPath();
 					s_PersistentDataPath = Path.Combine(baseDir, companyName, productName);
 				}

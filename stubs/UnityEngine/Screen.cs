@@ -1,5 +1,7 @@
 // Stands in for UnityEngine.Screen: the display. It is not drawn to; it keeps the size, mode and
-// orientation set on it and gives them back (Headless.Reset restores the start-up values).
+// orientation set on it and gives them back (Headless.Reset restores the start-up orientation). As the
+// engine does, the resolution and full-screen mode are kept in the player preferences, so they are
+// there at the next start.
 namespace UnityEngine
 {
 	public static class Screen
@@ -12,8 +14,9 @@ namespace UnityEngine
 			new Resolution() { width = 1920, height = 1080, refreshRate = 60 }
 		};
 
-		private static int currentWidth;
-		private static int currentHeight;
+		private const string WidthKey = "Screen Width";
+		private const string HeightKey = "Screen Height";
+		private const string FullScreenKey = "Screen Full Screen";
 
 		static Screen()
 		{
@@ -23,9 +26,6 @@ namespace UnityEngine
 
 		private static void Restore()
 		{
-			currentWidth = 1920;
-			currentHeight = 1080;
-			fullScreen = false;
 			orientation = ScreenOrientation.LandscapeLeft;
 			autorotateToPortrait = true;
 			autorotateToLandscapeLeft = true;
@@ -33,9 +33,13 @@ namespace UnityEngine
 			sleepTimeout = SleepTimeout.SystemSetting;
 		}
 
-		public static int width { get { return currentWidth; } }
-		public static int height { get { return currentHeight; } }
-		public static bool fullScreen { get; set; }
+		public static int width { get { return PlayerPrefs.GetInt(WidthKey, 1920); } }
+		public static int height { get { return PlayerPrefs.GetInt(HeightKey, 1080); } }
+		public static bool fullScreen
+		{
+			get { return PlayerPrefs.GetInt(FullScreenKey, 0) == 1; }
+			set { PlayerPrefs.SetInt(FullScreenKey, value ? 1 : 0); }
+		}
 		public static float dpi { get { return 96f; } }
 		public static ScreenOrientation orientation { get; set; }
 		public static bool autorotateToPortrait { get; set; }
@@ -56,8 +60,8 @@ namespace UnityEngine
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			currentWidth = width;
-			currentHeight = height;
+			PlayerPrefs.SetInt(WidthKey, width);
+			PlayerPrefs.SetInt(HeightKey, height);
 			fullScreen = fullscreen;
 		}
 	}

@@ -231,7 +231,7 @@ namespace Game.Tests
 		/// effects volume down, the graphics page steps anti-aliasing and the resolution and applies
 		/// them, the credits page turns to the licences and the freeplay vetoes page picks modules
 		/// to leave out of freeplay bombs; each page saves as it is left, and a fresh start reads
-		/// the settings back.
+		/// the settings and the applied resolution back.
 		/// </summary>
 		[Fact]
 		public void DossierPagesChangeAndSaveTheSettings()
@@ -259,6 +259,7 @@ namespace Game.Tests
 			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Apply"));
 			Assert.Equal(4, QualitySettings.antiAliasing);
 			Assert.True(Screen.width < width);
+			width = Screen.width;
 			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Back"));
 
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Credits"));
@@ -292,6 +293,13 @@ namespace Game.Tests
 			Assert.Equal(80, settings.SFXVolume);
 			Assert.Equal(4, settings.AntiAliasing);
 			Assert.Equal(vetoes, settings.AccessibilitySettings.AccessibilityVeto);
+
+			// The applied resolution is there when the program starts again.
+			string saveFolder = Application.persistentDataPath;
+			Application.Quit();
+			Headless.Reset();
+			Application.persistentDataPath = saveFolder;
+			Assert.Equal(width, Screen.width);
 		}
 
 		/// <summary>
