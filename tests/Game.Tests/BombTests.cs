@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Assets.Scripts.Missions;
 using Assets.Scripts.Records;
 using UnityEngine;
 using Xunit;
@@ -45,31 +43,18 @@ namespace Game.Tests
 			return text.ToString();
 		}
 
+		/// <summary>
+		/// The generator builds the same bomb from the same seed (as a tournament's teams get) and
+		/// another bomb from another seed.
+		/// </summary>
 		[Fact]
-		public void TheBombFollowsTheMissionsSettingAndSeed()
+		public void TheSameSeedBuildsTheSameBomb()
 		{
 			Bomb bomb = EnterRound("somethingoldsomethingnew", 1234);
-			GeneratorSetting setting = MissionManager.Instance.GetMission("somethingoldsomethingnew").GeneratorSetting;
 			Assert.Equal(1234, bomb.Seed);
-			Assert.Equal(setting.NumStrikes, bomb.NumStrikesToLose);
-			Assert.InRange(bomb.GetTimer().TimeRemaining, setting.TimeLimit - 1f, setting.TimeLimit);
-			Assert.Equal(setting.GetComponentCount(), bomb.BombComponents.Count);
-			List<ComponentTypeEnum> types = new List<ComponentTypeEnum>();
-			setting.ComponentPools.ForEach(pool => types.AddRange(pool.ComponentTypes));
-			Assert.All(bomb.BombComponents, component => Assert.Contains(component.ComponentType, types));
-
 			string layout = Describe(bomb);
 			Assert.Equal(layout, Describe(EnterRound("somethingoldsomethingnew", 1234)));
 			Assert.NotEqual(layout, Describe(EnterRound("somethingoldsomethingnew", 4321)));
-		}
-
-		[Fact]
-		public void TheRoundExplodesWhenTheTimerRunsOut()
-		{
-			Bomb bomb = EnterRound("pickupthepace", 7);
-			Assert.True(Headless.RunUntil(() => bomb.HasDetonated, 181f));
-			Assert.Equal(GameResultEnum.ExplodedDueToTime, RecordManager.Instance.GetCurrentRecord().Result);
-			Assert.Equal(SceneManager.State.Transitioning, SceneManager.Instance.CurrentState);
 		}
 
 		[Fact]

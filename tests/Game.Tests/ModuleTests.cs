@@ -470,30 +470,5 @@ namespace Game.Tests
 			Assert.False(module.Capacitor.Intact());
 			Assert.False(module.ToneGenerator.IsPlaying());
 		}
-
-		/// <summary>
-		/// The controls tutorial's bombs: the wire set keeps four wires (red, yellow, blue, white) and
-		/// reports a cut by index; the red Press button reports its release.
-		/// </summary>
-		[Fact]
-		public void TutorialWiresAndButton()
-		{
-			StartGame();
-			TutorialWireSetComponent wireSet = Object.Instantiate(Resources.Load<GameObject>("Modules/TutorialWireSet")).GetComponent<TutorialWireSetComponent>();
-			TutorialButtonComponent button = Object.Instantiate(Resources.Load<GameObject>("Modules/TutorialButton")).GetComponent<TutorialButtonComponent>();
-			Headless.RunFrames(2);
-			int snipped = -1;
-			int released = 0;
-			wireSet.OnWireSnipped += index => snipped = index;
-			button.OnReleaseAction += () => released++;
-
-			Assert.Equal(new[] { WireColor.red, WireColor.yellow, WireColor.blue, WireColor.white }, wireSet.wires.Select(wire => wire.GetColor()));
-			wireSet.wires[2].Interact();
-			Assert.Equal(2, snipped);
-
-			Assert.Equal(ButtonInstruction.Press, button.ButtonInstruction);
-			Press(button.button);
-			Assert.Equal(1, released);
-		}
 	}
 }

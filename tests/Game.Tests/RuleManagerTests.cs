@@ -77,16 +77,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SameSeedGivesSameRulesAndAnotherSeedOtherRules()
-		{
-			Headless.Reset();
-			RulesTests.AssertSeedsGiveStableAndDifferingRules(
-				() => new ButtonRuleSetGenerator(), () => new KeypadRuleSetGenerator(), () => new MemoryRuleSetGenerator(),
-				() => new MorseCodeRuleSetGenerator(), () => new NeedyKnobRuleSetGenerator(), () => new VennWireRuleSetGenerator(),
-				() => new WhosOnFirstRuleSetGenerator(), () => new WireRuleSetGenerator());
-		}
-
-		[Fact]
 		public void TheManualsDefaultRulesAndItsLockCode()
 		{
 			RuleManager rules = InitializedRules();

@@ -37,10 +37,20 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The same seed gives the same rules, another seed and the default seed other rules.
+		/// For every rule set generator, the same seed gives the same rules, another seed and the
+		/// default seed other rules.
 		/// </summary>
-		internal static void AssertSeedsGiveStableAndDifferingRules(params Func<AbstractRuleSetGenerator>[] generators)
+		[Fact]
+		public void SameSeedGivesSameRulesAndAnotherSeedOtherRules()
 		{
+			Headless.Reset();
+			Func<AbstractRuleSetGenerator>[] generators =
+			{
+				() => new ButtonRuleSetGenerator(), () => new KeypadRuleSetGenerator(), () => new MemoryRuleSetGenerator(),
+				() => new MorseCodeRuleSetGenerator(), () => new NeedyKnobRuleSetGenerator(), () => new VennWireRuleSetGenerator(),
+				() => new WhosOnFirstRuleSetGenerator(), () => new WireRuleSetGenerator(),
+				() => new MazeRuleSetGenerator(), () => new SimonRuleSetGenerator(), () => new WireSequenceRuleSetGenerator()
+			};
 			foreach (Func<AbstractRuleSetGenerator> generator in generators)
 			{
 				string rules = Fingerprint(generator().GenerateRuleSet(2));
@@ -48,13 +58,6 @@ namespace Game.Tests
 				Assert.NotEqual(rules, Fingerprint(generator().GenerateRuleSet(3)));
 				Assert.NotEqual(rules, Fingerprint(generator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED)));
 			}
-		}
-
-		[Fact]
-		public void SameSeedGivesSameRulesAndAnotherSeedOtherRules()
-		{
-			Headless.Reset();
-			AssertSeedsGiveStableAndDifferingRules(() => new MazeRuleSetGenerator(), () => new SimonRuleSetGenerator(), () => new WireSequenceRuleSetGenerator());
 		}
 
 		[Fact]
