@@ -104,9 +104,14 @@ namespace UnityEngine
 		/// <summary>Builds the template; built is told of it before its fields are set, so a prefab may refer to itself.</summary>
 		internal static GameObject LoadPrefab(string file, string resourcePath, Action<GameObject> built)
 		{
+			return LoadPrefab(JObject.Parse(System.IO.File.ReadAllText(file)), file, resourcePath, built);
+		}
+
+		/// <summary>The same from JSON already read (an asset of a bundle file).</summary>
+		internal static GameObject LoadPrefab(JObject json, string file, string resourcePath, Action<GameObject> built)
+		{
 			Context ctx = new Context();
 			ctx.File = file;
-			JObject json = JObject.Parse(System.IO.File.ReadAllText(file));
 			int slash = resourcePath.LastIndexOf('/');
 			string defaultName = slash < 0 ? resourcePath : resourcePath.Substring(slash + 1);
 			ctx.Root = BuildNode(json, null, defaultName, ctx);
@@ -120,9 +125,13 @@ namespace UnityEngine
 
 		internal static ScriptableObject LoadScriptableObject(string file, string resourcePath)
 		{
+			return LoadScriptableObject(JObject.Parse(System.IO.File.ReadAllText(file)), file, resourcePath);
+		}
+
+		internal static ScriptableObject LoadScriptableObject(JObject json, string file, string resourcePath)
+		{
 			Context ctx = new Context();
 			ctx.File = file;
-			JObject json = JObject.Parse(System.IO.File.ReadAllText(file));
 			string typeName = (string)json["type"];
 			Type type = TypeFinder.Find(typeName);
 			if (type == null)
