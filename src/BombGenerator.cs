@@ -49,7 +49,8 @@ public class BombGenerator : MonoBehaviour
 		// The edgework comes first, so modules that read it find it in place.
 		bomb.WidgetManager.CreateWidgets(rand);
 
-		List<ComponentTypeEnum> types = new List<ComponentTypeEnum>();
+		// A mod module type is built from the loaded mods' module of that ID.
+		List<BombComponent> prefabs = new List<BombComponent>();
 		foreach (ComponentPool pool in generatorSetting.ComponentPools)
 		{
 			for (int i = 0; i < pool.Count; i++)
@@ -57,11 +58,25 @@ public class BombGenerator : MonoBehaviour
 				int pick = rand.Next(pool.ComponentTypes.Count + pool.ModTypes.Count);
 				if (pick < pool.ComponentTypes.Count)
 				{
-					types.Add(pool.ComponentTypes[pick]);
+					ComponentTypeEnum type = pool.ComponentTypes[pick];
+					BombComponent prefab = ComponentPrefabs.Find(p => p.ComponentType == type);
+					if (prefab == null)
+					{
+						logger.ErrorFormat("No module prefab for component type {0}", type);
+						continue;
+					}
+					prefabs.Add(prefab);
 				}
 				else
 				{
-					logger.WarnFormat("Mod module {0} is not loaded", pool.ModTypes[pick - pool.ComponentTypes.Count]);
+					string modType = pool.ModTypes[pick - pool.ComponentTypes.Count];
+					BombComponent prefab = ModManager.Instance.GetModule(modType);
+					if (prefab == null)
+					{
+						logger.WarnFormat("Mod module {0} is not loaded", modType);
+						continue;
+					}
+					prefabs.Add(prefab);
 				}
 			}
 		}
@@ -80,9 +95,9 @@ public class BombGenerator : MonoBehaviour
 				slots.Add(new KeyValuePair<BombFace, BombFace.ComponentSpawnPoint>(face, point));
 			}
 		}
-		if (types.Count + 1 > slots.Count)
+		if (prefabs.Count + 1 > slots.Count)
 		{
-			logger.ErrorFormat("{0} components and the timer need more than the casing's {1} slots", types.Count, slots.Count);
+			logger.ErrorFormat("{0} components and the timer need more than the casing's {1} slots", prefabs.Count, slots.Count);
 		}
 
 		// The timer takes one of the front face's timer slots.
@@ -93,17 +108,11 @@ public class BombGenerator : MonoBehaviour
 		timer.TimeRemaining = generatorSetting.TimeLimit;
 		timer.UpdateDisplay();
 
-		foreach (ComponentTypeEnum type in types)
+		foreach (BombComponent prefab in prefabs)
 		{
 			if (slots.Count == 0)
 			{
 				break;
-			}
-			BombComponent prefab = ComponentPrefabs.Find(p => p.ComponentType == type);
-			if (prefab == null)
-			{
-				logger.ErrorFormat("No module prefab for component type {0}", type);
-				continue;
 			}
 			int slotIndex = rand.Next(slots.Count);
 			KeyValuePair<BombFace, BombFace.ComponentSpawnPoint> slot = slots[slotIndex];

@@ -68,6 +68,7 @@ public class MissionTableOfContentsPageManager : MonoBehaviour
 
 		List<TableOfContentsMetaData> missionToCs = new List<TableOfContentsMetaData>();
 		missionToCs.Add(MissionManager.Instance.MissionDB.TableOfContents);
+		missionToCs.AddRange(ModManager.Instance.ModMissionToCs);
 		foreach (TableOfContentsMetaData toc in missionToCs)
 		{
 			UpdateSectionUnlocks(toc);

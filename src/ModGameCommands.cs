@@ -1,6 +1,5 @@
 using log4net;
 using UnityEngine;
-using Assets.Scripts.Missions;
 
 /// <summary>
 /// Carries out a mod's KMGameCommands: a mod mission named by its full ID is started as a custom
@@ -23,13 +22,6 @@ public class ModGameCommands : MonoBehaviour
 			logger.WarnFormat("No mod mission with ID \"{0}\"", missionID);
 			return;
 		}
-		Mission mission = new Mission
-		{
-			ID = modMission.ID,
-			DisplayNameTerm = modMission.DisplayName,
-			DescriptionTerm = modMission.Description,
-			GeneratorSetting = modMission.GeneratorSetting
-		};
-		SceneManager.Instance.StartCustomMission(mission, seed);
+		SceneManager.Instance.StartCustomMission(modMission.ToMission(), seed);
 	}
 }

@@ -22,18 +22,22 @@ public partial class ModManager
 
 	/// <summary>
 	/// Loads every installed mod that is not disabled: settings, assemblies, then each bundle. A
-	/// mod already loaded is skipped.
+	/// mod already loaded is skipped, and one disabled since it was loaded is unloaded.
 	/// </summary>
 	public void LoadMods()
 	{
 		foreach (ModInfo info in GetInstalledModInfos())
 		{
+			Mod loaded = LoadedMods.Find(m => m.ModID == info.ID);
 			if (IsModDisabled(info.FilePath))
 			{
 				logger.InfoFormat("Mod \"{0}\" is disabled", info.ID);
+				if (loaded != null)
+				{
+					UnloadMod(loaded);
+				}
 				continue;
 			}
-			Mod loaded = LoadedMods.Find(m => m.ModID == info.ID);
 			if (loaded != null)
 			{
 				continue;
@@ -91,6 +95,31 @@ public partial class ModManager
 				maximumModulesFrontFace = Math.Max(maximumModulesFrontFace, bomb.GetMaximumModulesFrontFace());
 			}
 		}
+	}
+
+	/// <summary>
+	/// The loaded mods' module (regular or needy) with that module ID; null when none has it.
+	/// </summary>
+	public BombComponent GetModule(string moduleID)
+	{
+		foreach (Mod mod in LoadedMods)
+		{
+			foreach (ModBombComponent module in mod.GetModObjects<ModBombComponent>())
+			{
+				if (module.GetComponent<KMBombModule>().ModuleType == moduleID)
+				{
+					return module;
+				}
+			}
+			foreach (ModNeedyComponent module in mod.GetModObjects<ModNeedyComponent>())
+			{
+				if (module.GetComponent<KMNeedyModule>().ModuleType == moduleID)
+				{
+					return module;
+				}
+			}
+		}
+		return null;
 	}
 
 	/// <summary>

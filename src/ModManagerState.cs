@@ -67,7 +67,8 @@ public class ModManagerState : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fades out into the setup room, or back to the main scene from the mod manager scene.
+	/// Fades out and loads the main scene again, whose setup room is then built with what the mods
+	/// now loaded bring (their holdables and missions).
 	/// </summary>
 	public void ExitTransition()
 	{
@@ -79,14 +80,7 @@ public class ModManagerState : MonoBehaviour
 		SceneManager.Instance.FadeOut(FadeOutTime, delegate
 		{
 			ExitState();
-			if (SceneManager.Instance.SetupState != null)
-			{
-				SceneManager.Instance.EnterSetupState();
-			}
-			else
-			{
-				AbstractPlatformUtil.Instance.GetSceneLoader().LoadScene("mainScene");
-			}
+			AbstractPlatformUtil.Instance.GetSceneLoader().LoadScene("mainScene");
 		});
 	}
 

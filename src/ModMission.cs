@@ -28,4 +28,17 @@ public class ModMission : ScriptableObject
 		GeneratorSetting = mission.GeneratorSetting;
 	}
 
+	/// <summary>
+	/// The mission as the game plays it; the mod's names stand where the game's missions have terms.
+	/// </summary>
+	public Mission ToMission()
+	{
+		return new Mission
+		{
+			ID = ID,
+			DisplayNameTerm = DisplayName,
+			DescriptionTerm = Description,
+			GeneratorSetting = GeneratorSetting
+		};
+	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Mods;
 using Assets.Scripts.Settings;
+using UnityEngine;
 
 /// <summary>
 /// The installed mods, each of which can be switched off or on (kept in the player's mod
@@ -9,6 +10,8 @@ using Assets.Scripts.Settings;
 public class ManageModsScreen : RootSelectableMenuScreen
 {
 	public Selectable BackButton;
+	public ModEntry EntryPrefab;
+	public Transform EntryParent;
 	public List<ModInfo> Mods = new List<ModInfo>();
 
 	protected override void Awake()
@@ -17,10 +20,34 @@ public class ManageModsScreen : RootSelectableMenuScreen
 		BackButton.OnInteract = PopScreen;
 	}
 
+	/// <summary>
+	/// An entry per mod (its switch and its detail button side by side), then the back button.
+	/// </summary>
 	public override void Load()
 	{
 		base.Load();
 		Mods = ModManager.Instance.GetInstalledModInfos();
+		Selectable selectable = GetComponent<Selectable>();
+		List<Selectable> children = new List<Selectable>();
+		for (int i = 0; i < Mods.Count; i++)
+		{
+			ModInfo mod = Mods[i];
+			ModEntry entry = Instantiate(EntryPrefab, EntryParent);
+			entry.Setup(mod, i, selectable);
+			entry.EnabledSwitch.SetInitialState(!ModManager.Instance.IsModDisabled(mod.FilePath));
+			entry.EnabledSwitch.OnToggle = delegate { ToggleMod(mod); };
+			entry.OpenButton.OnInteract = delegate
+			{
+				ShowDetail(mod);
+				return true;
+			};
+			children.Add(entry.EnabledSwitch.GetComponent<Selectable>());
+			children.Add(entry.OpenButton);
+		}
+		children.Add(BackButton);
+		children.Add(null);
+		selectable.Children = children.ToArray();
+		selectable.ChildRowLength = 2;
 	}
 
 	/// <summary>

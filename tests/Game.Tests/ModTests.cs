@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Mods;
@@ -16,8 +17,9 @@ namespace Game.Tests
 	public class ModTests
 	{
 		/// <summary>
-		/// A mod folder with its info, settings, a manual and an assembly (a copy of log4net, which
-		/// the tests have at hand, named as the mod's own).
+		/// A mod folder with its info, settings, a manual, its assembly (a copy of this test assembly,
+		/// which holds the mod's DialModule, named as the mod's own), its bundle (Mods/dial.bundle: a
+		/// module, a holdable, a mission and a table of contents) and a malformed bundle.
 		/// </summary>
 		private static string MakeMod(string id)
 		{
@@ -27,7 +29,9 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(dir, "modSettings.json"), "{ \"Turns\": 3 }");
 			File.WriteAllText(Path.Combine(dir, "Manual", "Modules", "Dial.PDF"), "");
 			File.WriteAllText(Path.Combine(dir, "Manual", "Modules", "Dial.txt"), "");
-			File.Copy(typeof(log4net.LogManager).Assembly.Location, Path.Combine(dir, id + ".dll"));
+			File.Copy(typeof(ModTests).Assembly.Location, Path.Combine(dir, id + ".dll"));
+			File.Copy(Path.Combine(AppContext.BaseDirectory, "Mods", "dial.bundle"), Path.Combine(dir, "dial.bundle"));
+			File.WriteAllText(Path.Combine(dir, "broken.bundle"), "{ \"Dial.prefab\": ");
 			return dir;
 		}
 
@@ -43,12 +47,13 @@ namespace Game.Tests
 			Assert.True(ModManager.Instance.ModsFound());
 			Assert.Equal(new[] { "dialmod" }, ModManager.Instance.GetInstalledModInfos().Select(i => i.ID));
 
-			int before = AppDomain.CurrentDomain.GetAssemblies().Count(a => a.GetName().Name == "log4net");
+			string assembly = typeof(ModTests).Assembly.GetName().Name;
+			int before = AppDomain.CurrentDomain.GetAssemblies().Count(a => a.GetName().Name == assembly);
 			Mod mod = Mod.LoadMod(dir, ModInfo.ModSourceEnum.Local);
 			Assert.Equal("dialmod", mod.ModID);
 			Assert.Equal("Dial", mod.Title);
 			Assert.Equal(new[] { "Dial.PDF" }, mod.ModuleManualPaths.Select(Path.GetFileName));
-			Assert.Equal(before + 1, AppDomain.CurrentDomain.GetAssemblies().Count(a => a.GetName().Name == "log4net"));
+			Assert.Equal(before + 1, AppDomain.CurrentDomain.GetAssemblies().Count(a => a.GetName().Name == assembly));
 
 			string copy = Path.Combine(Application.persistentDataPath, "Modsettings", "dialmod-settings.txt");
 			Assert.Equal("{ \"Turns\": 3 }", File.ReadAllText(copy));
@@ -60,15 +65,25 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// With a mod installed the start shows the mod warning; continuing loads the mods and goes on
-		/// to the setup room, whose brochure opens the mod manager in its own scene.
+		/// With a mod installed the start shows the mod warning; continuing loads the mods (the
+		/// malformed bundle is logged and skipped) and goes on to the setup room. The mod's holdable
+		/// stands there, the binder lists the mod's table of contents, and its mission puts the mod's
+		/// module on the bomb, where its button solves it. Back in the setup room the brochure opens
+		/// the mod manager in its own scene, whose list of installed mods turns the mod off: after
+		/// Return it is not loaded.
 		/// </summary>
 		[Fact]
-		public void WarningLoadsModsAndBrochureOpensModManager()
+		public void WarningLoadsModsWhoseContentReachesTheGameUntilTurnedOff()
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 			MakeMod("brochuremod");
+			List<string> errors = new List<string>();
+			Application.LogCallback logged = delegate(string text, string stack, LogType type)
+			{
+				if (type == LogType.Error) errors.Add(text);
+			};
+			Application.logMessageReceived += logged;
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoadingManager>() != null && UnityEngine.Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
@@ -86,18 +101,59 @@ namespace Game.Tests
 			Assert.Same(((ModWarningScreen)MenuManager.Instance.CurrentScreen).ContinueButton, KTInputManager.Instance.SelectableManager.GetCurrentSelectable());
 			KTInputManager.Instance.SelectableManager.HandleInteract();
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			Application.logMessageReceived -= logged;
 			Assert.Contains(ModManager.Instance.LoadedMods, m => m.ModID == "brochuremod");
+			Assert.Contains(errors, e => e.Contains("broken.bundle"));
 
 			SetupRoom room = UnityEngine.Object.FindObjectOfType<SetupRoom>();
+			ModHoldable lamp = room.GetComponentInChildren<ModHoldable>();
+			Assert.Equal(room.SpawnPoints.AdditionalSpawnPoints[0].transform.position, lamp.transform.position);
+
+			MissionTableOfContentsPageManager pages = room.BombBinder.MissionTableOfContentsPageManager;
+			Interact(room.BombBinder.Selectable);
+			Interact(pages.CurrentToCPage.GetToCEntry("mod_brochuremod_toc0").Selectable);
+			int tocIndex, pageIndex;
+			MissionTableOfContentsMissionEntry entry;
+			Assert.True(pages.FindMissionInBinder("mod_brochuremod_dial", out tocIndex, out pageIndex, out entry));
+			Assert.Same(pages.CurrentToCPage, entry.GetComponentInParent<MissionTableOfContentsPage>());
+			Interact(entry.Selectable);
+			Interact(room.BombBinder.MissionDetailPage.StartButton);
+
+			BombComponent dial = Assert.Single(MissionTests.WaitForBomb().BombComponents);
+			Assert.Equal("Dial", dial.GetModuleDisplayName());
+			Assert.NotNull(SceneManager.Instance.GameplayState.Room.GetComponentInChildren<ModHoldable>());
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.GameplayState.RoundStarted, 20f));
+			Interact(dial.GetComponent<Selectable>());
+			Interact(dial.GetComponent<Selectable>().Children[0]);
+			Assert.True(dial.IsSolved);
+
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.PostGame, 60f));
+			Headless.RunFor(10f);
+			Interact(SceneManager.Instance.PostGameState.MissionDefusedPage.ContinueButton);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			room = UnityEngine.Object.FindObjectOfType<SetupRoom>();
 			Assert.True(room.ModManagerHoldable.gameObject.activeSelf);
 			Interact(room.ModManagerHoldable.GetComponent<Selectable>());
 			Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is ModManagerMainMenuScreen, 20f));
 			Assert.Equal("modManagerScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
-			foreach (Mod mod in ModManager.Instance.LoadedMods.ToArray())
-			{
-				ModManager.Instance.UnloadMod(mod);
-			}
+			ModManagerMainMenuScreen menu = (ModManagerMainMenuScreen)MenuManager.Instance.CurrentScreen;
+			Interact(menu.ManageModsButton);
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen is ManageModsScreen, 5f));
+			ManageModsScreen manage = (ManageModsScreen)MenuManager.Instance.CurrentScreen;
+			ModEntry modEntry = Assert.Single(manage.GetComponentsInChildren<ModEntry>());
+			Interact(modEntry.OpenButton);
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen is ModDetailScreen, 5f));
+			Interact(((ModDetailScreen)MenuManager.Instance.CurrentScreen).BackButton);
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen == manage, 5f));
+			Interact(modEntry.EnabledSwitch.GetComponent<Selectable>());
+			Interact(manage.BackButton);
+			Assert.True(Headless.RunUntil(() => MenuManager.Instance.CurrentScreen is ModManagerMainMenuScreen, 5f));
+			Interact(((ModManagerMainMenuScreen)MenuManager.Instance.CurrentScreen).ReturnButton);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			Assert.Empty(ModManager.Instance.LoadedMods);
+			Assert.False(UnityEngine.Object.FindObjectOfType<SetupRoom>().BombBinder.MissionTableOfContentsPageManager.HasMultipleToCs());
+
 			// The progression manager loads its save once per process; the progress recorded here
 			// must not reach later tests' first starts.
 			typeof(ProgressionManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -108,6 +164,23 @@ namespace Game.Tests
 			KTInputManager.Instance.SelectableManager.Select(selectable, true);
 			KTInputManager.Instance.SelectableManager.HandleInteract();
 			Headless.RunFrames(2);
+		}
+	}
+
+	/// <summary>
+	/// The mod's behaviour of its module, loaded from the mod's assembly: its button solves it.
+	/// </summary>
+	public class DialModule : MonoBehaviour
+	{
+		public KMSelectable Button;
+
+		private void Awake()
+		{
+			Button.OnInteract = delegate
+			{
+				GetComponent<KMBombModule>().HandlePass();
+				return false;
+			};
 		}
 	}
 }

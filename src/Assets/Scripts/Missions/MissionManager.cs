@@ -56,7 +56,7 @@ namespace Assets.Scripts.Missions
 		}
 
 		/// <summary>
-		/// Null when no mission has the ID.
+		/// A mission of the database or of a loaded mod; null when no mission has the ID.
 		/// </summary>
 		public Mission GetMission(string missionID)
 		{
@@ -65,7 +65,8 @@ namespace Assets.Scripts.Missions
 			{
 				return mission;
 			}
-			return null;
+			ModMission modMission = ModManager.Instance.ModMissions.Find(m => m.ID == missionID);
+			return modMission != null ? modMission.ToMission() : null;
 		}
 
 		/// <summary>
