@@ -1,9 +1,12 @@
 using System;
+using Assets.Scripts.Input;
 using UnityEngine;
 
 /// <summary>
-/// A tracked hand controller. Held objects hang on it by a FixedJoint to its rigidbody; mod
-/// holdables read its stick and buttons through the two callbacks the device sets.
+/// A tracked hand controller. Its grab zone reaches holdables and its tip selectables: a pulled
+/// trigger hangs the holdable in reach on the hand by a FixedJoint to its rigidbody, or else
+/// presses the selectable at the tip, and any press makes the motion scheme current. Mod holdables
+/// read its stick and buttons through the two callbacks the device sets.
 /// </summary>
 public class KTTrackedController : MonoBehaviour
 {
@@ -27,6 +30,30 @@ public class KTTrackedController : MonoBehaviour
 
 	protected float vibrationTimeRemaining;
 
+	protected TrackedControllerTip tip;
+	protected OverlapSphereZone tipZone;
+	protected TrackedControllerTip.TipStateEnum tipState = TrackedControllerTip.TipStateEnum.Hidden;
+	protected Selectable touchedSelectable;
+	protected Selectable pressedSelectable;
+	protected FloatingHoldable heldObject;
+
+	protected void Awake()
+	{
+		tip = GetComponentInChildren<TrackedControllerTip>();
+		tipZone = tip.GetComponent<OverlapSphereZone>();
+
+		// The Touch controllers report their buttons and triggers through their device.
+		KTOculusTouchDevice device = GetComponent<KTOculusTouchDevice>();
+		if (device != null)
+		{
+			device.AnyButtonPressed += UseMotionControls;
+			device.PrimaryIndexTriggerPulled += Press;
+			device.PrimaryIndexTriggerReleased += Release;
+			device.PrimaryHandTriggerPulled += Press;
+			device.PrimaryHandTriggerReleased += Release;
+		}
+	}
+
 	public bool IsLaserController()
 	{
 		return LaserController;
@@ -45,12 +72,74 @@ public class KTTrackedController : MonoBehaviour
 				Destroy(joint);
 			}
 		}
+		if (heldObject != null)
+		{
+			heldObject.GetComponent<Selectable>().OnMotionReleased();
+			heldObject = null;
+		}
 	}
 
 	public void Vibrate(float intensity, float duration)
 	{
 		VibrationIntensity = intensity;
 		vibrationTimeRemaining = duration;
+	}
+
+	/// <summary>
+	/// A press on a tracked controller makes the motion scheme current, as a click makes the
+	/// mouse's; the room's holdables and leaf selectables become reachable by hand.
+	/// </summary>
+	protected void UseMotionControls()
+	{
+		KTInputManager inputManager = KTInputManager.Instance;
+		if (!inputManager.IsMotionControlMode())
+		{
+			inputManager.SetControlType(ControlType.Motion);
+			if (inputManager.IsMotionControlMode())
+			{
+				inputManager.SelectableManager.EnableMotionControls();
+			}
+		}
+	}
+
+	protected void Press()
+	{
+		UseMotionControls();
+		KTInputManager inputManager = KTInputManager.Instance;
+		if (!inputManager.IsMotionControlMode() || !inputManager.MotionControls.IsInteractionAllowed || heldObject != null || pressedSelectable != null)
+		{
+			return;
+		}
+
+		GameObject holdable = BodyGrabZone.GetComponent<OverlapSphereZone>().GetFloatingHoldableGO();
+		if (holdable != null)
+		{
+			heldObject = holdable.GetComponent<FloatingHoldable>();
+			heldObject.OnMotionHeld(GetComponent<Rigidbody>(), Mathf.Infinity, Mathf.Infinity);
+			heldObject.GetComponent<Selectable>().OnMotionHeld();
+		}
+		else
+		{
+			pressedSelectable = tipZone.GetSelectable();
+			if (pressedSelectable != null)
+			{
+				inputManager.Select(pressedSelectable);
+				inputManager.SelectableManager.HandleInteract();
+			}
+		}
+	}
+
+	protected void Release()
+	{
+		if (heldObject != null)
+		{
+			ForceReleaseObject(false);
+		}
+		else if (pressedSelectable != null)
+		{
+			pressedSelectable.OnInteractEnded();
+			pressedSelectable = null;
+		}
 	}
 
 	protected void Update()
@@ -62,6 +151,46 @@ public class KTTrackedController : MonoBehaviour
 			{
 				VibrationIntensity = 0f;
 			}
+		}
+
+		// In the motion scheme the tip shows, and highlights, what a pull would take: a holdable
+		// in reach, else the selectable at the tip.
+		Selectable touched = null;
+		TrackedControllerTip.TipStateEnum state = TrackedControllerTip.TipStateEnum.Hidden;
+		if (KTInputManager.Instance != null && KTInputManager.Instance.IsMotionControlMode())
+		{
+			GameObject holdable = heldObject == null ? BodyGrabZone.GetComponent<OverlapSphereZone>().GetFloatingHoldableGO() : null;
+			touched = holdable != null ? holdable.GetComponent<Selectable>() : tipZone.GetSelectable();
+			if (holdable != null)
+			{
+				state = TrackedControllerTip.TipStateEnum.Holdable;
+			}
+			else if (touched != null)
+			{
+				state = touched.GetHighlightType() == Highlightable.HighlightTypeEnum.Interaction ? TrackedControllerTip.TipStateEnum.Interactive : TrackedControllerTip.TipStateEnum.Selectable;
+			}
+			else
+			{
+				state = TrackedControllerTip.TipStateEnum.Idle;
+			}
+		}
+
+		if (touched != touchedSelectable)
+		{
+			if (touchedSelectable != null)
+			{
+				touchedSelectable.RemoveHighlight();
+			}
+			if (touched != null)
+			{
+				touched.AddHighlight();
+			}
+			touchedSelectable = touched;
+		}
+		if (state != tipState)
+		{
+			tip.ChangeTipState(state);
+			tipState = state;
 		}
 	}
 }

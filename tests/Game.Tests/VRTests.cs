@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Assets.Scripts.Input;
 using Assets.Scripts.Platform;
 using Assets.Scripts.VR;
 using UnityEngine;
@@ -35,7 +36,7 @@ namespace Game.Tests
 			}
 		}
 
-		private static PlayerController StartWithHeadset(string deviceName)
+		private static SetupRoom StartWithHeadset(string deviceName)
 		{
 			XRDevice.SetPresent(true);
 			XRSettings.LoadDeviceByName(deviceName);
@@ -45,19 +46,26 @@ namespace Game.Tests
 			Assert.True(AbstractPlatformUtil.Instance.IsVRMode());
 			PlayerController player = AbstractPlatformUtil.Instance.PlayerController;
 			Assert.Same(player.CameraRig.GetActiveCenterTransform(), player.FloatingHoldableTargetTransform.transform.parent);
+			return room;
+		}
 
-			// The binder comes up before the headset with the gamepad scheme (no tracked hand input).
+		/// <summary>
+		/// The binder comes up before the headset with the gamepad scheme, the one the program starts with.
+		/// </summary>
+		private static PlayerController HoldBinderWithGamepad(string deviceName)
+		{
+			SetupRoom room = StartWithHeadset(deviceName);
 			FloatingHoldable binder = room.BombBinder.GetComponent<FloatingHoldable>();
 			MissionTests.Interact(room.BombBinder.Selectable);
 			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, binder.HoldState);
 			Assert.Same(binder, KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
-			return player;
+			return AbstractPlatformUtil.Instance.PlayerController;
 		}
 
 		[Fact]
 		public void HeadsetRigOfTheLoadedDeviceCarriesThePlayerIntoSetup()
 		{
-			PlayerController player = StartWithHeadset("Oculus");
+			PlayerController player = HoldBinderWithGamepad("Oculus");
 			KTOVRCameraRig ovrRig = Assert.IsType<KTOVRCameraRig>(player.CameraRig);
 			Assert.IsType<Assets.Scripts.VR.Oculus.KTOVRDevice>(AbstractVRDevice.Instance);
 			Assert.Same(ovrRig.OVRCameraRig.centerEyeAnchor.GetComponent<Camera>(), player.GetMainCamera());
@@ -66,11 +74,36 @@ namespace Game.Tests
 			Assert.Same(ovrRig.OVRCameraRig.rightHandAnchor, ovrRig.TouchDevices[1].transform.parent);
 			Assert.Equal(2, AbstractVRDevice.Instance.GetTrackedControllers().FindAll(c => c != null).Count);
 
-			player = StartWithHeadset("OpenVR");
+			player = HoldBinderWithGamepad("OpenVR");
 			KTSteamVRCameraRig steamRig = Assert.IsType<KTSteamVRCameraRig>(player.CameraRig);
 			Assert.Same(steamRig.HeadCamera, player.GetMainCamera());
 			Assert.Equal(AbstractPlatformUtil.PlatformSubtypeEnum.SteamVR, AbstractPlatformUtil.Instance.PlatformSubtype);
 			Assert.Equal(2, AbstractVRDevice.Instance.GetTrackedControllers().Count);
+		}
+
+		/// <summary>
+		/// The right Touch controller reaches to the binder and pulls its trigger: the hands take over
+		/// from the gamepad and the binder hangs on the hand until the trigger is let go.
+		/// </summary>
+		[Fact]
+		public void TouchControllerTakesOverAndPicksUpTheBinder()
+		{
+			SetupRoom room = StartWithHeadset("Oculus");
+			KTOVRCameraRig rig = (KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig;
+			Rigidbody hand = rig.TouchDevices[1].GetComponent<Rigidbody>();
+			Transform trackingSpace = rig.OVRCameraRig.rightHandAnchor.parent;
+			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(room.BombBinder.transform.position), Quaternion.identity);
+			Headless.RunFrames(2);
+			Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
+
+			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
+			Headless.RunFrames(2);
+			Assert.Equal(ControlType.Motion, KTInputManager.Instance.CurrentControlType);
+			Assert.Same(hand, room.BombBinder.GetComponent<FixedJoint>().connectedBody);
+
+			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
+			Headless.RunFrames(2);
+			Assert.Null(room.BombBinder.GetComponent<FixedJoint>());
 		}
 	}
 }
