@@ -221,7 +221,7 @@ namespace Game.Tests
 			Assert.False(PlayerSettingsManager.Instance.PlayerSettings.RumbleEnabled);
 		}
 
-		private static Selectable Entry(Component page, string name)
+		internal static Selectable Entry(Component page, string name)
 		{
 			return page.transform.Find(name).GetComponent<Selectable>();
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Platform;
 using Assets.Scripts.VR;
@@ -104,6 +105,41 @@ namespace Game.Tests
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
 			Headless.RunFrames(2);
 			Assert.Null(room.BombBinder.GetComponent<FixedJoint>());
+		}
+
+		/// <summary>
+		/// With the second screen set to mirror the headset on the graphics page, the mirror overlay
+		/// shows the bomb's timer during a round, unless the demo settings hide it.
+		/// </summary>
+		[Fact]
+		public void MirrorOverlayShowsTheBombTimerDuringARound()
+		{
+			SetupRoom room = StartWithHeadset("Oculus");
+			MainMenu dossier = room.MainMenu;
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(MenuTests.Entry(dossier.SetupMenuPage, "Options"));
+			MissionTests.Interact(MenuTests.Entry(dossier.OptionsMenuPage, "Graphics"));
+			MissionTests.Interact(dossier.GraphicsMenuPage.transform.Find("SecondScreenMode").GetComponent<MenuEntryPlusMinus>().PlusEntry);
+			MissionTests.Interact(MenuTests.Entry(dossier.GraphicsMenuPage, "Apply"));
+			MissionTests.Interact(MenuTests.Entry(dossier.GraphicsMenuPage, "Back"));
+			MissionTests.Interact(MenuTests.Entry(dossier.OptionsMenuPage, "Back"));
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+
+			MissionTests.Interact(room.BombBinder.Selectable);
+			int tocIndex, pageIndex;
+			MissionTableOfContentsMissionEntry entry;
+			Assert.True(room.BombBinder.MissionTableOfContentsPageManager.FindMissionInBinder("firsttime", out tocIndex, out pageIndex, out entry));
+			MissionTests.Interact(entry.Selectable);
+			MissionTests.Interact(room.BombBinder.MissionDetailPage.StartButton);
+			Bomb bomb = MissionTests.WaitForBomb();
+			Headless.RunFrames(2);
+
+			Transform timer = AbstractPlatformUtil.Instance.PlayerController.CameraRig.GetMirroredDisplayOverlay().transform.Find("BombTimer/Display");
+			Assert.True(timer.gameObject.activeSelf);
+			Assert.Equal(bomb.GetTimer().text.text, timer.GetComponent<TMPro.TextMeshPro>().text);
+			DemoManager.Instance.Settings.HideTimerInMirrorOverlay = true;
+			Headless.RunFrames(1);
+			Assert.False(timer.gameObject.activeSelf);
 		}
 	}
 }

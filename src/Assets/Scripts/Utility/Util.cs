@@ -24,14 +24,18 @@ namespace Assets.Scripts.Utility
 
 		/// <summary>
 		/// The desktop mirror of the headset view can stay blank after start-up; switching the
-		/// device view off and on again over two frames brings it back.
+		/// device view off and on again over two frames brings it back. A mirror that is off (the
+		/// second screen shows something else) stays off.
 		/// </summary>
 		public static IEnumerator FixMirroringBug()
 		{
 			yield return new WaitForEndOfFrame();
-			XRSettings.showDeviceView = false;
-			yield return null;
-			XRSettings.showDeviceView = true;
+			if (XRSettings.showDeviceView)
+			{
+				XRSettings.showDeviceView = false;
+				yield return null;
+				XRSettings.showDeviceView = true;
+			}
 		}
 
 		/// <summary>
