@@ -87,7 +87,7 @@ namespace Game.Tests
 		/// A first start from the title through the overview, a wrong then the right lock code and the
 		/// controls tutorial, to the setup room.
 		/// </summary>
-		private static void Run(MonoBehaviour host, System.Collections.IEnumerator routine)
+		internal static void Run(MonoBehaviour host, System.Collections.IEnumerator routine)
 		{
 			bool done = false;
 			host.StartCoroutine(RunThen(routine, () => done = true));

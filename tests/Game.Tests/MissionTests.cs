@@ -62,6 +62,15 @@ namespace Game.Tests
 			Headless.RunFrames(2);
 		}
 
+		/// <summary>
+		/// Steps to the selectable with the d-pad of a DefuseBot's virtual gamepad and presses Select.
+		/// </summary>
+		internal static void ChooseWithDPad(Selectable target)
+		{
+			DefuseBot bot = new GameObject("DefuseBot").AddComponent<DefuseBot>();
+			MenuTests.Run(bot, bot.ChangeToAndSelect(target));
+		}
+
 		internal static Bomb WaitForBomb()
 		{
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay && SceneManager.Instance.GameplayState.Bomb != null, 30f));
@@ -194,13 +203,15 @@ namespace Game.Tests
 			ResultFreeplayRecordPage page = SceneManager.Instance.PostGameState.FreeplayExplodedPage as ResultFreeplayRecordPage;
 			Assert.True(page.gameObject.activeInHierarchy);
 			Assert.Equal(GameResultEnum.ExplodedDueToTime, RecordManager.Instance.GetCurrentRecord().Result);
-			Assert.Equal("BombBinder/results_TimeRanOut", Localization.GetTerm(page.CauseOfExplosion.gameObject));
 			DarkTonic.MasterAudio.PlaylistController music = MusicManager.Instance.MusicController.GetComponent<DarkTonic.MasterAudio.PlaylistController>();
 			Assert.Equal("PostGameLose", music.CurrentPlaylist.playlistName);
 			Assert.NotNull(music.CurrentPlaylistClip);
 
 			Headless.RunFor(10f);
-			Interact(page.ContinueButton);
+			Assert.Equal("Time left:", page.RemainingTimeTitle.GetComponent<TMPro.TextMeshPro>().text);
+			Assert.Equal("Cause of explosion:", page.CauseOfExplosionTitle.GetComponent<TMPro.TextMeshPro>().text);
+			Assert.Equal("The timer ran out", page.CauseOfExplosion.GetComponent<TMPro.TextMeshPro>().text);
+			ChooseWithDPad(page.ContinueButton);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
 			Assert.StartsWith("SetupRoom", music.CurrentPlaylist.playlistName);
 		}

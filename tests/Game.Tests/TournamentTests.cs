@@ -103,7 +103,7 @@ namespace Game.Tests
 			ResultPage page = SceneManager.Instance.PostGameState.TournamentPage;
 			Assert.True(page.gameObject.activeInHierarchy);
 			Headless.RunFor(10f);
-			MissionTests.Interact(page.ContinueButton);
+			MissionTests.ChooseWithDPad(page.ContinueButton);
 			Assert.Equal("Blue", tournament.CurrentRound.CurrentTeam.Name);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
 		}
