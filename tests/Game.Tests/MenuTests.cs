@@ -250,6 +250,8 @@ namespace Game.Tests
 			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
 			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
 			Assert.Equal(0.8f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel, 3);
+			Assert.Equal("80%", dossier.SoundMenuPage.SfxValue.text);
+			Assert.Equal(settings.MusicVolume + "%", dossier.SoundMenuPage.MusicValue.text);
 			MissionTests.Interact(Entry(dossier.SoundMenuPage, "Back"));
 
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Graphics"));
