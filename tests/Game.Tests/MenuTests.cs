@@ -365,7 +365,10 @@ namespace Game.Tests
 				LanguageScreen languages = (LanguageScreen)MenuManager.Instance.CurrentScreen;
 				MissionTests.Interact(languages.LanguageSelectButtons.Find(button => button.LangCode == "fr").Selectable);
 				Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is LanguageConfirmScreen, 10f));
-				MissionTests.Interact(((LanguageConfirmScreen)MenuManager.Instance.CurrentScreen).ContinueButton);
+				LanguageConfirmScreen confirm = (LanguageConfirmScreen)MenuManager.Instance.CurrentScreen;
+				Assert.Equal("Play in Français with manual version " + RuleManager.Instance.ValidManualMetaDatas["fr"].ManualVersion + "?", confirm.TextTitle.text);
+				Assert.Equal("Continue", confirm.ContinueButton.GetComponentInChildren<TMPro.TextMeshPro>().text);
+				MissionTests.Interact(confirm.ContinueButton);
 
 				Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 20f));
 				Assert.Equal("fr", Localization.GetCurrentLanguageCode());
