@@ -34,6 +34,19 @@ public class SetupRoom : Room
 
 	public GameObject[] StaticBatchObjects = new GameObject[0];
 
+	/// <summary>
+	/// The manual rests in the room only where the platform has an in-game manual to open (on PC,
+	/// with the AllowInGameManual cheat); elsewhere the room holds none.
+	/// </summary>
+	protected void Awake()
+	{
+		if (ManualHoldable != null && AbstractPlatformUtil.Instance.GetInGameManualType() == AbstractPlatformUtil.InGameManualTypeEnum.None)
+		{
+			Destroy(ManualHoldable.gameObject);
+			ManualHoldable = null;
+		}
+	}
+
 	public SetupSpawnPoints CurrentSetupSpawnPoints
 	{
 		get

@@ -105,10 +105,15 @@ namespace Game.Tests
 			return WaitForBomb();
 		}
 
+		/// <summary>
+		/// On PC without the in-game manual cheat the room holds no manual; the binder starts the
+		/// first mission with its bomb.
+		/// </summary>
 		[Fact]
 		public void BinderStartsTheFirstMissionWithItsBomb()
 		{
 			SetupRoom room = StartInSetupRoom(false);
+			Assert.Null(Object.FindObjectOfType<ManualHoldable>());
 			BombBinder binder = room.BombBinder;
 			Interact(binder.Selectable);
 

@@ -48,6 +48,7 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => !manual.gameObject.activeSelf && !ScreenFaderUtil.StateChangeFader.IsFading, 10f));
 			Assert.True(SceneManager.Instance.PlayerController.CameraRig.gameObject.activeSelf);
 			Assert.False(KTInputManager.Instance.InGameManualControls.enabled);
+			Cheats.Instance.DisableCheat(Cheats.CheatEnum.AllowInGameManual);
 		}
 			/// <summary>
 		/// The web manual loads the page from StreamingAssets for the current language; the page has
