@@ -58,6 +58,16 @@ public class ControlsTutorialScreen : MenuScreen
 	protected FaceEnum rotateStartFace;
 
 	/// <summary>
+	/// Where the player was when the dossier came up: the selection and the bomb in hand with its
+	/// turn, given back when the dossier is put down.
+	/// </summary>
+	protected Selectable pausedParentSelectable;
+
+	protected FloatingHoldable oldHoldable;
+
+	protected Quaternion oldRotation;
+
+	/// <summary>
 	/// Invoked from Update on the frame the held floating holdable goes from non-null to null.
 	/// </summary>
 	protected Action OnLetGoOfAllObjects;
@@ -285,7 +295,47 @@ public class ControlsTutorialScreen : MenuScreen
 			PlayCorrectSound();
 			CurrentState = State.DeselectAndFinish;
 		}
+		// The dossier comes up through the tutorial's own menu manager; the base check then finds
+		// the selection released and pushes nothing onto the title's menus.
+		if (hasStarted && selectionActive && AllowDossierMenu && AbstractPlatformUtil.Instance.AllowMenuHotkey() && KTInputManager.Instance.MenuHotkeyDown())
+		{
+			ShowDossier();
+		}
 		base.Update();
+	}
+
+	/// <summary>
+	/// Pauses the tutorial and brings up the dossier in front of it. The bomb in hand is taken out
+	/// of the hand without letting go, so picking up the dossier leaves it where it is.
+	/// </summary>
+	protected void ShowDossier()
+	{
+		pausedParentSelectable = KTInputManager.Instance.SelectableManager.GetCurrentParent();
+		oldHoldable = KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable();
+		oldRotation = KTInputManager.Instance.GetControlRotation();
+		Pause();
+		ReleaseSelection();
+		KTInputManager.Instance.SelectableManager.TutorialSetHoldable(null);
+
+		MenuManagerControlsTutorialDossier dossierManager = new GameObject("ControlsTutorialDossier").AddComponent<MenuManagerControlsTutorialDossier>();
+		dossierManager.transform.parent = ParentMenuManager.transform;
+		dossierManager.transform.localPosition = Vector3.zero;
+		dossierManager.TutorialScreen = this;
+		dossierManager.OnScreenExitComplete = HideDossier;
+		dossierManager.TransitionToScreen(MenuManager.ScreenType.DossierMenuScreen, MenuManager.TransitionType.PushToDepth);
+	}
+
+	/// <summary>
+	/// Once the dossier is put down, the bomb is back in hand as it was turned and the selection
+	/// where it was.
+	/// </summary>
+	protected void HideDossier()
+	{
+		KTInputManager.Instance.SelectableManager.TutorialSetHoldable(oldHoldable);
+		KTInputManager.Instance.SelectableManager.SetControlsRotation(oldRotation);
+		Resume();
+		SetupSelection();
+		KTInputManager.Instance.Select(pausedParentSelectable.GetCurrentChild());
 	}
 
 	/// <summary>

@@ -132,6 +132,16 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.CutWire, 5f));
 			TutorialWireSetComponent wires = tutorial.Bomb1.GetComponentInChildren<TutorialWireSetComponent>();
 			Headless.RunFor(1f);
+			// The menu button brings up the dossier over the tutorial; putting it down gives the bomb back.
+			Selectable beforeDossier = KTInputManager.Instance.GetCurrentSelectable();
+			Press(actions.Menu);
+			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() != null && KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable().GetComponent<MainMenu>() != null, 10f));
+			Assert.Same(tutorial, MenuManager.Instance.CurrentScreen);
+			Headless.RunFor(1f);
+			Press(actions.Deselect);
+			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.GetCurrentSelectable() == beforeDossier, 10f));
+			Assert.Same(tutorial.Bomb1.GetComponent<FloatingHoldable>(), KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
+			Assert.Equal(ControlsTutorialScreen.State.CutWire, tutorial.CurrentState);
 			Choose(wires.GetComponent<Selectable>());
 			Choose(wires.wires[2].GetComponent<Selectable>());
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState >= ControlsTutorialScreen.State.SelectNewBombA, 5f));
