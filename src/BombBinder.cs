@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
 using UnityEngine;
@@ -8,6 +9,8 @@ using UnityEngine;
 /// </summary>
 public class BombBinder : MonoBehaviour
 {
+	public const string FIRST_TIME_MISSION_ID = "firsttime";
+
 	public Selectable Selectable;
 	public BombBinderStamp StampPrefab;
 	public MissionTableOfContentsPageManager MissionTableOfContentsPageManager;
@@ -21,7 +24,7 @@ public class BombBinder : MonoBehaviour
 
 	/// <summary>
 	/// Opens the binder at the table of contents: at the first page, or where the last mission was
-	/// started from.
+	/// started from (a conference demo at its category).
 	/// </summary>
 	public void ShowInitialPage(bool firstPage)
 	{
@@ -32,9 +35,14 @@ public class BombBinder : MonoBehaviour
 		{
 			MissionTableOfContentsPageManager.ShowPage(0, 0, false);
 		}
-		else
+		else if (!MissionTableOfContentsPageManager.ShowConferenceStartPage())
 		{
 			MissionTableOfContentsPageManager.ShowPage(SetupState.LastBombBinderTOCIndex, SetupState.LastBombBinderTOCPage, false);
+		}
+		// A demo can have the first-time mission lie open on top, so the first pickup shows it.
+		if (!firstPage && DemoManager.Instance.Settings.ShowFirstTimeMissionOnInitialBombBinderPickup)
+		{
+			ShowMissionDetail(FIRST_TIME_MISSION_ID, null);
 		}
 	}
 

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using Assets.Scripts;
 using Assets.Scripts.BombBinder;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Progression;
+using Assets.Scripts.Settings;
 using log4net;
 using UnityEngine;
 
@@ -71,6 +73,12 @@ public class MissionTableOfContentsPageManager : MonoBehaviour
 		foreach (TableOfContentsMetaData toc in missionToCs)
 		{
 			UpdateSectionUnlocks(toc);
+		}
+		// A conference demo's binder holds the conference table of contents in place of the game's.
+		if (DemoManager.Instance.Settings.CustomToC == DemoSettings.CustomTableOfContents.Conference)
+		{
+			missionToCs[0] = MissionManager.Instance.MissionDB.ConferenceTableOfContents;
+			UpdateSectionUnlocks(missionToCs[0]);
 		}
 
 		if (missionToCs.Count > 1)
@@ -229,6 +237,32 @@ public class MissionTableOfContentsPageManager : MonoBehaviour
 		{
 			BombBinder.SelectInPage(page.Selectable);
 		}
+	}
+
+	/// <summary>
+	/// With the conference table of contents, shows the page of the category the demo settings
+	/// name, or of a random one when none is named; false without that table.
+	/// </summary>
+	public bool ShowConferenceStartPage()
+	{
+		if (DemoManager.Instance.Settings.CustomToC != DemoSettings.CustomTableOfContents.Conference)
+		{
+			return false;
+		}
+		List<SectionMetaData> sections = MissionManager.Instance.MissionDB.ConferenceTableOfContents.Sections;
+		SectionMetaData section = sections.Find(s => s.TitleTerm == DemoManager.Instance.Settings.ConferenceToCSectionName);
+		if (section == null)
+		{
+			section = sections[Random.Range(0, sections.Count)];
+		}
+		int tocIndex, pageIndex;
+		MissionTableOfContentsMissionEntry entry;
+		if (!FindMissionInBinder(section.MissionIDs[0], out tocIndex, out pageIndex, out entry))
+		{
+			return false;
+		}
+		ShowPage(tocIndex, pageIndex, false);
+		return true;
 	}
 
 	public void HidePages()

@@ -1,9 +1,11 @@
 using System.IO;
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Records;
 using Assets.Scripts.Rules;
+using Assets.Scripts.Settings;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,7 @@ namespace Game.Tests
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
 			return ContinueToSetupRoom(hasStartedAGame, beatenMissions);
 		}
 
@@ -184,6 +187,33 @@ namespace Game.Tests
 			Assert.Same(entry.Selectable, KTInputManager.Instance.SelectableManager.GetCurrentSelectable());
 			KTInputManager.Instance.SelectableManager.HandleCancel();
 			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
+		}
+
+		/// <summary>
+		/// Demo settings for a conference: the binder's first pickup shows the first-time mission,
+		/// and behind it the conference table of contents lies open at the category named.
+		/// </summary>
+		[Fact]
+		public void ConferenceBinderOpensAtItsCategoryUnderTheFirstMission()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
+			DemoManager.Instance.Initialize();
+			DemoManager.Instance.Settings.CustomToC = DemoSettings.CustomTableOfContents.Conference;
+			DemoManager.Instance.Settings.ConferenceToCSectionName = "Missions/section_ConferenceHard";
+			DemoManager.Instance.Settings.ShowFirstTimeMissionOnInitialBombBinderPickup = true;
+			DemoManager.Instance.SaveDemoSettings(null);
+			PlatformTests.FreshStart();
+			SetupRoom room = ContinueToSetupRoom(false);
+
+			Interact(room.BombBinder.Selectable);
+			Assert.Equal("The First Bomb", room.BombBinder.MissionDetailPage.TextTitle.SingleLine.text);
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+			MissionTableOfContentsMissionEntry entry = FindEntry(room, "wireseverywhere");
+			Assert.True(entry.gameObject.activeInHierarchy);
+			Assert.True(entry.IsUnlocked);
+			PlatformTests.FreshStart();
 		}
 
 		[Fact]

@@ -11,6 +11,11 @@ namespace Assets.Scripts.Missions
 	public class MissionDB
 	{
 		public TableOfContentsMetaData TableOfContents = new TableOfContentsMetaData();
+		/// <summary>
+		/// The binder's table of contents for a conference demo (DemoSettings.CustomToC), in place
+		/// of the game's; each section is a category the demo can start on.
+		/// </summary>
+		public TableOfContentsMetaData ConferenceTableOfContents = new TableOfContentsMetaData();
 		public List<Mission> Missions = new List<Mission>();
 	}
 }
