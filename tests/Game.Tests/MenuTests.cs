@@ -87,7 +87,7 @@ namespace Game.Tests
 		/// A first start from the title through the overview, a wrong then the right lock code and the
 		/// controls tutorial, to the setup room.
 		/// </summary>
-		private static void Run(MonoBehaviour host, System.Collections.IEnumerator routine)
+		internal static void Run(MonoBehaviour host, System.Collections.IEnumerator routine)
 		{
 			bool done = false;
 			host.StartCoroutine(RunThen(routine, () => done = true));
@@ -132,6 +132,16 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.CutWire, 5f));
 			TutorialWireSetComponent wires = tutorial.Bomb1.GetComponentInChildren<TutorialWireSetComponent>();
 			Headless.RunFor(1f);
+			// The menu button brings up the dossier over the tutorial; putting it down gives the bomb back.
+			Selectable beforeDossier = KTInputManager.Instance.GetCurrentSelectable();
+			Press(actions.Menu);
+			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() != null && KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable().GetComponent<MainMenu>() != null, 10f));
+			Assert.Same(tutorial, MenuManager.Instance.CurrentScreen);
+			Headless.RunFor(1f);
+			Press(actions.Deselect);
+			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.GetCurrentSelectable() == beforeDossier, 10f));
+			Assert.Same(tutorial.Bomb1.GetComponent<FloatingHoldable>(), KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
+			Assert.Equal(ControlsTutorialScreen.State.CutWire, tutorial.CurrentState);
 			Choose(wires.GetComponent<Selectable>());
 			Choose(wires.wires[2].GetComponent<Selectable>());
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState >= ControlsTutorialScreen.State.SelectNewBombA, 5f));
@@ -250,6 +260,8 @@ namespace Game.Tests
 			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
 			MissionTests.Interact(dossier.SoundMenuPage.SfxEntryLeft);
 			Assert.Equal(0.8f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel, 3);
+			Assert.Equal("80%", dossier.SoundMenuPage.SfxValue.text);
+			Assert.Equal(settings.MusicVolume + "%", dossier.SoundMenuPage.MusicValue.text);
 			MissionTests.Interact(Entry(dossier.SoundMenuPage, "Back"));
 
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Graphics"));
@@ -371,7 +383,10 @@ namespace Game.Tests
 				LanguageScreen languages = (LanguageScreen)MenuManager.Instance.CurrentScreen;
 				MissionTests.Interact(languages.LanguageSelectButtons.Find(button => button.LangCode == "fr").Selectable);
 				Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is LanguageConfirmScreen, 10f));
-				MissionTests.Interact(((LanguageConfirmScreen)MenuManager.Instance.CurrentScreen).ContinueButton);
+				LanguageConfirmScreen confirm = (LanguageConfirmScreen)MenuManager.Instance.CurrentScreen;
+				Assert.Equal("Play in Français with manual version " + RuleManager.Instance.ValidManualMetaDatas["fr"].ManualVersion + "?", confirm.TextTitle.text);
+				Assert.Equal("Continue", confirm.ContinueButton.GetComponentInChildren<TMPro.TextMeshPro>().text);
+				MissionTests.Interact(confirm.ContinueButton);
 
 				Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 20f));
 				Assert.Equal("fr", Localization.GetCurrentLanguageCode());

@@ -1,9 +1,11 @@
 using System.IO;
+using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Missions;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Records;
 using Assets.Scripts.Rules;
+using Assets.Scripts.Settings;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,7 @@ namespace Game.Tests
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
 			return ContinueToSetupRoom(hasStartedAGame, beatenMissions);
 		}
 
@@ -62,6 +65,15 @@ namespace Game.Tests
 			Headless.RunFrames(2);
 		}
 
+		/// <summary>
+		/// Steps to the selectable with the d-pad of a DefuseBot's virtual gamepad and presses Select.
+		/// </summary>
+		internal static void ChooseWithDPad(Selectable target)
+		{
+			DefuseBot bot = new GameObject("DefuseBot").AddComponent<DefuseBot>();
+			MenuTests.Run(bot, bot.ChangeToAndSelect(target));
+		}
+
 		internal static Bomb WaitForBomb()
 		{
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay && SceneManager.Instance.GameplayState.Bomb != null, 30f));
@@ -96,10 +108,15 @@ namespace Game.Tests
 			return WaitForBomb();
 		}
 
+		/// <summary>
+		/// On PC without the in-game manual cheat the room holds no manual; the binder starts the
+		/// first mission with its bomb.
+		/// </summary>
 		[Fact]
 		public void BinderStartsTheFirstMissionWithItsBomb()
 		{
 			SetupRoom room = StartInSetupRoom(false);
+			Assert.Null(Object.FindObjectOfType<ManualHoldable>());
 			BombBinder binder = room.BombBinder;
 			Interact(binder.Selectable);
 
@@ -172,6 +189,33 @@ namespace Game.Tests
 			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
 		}
 
+		/// <summary>
+		/// Demo settings for a conference: the binder's first pickup shows the first-time mission,
+		/// and behind it the conference table of contents lies open at the category named.
+		/// </summary>
+		[Fact]
+		public void ConferenceBinderOpensAtItsCategoryUnderTheFirstMission()
+		{
+			Headless.Reset();
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			PlatformTests.FreshStart();
+			DemoManager.Instance.Initialize();
+			DemoManager.Instance.Settings.CustomToC = DemoSettings.CustomTableOfContents.Conference;
+			DemoManager.Instance.Settings.ConferenceToCSectionName = "Missions/section_ConferenceHard";
+			DemoManager.Instance.Settings.ShowFirstTimeMissionOnInitialBombBinderPickup = true;
+			DemoManager.Instance.SaveDemoSettings(null);
+			PlatformTests.FreshStart();
+			SetupRoom room = ContinueToSetupRoom(false);
+
+			Interact(room.BombBinder.Selectable);
+			Assert.Equal("The First Bomb", room.BombBinder.MissionDetailPage.TextTitle.SingleLine.text);
+			KTInputManager.Instance.SelectableManager.HandleCancel();
+			MissionTableOfContentsMissionEntry entry = FindEntry(room, "wireseverywhere");
+			Assert.True(entry.gameObject.activeInHierarchy);
+			Assert.True(entry.IsUnlocked);
+			PlatformTests.FreshStart();
+		}
+
 		[Fact]
 		public void FreeplayBombMatchesTheDeviceSettings()
 		{
@@ -194,13 +238,15 @@ namespace Game.Tests
 			ResultFreeplayRecordPage page = SceneManager.Instance.PostGameState.FreeplayExplodedPage as ResultFreeplayRecordPage;
 			Assert.True(page.gameObject.activeInHierarchy);
 			Assert.Equal(GameResultEnum.ExplodedDueToTime, RecordManager.Instance.GetCurrentRecord().Result);
-			Assert.Equal("BombBinder/results_TimeRanOut", Localization.GetTerm(page.CauseOfExplosion.gameObject));
 			DarkTonic.MasterAudio.PlaylistController music = MusicManager.Instance.MusicController.GetComponent<DarkTonic.MasterAudio.PlaylistController>();
 			Assert.Equal("PostGameLose", music.CurrentPlaylist.playlistName);
 			Assert.NotNull(music.CurrentPlaylistClip);
 
 			Headless.RunFor(10f);
-			Interact(page.ContinueButton);
+			Assert.Equal("Time left:", page.RemainingTimeTitle.GetComponent<TMPro.TextMeshPro>().text);
+			Assert.Equal("Cause of explosion:", page.CauseOfExplosionTitle.GetComponent<TMPro.TextMeshPro>().text);
+			Assert.Equal("The timer ran out", page.CauseOfExplosion.GetComponent<TMPro.TextMeshPro>().text);
+			ChooseWithDPad(page.ContinueButton);
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
 			Assert.StartsWith("SetupRoom", music.CurrentPlaylist.playlistName);
 		}
