@@ -32,7 +32,7 @@ public class HoldableTarget : MonoBehaviour
     /// </summary>
     void Start()
     {
-        this.originalEulerAngles = this.transform.eulerAngles;
+        this.originalEulerAngles = this.transform.localEulerAngles;
         this.originalPosition = this.transform.localPosition;
 
         Initialize();
@@ -71,7 +71,7 @@ public class HoldableTarget : MonoBehaviour
             // ThreeDOF replaces the X rotation with a fixed value and lowers the object by 0.12,
             // e.g. a local Y of 1.0 becomes 0.88.
             case Assets.Scripts.Input.ControlType.ThreeDOF:
-                transform.eulerAngles = new Vector3(HoldableTarget.ThreeDOFEulerX, this.originalEulerAngles.y, this.originalEulerAngles.z);
+                transform.localEulerAngles = new Vector3(HoldableTarget.ThreeDOFEulerX, this.originalEulerAngles.y, this.originalEulerAngles.z);
                 transform.localPosition = new Vector3(this.originalPosition.x, this.originalPosition.y + HoldableTarget.ThreeDOFPositionYOffset, this.originalPosition.z);
                 break;
             // Touch offsets only the position and leaves rotation as it currently is; with no
@@ -88,7 +88,7 @@ public class HoldableTarget : MonoBehaviour
                 break;
             // Any other scheme restores both the cached rotation and the cached local position.
             default:
-                transform.eulerAngles = this.originalEulerAngles;
+                transform.localEulerAngles = this.originalEulerAngles;
                 transform.localPosition = this.originalPosition;
                 break;
         }
