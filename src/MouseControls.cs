@@ -2,8 +2,9 @@ using Assets.Scripts.Platform;
 using UnityEngine;
 
 /// <summary>
-/// Mouse scheme: pointing at a selectable selects it, the left button interacts, the right button
-/// backs out, and resting the pointer at a screen edge glances that way.
+/// Mouse scheme: pointing at a selectable selects it, the left button interacts, a right click
+/// backs out, dragging with the right button held turns the held object, and resting the pointer
+/// at a screen edge glances that way.
 /// </summary>
 public class MouseControls : AbstractControls
 {
@@ -14,8 +15,25 @@ public class MouseControls : AbstractControls
 
 	public float BaseViewRotateSpeed = 5f;
 
+	/// <summary>
+	/// Degrees the held object turns for a drag the height of the screen.
+	/// </summary>
+	public float RotateSpeed = 360f;
+
+	public float TiltLimitDegrees = 95f;
+
+	/// <summary>
+	/// Pixels, on either axis, the pointer must move with the right button held before the drag
+	/// turns the held object instead of backing out on release.
+	/// </summary>
+	protected const float MaxRightClickHeldDelta = 30f;
+
 	protected float horizontalViewRotValue;
 	protected float verticalViewRotValue;
+
+	protected Vector2 lastMousePosition;
+	protected Vector2 currentRightClickHeldDelta;
+	protected bool isRotating;
 
 	protected void Update()
 	{
@@ -26,12 +44,15 @@ public class MouseControls : AbstractControls
 		}
 
 		Vector2 mousePosition = Input.mousePosition;
+		Vector2 mouseDelta = mousePosition - lastMousePosition;
+		lastMousePosition = mousePosition;
 		PlayerController playerController = AbstractPlatformUtil.Instance.PlayerController;
+		SelectableManager selectableManager = inputManager.SelectableManager;
 
 		RaycastHit hit;
 		Ray ray = playerController.GetMainCamera().ScreenPointToRay(mousePosition);
-		// Selectable areas are on layer 11.
-		if (Physics.Raycast(ray, out hit, 1000f, 1 << 11))
+		// Selectable areas are on layer 11. Nothing is pointed at while the held object turns.
+		if (!isRotating && Physics.Raycast(ray, out hit, 1000f, 1 << 11))
 		{
 			SelectableArea area = hit.collider.GetComponent<SelectableArea>();
 			if (area != null && area.Selectable != null)
@@ -50,8 +71,29 @@ public class MouseControls : AbstractControls
 		}
 		if (Input.GetMouseButtonDown(1))
 		{
-			inputManager.HandleCancel();
+			currentRightClickHeldDelta = Vector2.zero;
 		}
+		if (Input.GetMouseButton(1) && !isRotating && selectableManager.GetCurrentFloatingHoldable() != null)
+		{
+			currentRightClickHeldDelta += mouseDelta;
+			isRotating = Mathf.Abs(currentRightClickHeldDelta.x) > MaxRightClickHeldDelta || Mathf.Abs(currentRightClickHeldDelta.y) > MaxRightClickHeldDelta;
+		}
+		if (Input.GetMouseButtonUp(1))
+		{
+			if (!isRotating)
+			{
+				inputManager.HandleCancel();
+			}
+			isRotating = false;
+		}
+
+		// As the gamepad's stick does, every frame sets the held object's rotation, turned by the
+		// drag; a keypad rotating to focus is left alone.
+		if (!selectableManager.IsRotatingToFocus())
+		{
+			RotateHeldObject(selectableManager, isRotating ? mouseDelta : Vector2.zero);
+		}
+		selectableManager.HandleFaceSelection();
 
 		if (playerController.CameraRig.SupportsCameraGlance())
 		{
@@ -78,8 +120,33 @@ public class MouseControls : AbstractControls
 		return 0f;
 	}
 
+	/// <summary>
+	/// A drag across spins the held object from face to face; a drag up or down tilts it, flipped
+	/// when the object was taken up on its back face.
+	/// </summary>
+	protected void RotateHeldObject(SelectableManager selectableManager, Vector2 mouseDelta)
+	{
+		float degreesPerPixel = RotateSpeed / Screen.height;
+		float zSpin = selectableManager.GetZSpin();
+		float newZSpin = Mathf.Repeat(zSpin - mouseDelta.x * degreesPerPixel, 360f);
+
+		Vector3 eulerAngle = selectableManager.GetHeldObjectTiltEulerAngles();
+		float tilt = mouseDelta.y * degreesPerPixel * (selectableManager.StartedOnBackFace() ? -1f : 1f);
+		eulerAngle.x = Mathf.Clamp(eulerAngle.x + tilt, -TiltLimitDegrees, TiltLimitDegrees);
+		eulerAngle.z -= zSpin - newZSpin;
+
+		selectableManager.SetZSpin(newZSpin);
+		selectableManager.SetHeldObjectTiltEulerAngles(eulerAngle);
+		selectableManager.SetControlsRotation(selectableManager.GetBaseHeldObjectTransform().rotation * Quaternion.Euler(eulerAngle));
+	}
+
+	/// <summary>
+	/// A newly held object starts still: a turn in progress ends with it.
+	/// </summary>
 	public override void ResetRotation()
 	{
+		isRotating = false;
+		currentRightClickHeldDelta = Vector2.zero;
 	}
 
 	public override bool ShouldPushFloatingHoldablesBackFromCamera()

@@ -1,7 +1,10 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using Assets.Scripts.Input;
+using Assets.Scripts.Platform;
+using Assets.Scripts.Rules;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +13,8 @@ namespace Game.Tests
 	/// <summary>
 	/// The game starts as the program does (preloading scene, which sets up KTInputManager and the
 	/// player); DefuseBot then presses its virtual gamepad, and the selection, interaction and held
-	/// object follow. The input is given a small grid of Selectables.
+	/// object follow. The input is given a small grid of Selectables. The mouse plays from the setup
+	/// room through a round.
 	/// </summary>
 	public class InputTests
 	{
@@ -155,6 +159,64 @@ namespace Game.Tests
 			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
 			Assert.Same(grid[1], KTInputManager.Instance.GetCurrentSelectable());
 			Assert.Equal(new Vector3(1f, 0f, 2f), holdable.transform.position);
+		}
+
+		/// <summary>
+		/// Moves the pointer onto the object as the player's camera shows it, and clicks it there once
+		/// the pointing has selected it.
+		/// </summary>
+		private static void Click(Component target)
+		{
+			Input.mousePosition = AbstractPlatformUtil.Instance.PlayerController.GetMainCamera().WorldToScreenPoint(target.transform.position);
+			Headless.Step();
+			Assert.Same(target.GetComponent<Selectable>(), KTInputManager.Instance.GetCurrentSelectable());
+			Input.SetMouseButton(0, true);
+			Headless.Step();
+			Input.SetMouseButton(0, false);
+			Headless.RunFor(0.5f);
+		}
+
+		[Fact]
+		public void MousePicksUpTheBombTurnsItOverAndSolvesAModuleOnItsRear()
+		{
+			FreeplayDevice device = MissionTests.StartInSetupRoom(true).FreeplayDevice;
+			// A click hands the controls to the mouse.
+			Input.mousePosition = new Vector3(960f, 540f, 0f);
+			Input.SetMouseButton(0, true);
+			Headless.Step();
+			Input.SetMouseButton(0, false);
+			Headless.Step();
+			Assert.Equal(ControlType.Mouse, KTInputManager.Instance.CurrentControlType);
+
+			Click(device);
+			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, device.GetComponent<FloatingHoldable>().HoldState);
+			GameplayState.BombSeedToUse = 5;
+			Click(device.StartButton);
+			Bomb bomb = MissionTests.WaitForBomb();
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.GameplayState.RoundStarted, 20f));
+
+			Click(bomb);
+			FloatingHoldable held = bomb.GetComponent<FloatingHoldable>();
+			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, held.HoldState);
+			// Dragged across with the right button held, the bomb turns half over.
+			Input.mousePosition = new Vector3(600f, 540f, 0f);
+			Headless.Step();
+			Input.SetMouseButton(1, true);
+			for (int x = 600; x <= 1200; x += 30)
+			{
+				Input.mousePosition = new Vector3(x, 540f, 0f);
+				Headless.Step();
+			}
+			Input.SetMouseButton(1, false);
+			Headless.RunFor(0.5f);
+			Assert.Equal(FaceEnum.Rear, held.ActiveFace);
+			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, held.HoldState);
+
+			WireSetComponent module = bomb.BombComponents.OfType<WireSetComponent>().First(wires => wires.transform.parent.parent.name == "Rear");
+			Click(module);
+			Click(module.wires[RuleManager.Instance.WireRuleSet.GetSolutionIndex(module)]);
+			Assert.True(module.IsSolved);
+			Assert.Equal(0, bomb.NumStrikes);
 		}
 	}
 }
