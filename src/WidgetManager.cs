@@ -74,32 +74,4 @@ public class WidgetManager : MonoBehaviour
 		}
 		return count;
 	}
-
-	public int GetBatteryHolderCount()
-	{
-		return GetWidgets<BatteryWidget>().Count;
-	}
-
-	public bool IsIndicatorPresent(string label)
-	{
-		return GetWidgets<IndicatorWidget>().Exists(indicator => indicator.Label == label);
-	}
-
-	public bool IsIndicatorOn(string label)
-	{
-		return GetWidgets<IndicatorWidget>().Exists(indicator => indicator.Label == label && indicator.IsOn);
-	}
-
-	public int GetPortCount(PortWidget.PortType portType)
-	{
-		int count = 0;
-		foreach (PortWidget plate in GetWidgets<PortWidget>())
-		{
-			if (plate.Ports.Contains(portType))
-			{
-				count++;
-			}
-		}
-		return count;
-	}
 }

@@ -20,21 +20,9 @@ namespace UnityEngine
 			bools[name] = value;
 		}
 
-		public bool GetBool(string name)
-		{
-			bool value;
-			return bools.TryGetValue(name, out value) && value;
-		}
-
 		public void SetInteger(string name, int value)
 		{
 			ints[name] = value;
-		}
-
-		public int GetInteger(string name)
-		{
-			int value;
-			return ints.TryGetValue(name, out value) ? value : 0;
 		}
 
 		public void SetFloat(string name, float value)
@@ -54,11 +42,6 @@ namespace UnityEngine
 			bools[name] = true;
 		}
 
-		public void ResetTrigger(string name)
-		{
-			bools[name] = false;
-		}
-
 		public void Play(string stateName)
 		{
 			Play(stateName, -1, float.NegativeInfinity);
@@ -75,11 +58,6 @@ namespace UnityEngine
 			currentLayer = layer < 0 ? 0 : layer;
 			currentNormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
 		}
-
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			return new AnimatorStateInfo(layerIndex == currentLayer ? currentState : null, currentNormalizedTime);
-		}
 	}
 
 	/// <summary>The state an Animator last played (by name).</summary>
@@ -95,14 +73,5 @@ namespace UnityEngine
 		}
 
 		public float normalizedTime { get { return time; } }
-
-		public bool IsName(string name)
-		{
-			if (stateName == null || name == null)
-			{
-				return false;
-			}
-			return stateName == name || name.EndsWith("." + stateName) || stateName.EndsWith("." + name);
-		}
 	}
 }

@@ -28,45 +28,17 @@ namespace UnityEngine
 		Stadia = 34
 	}
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-	}
-
-	public enum NetworkReachability
-	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
-	}
-
-	public enum ApplicationInstallMode
-	{
-		Unknown = 0,
-		Store = 1,
-		DeveloperBuild = 2,
-		Adhoc = 3,
-		Enterprise = 4,
-		Editor = 5
-	}
-
 	public static partial class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		private static string s_PersistentDataPath;
-		private static string s_TemporaryCachePath;
 		private static readonly Dictionary<LogType, StackTraceLogType> s_StackTraceTypes = new Dictionary<LogType, StackTraceLogType>();
 
 		public static event LogCallback logMessageReceived;
 		public static event LogCallback logMessageReceivedThreaded;
 		public static event Action quitting;
 		public static event Func<bool> wantsToQuit;
-		public static event Action<bool> focusChanged;
-		public static event Action lowMemory;
 
 		public static string companyName { get; set; } = "DefaultCompany";
 		public static string productName { get; set; } = "Game";
@@ -77,17 +49,7 @@ namespace UnityEngine
 			get { return "2019.4.0f1"; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
 		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static bool isBatchMode
 		{
 			get { return true; }
 		}
@@ -95,31 +57,6 @@ namespace UnityEngine
 		public static bool isFocused
 		{
 			get { return true; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return false; }
-		}
-
-		public static bool isConsolePlatform
-		{
-			get { return false; }
-		}
-
-		public static bool genuine
-		{
-			get { return true; }
-		}
-
-		public static bool genuineCheckAvailable
-		{
-			get { return false; }
-		}
-
-		public static ApplicationInstallMode installMode
-		{
-			get { return ApplicationInstallMode.Unknown; }
 		}
 
 		public static RuntimePlatform platform
@@ -130,31 +67,6 @@ namespace UnityEngine
 				if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
 				return RuntimePlatform.LinuxPlayer;
 			}
-		}
-
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
-
-		public static int targetFrameRate { get; set; } = -1;
-
-		public static bool runInBackground { get; set; }
-
-		public static int backgroundLoadingPriority { get; set; }
-
-		public static string absoluteURL
-		{
-			get { return ""; }
-		}
-
-		public static string cloudProjectId
-		{
-			get { return ""; }
-		}
-
-		public static string buildGUID
-		{
-			get { return ""; }
 		}
 
 		/// <summary>The game's folder for saved data. Settable here (not in the engine) so tests can point it at a fresh folder.</summary>
@@ -178,33 +90,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath
-		{
-			get
-			{
-				if (s_TemporaryCachePath == null)
-				{
-					s_TemporaryCachePath = Path.Combine(Path.GetTempPath(), companyName, productName);
-				}
-				Directory.CreateDirectory(s_TemporaryCachePath);
-				return s_TemporaryCachePath;
-			}
-			set { s_TemporaryCachePath = value; }
-		}
-
-		public static string dataPath
-		{
-			get { return Path.Combine(AppContext.BaseDirectory, "Assets"); }
-		}
-
 		public static string streamingAssetsPath
 		{
 			get { return Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets"); }
-		}
-
-		public static string consoleLogPath
-		{
-			get { return ""; }
 		}
 
 		public static void Quit()
@@ -240,15 +128,6 @@ namespace UnityEngine
 			Quit();
 		}
 
-		public static void OpenURL(string url)
-		{
-		}
-
-		public static bool CanStreamedLevelBeLoaded(string levelName)
-		{
-			return SceneManagement.SceneManager.IsRegistered(levelName);
-		}
-
 		public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType)
 		{
 			s_StackTraceTypes[logType] = stackTraceType;
@@ -258,24 +137,6 @@ namespace UnityEngine
 		{
 			StackTraceLogType t;
 			return s_StackTraceTypes.TryGetValue(logType, out t) ? t : StackTraceLogType.ScriptOnly;
-		}
-
-		public static bool HasUserAuthorization(UserAuthorization mode)
-		{
-			return false;
-		}
-
-		public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Complete();
-			return op;
-		}
-
-		[Obsolete("Use logMessageReceived")]
-		public static void RegisterLogCallback(LogCallback handler)
-		{
-			logMessageReceived += handler;
 		}
 
 		internal static void RaiseLogMessage(string condition, string stackTrace, LogType type)
@@ -308,16 +169,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		internal static void RaiseFocusChanged(bool focus)
-		{
-			if (focusChanged != null) focusChanged(focus);
-		}
-	}
-
-	public enum UserAuthorization
-	{
-		WebCam = 1,
-		Microphone = 2
 	}
 }

@@ -87,11 +87,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public string[] GetAllAssetNames()
-		{
-			return m_Names.ToArray();
-		}
-
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 		}

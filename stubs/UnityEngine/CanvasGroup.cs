@@ -9,9 +9,6 @@ namespace UnityEngine
 		[SerializeField]
 		private bool m_Interactable = true;
 
-		[SerializeField]
-		private bool m_BlocksRaycasts = true;
-
 		public float alpha
 		{
 			get { return m_Alpha; }
@@ -22,12 +19,6 @@ namespace UnityEngine
 		{
 			get { return m_Interactable; }
 			set { m_Interactable = value; }
-		}
-
-		public bool blocksRaycasts
-		{
-			get { return m_BlocksRaycasts; }
-			set { m_BlocksRaycasts = value; }
 		}
 	}
 }

@@ -29,8 +29,6 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
@@ -122,39 +120,6 @@ namespace UnityEngine
 				default: result.r = V; result.g = p; result.b = q; break;
 			}
 			return result;
-		}
-
-		public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-		{
-			float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
-			float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
-			float delta = max - min;
-			V = max;
-			S = max > 0f ? delta / max : 0f;
-			if (delta <= 0f)
-			{
-				H = 0f;
-				return;
-			}
-			float h;
-			if (max == rgbColor.r)
-			{
-				h = (rgbColor.g - rgbColor.b) / delta;
-			}
-			else if (max == rgbColor.g)
-			{
-				h = 2f + (rgbColor.b - rgbColor.r) / delta;
-			}
-			else
-			{
-				h = 4f + (rgbColor.r - rgbColor.g) / delta;
-			}
-			h /= 6f;
-			if (h < 0f)
-			{
-				h += 1f;
-			}
-			H = h;
 		}
 	}
 }

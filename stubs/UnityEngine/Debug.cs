@@ -241,8 +241,6 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static bool developerConsoleVisible { get; set; }
-
 		public static void Log(object message)
 		{
 			s_Logger.Log(LogType.Log, message);
@@ -273,16 +271,6 @@ namespace UnityEngine
 			s_Logger.Log(LogType.Warning, message, context);
 		}
 
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			s_Logger.LogFormat(LogType.Warning, format, args);
-		}
-
-		public static void LogWarningFormat(Object context, string format, params object[] args)
-		{
-			((Logger)s_Logger).LogFormat(LogType.Warning, context, format, args);
-		}
-
 		public static void LogError(object message)
 		{
 			s_Logger.Log(LogType.Error, message);
@@ -293,16 +281,6 @@ namespace UnityEngine
 			s_Logger.Log(LogType.Error, message, context);
 		}
 
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			s_Logger.LogFormat(LogType.Error, format, args);
-		}
-
-		public static void LogErrorFormat(Object context, string format, params object[] args)
-		{
-			((Logger)s_Logger).LogFormat(LogType.Error, context, format, args);
-		}
-
 		public static void LogException(Exception exception)
 		{
 			s_Logger.LogException(exception);
@@ -311,21 +289,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception, Object context)
 		{
 			((Logger)s_Logger).LogException(exception, context);
-		}
-
-		public static void LogAssertion(object message)
-		{
-			s_Logger.Log(LogType.Assert, message);
-		}
-
-		public static void LogAssertion(object message, Object context)
-		{
-			s_Logger.Log(LogType.Assert, message, context);
-		}
-
-		public static void LogAssertionFormat(string format, params object[] args)
-		{
-			s_Logger.LogFormat(LogType.Assert, format, args);
 		}
 
 		public static void Assert(bool condition)
@@ -343,20 +306,7 @@ namespace UnityEngine
 			if (!condition) s_Logger.Log(LogType.Assert, message, context);
 		}
 
-		public static void AssertFormat(bool condition, string format, params object[] args)
-		{
-			if (!condition) s_Logger.LogFormat(LogType.Assert, format, args);
-		}
-
 		public static void Break()
-		{
-		}
-
-		public static void DebugBreak()
-		{
-		}
-
-		public static void ClearDeveloperConsole()
 		{
 		}
 

@@ -412,29 +412,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Lifecycle.AllSceneObjects())
-			{
-				if (go.activeInHierarchy && go.CompareTag(tag)) return go;
-			}
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Lifecycle.AllSceneObjects())
-			{
-				if (go.activeInHierarchy && go.CompareTag(tag)) list.Add(go);
-			}
-			return list.ToArray();
-		}
 	}
 }

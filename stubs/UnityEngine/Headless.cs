@@ -71,7 +71,6 @@ namespace UnityEngine
 			float scaled = unscaled * Time.s_TimeScale;
 			Time.s_FrameCount++;
 			Time.s_UnscaledDeltaTime = unscaled;
-			Time.s_UnscaledTime += unscaled;
 			Time.s_Realtime += unscaled;
 			Time.s_DeltaTime = scaled;
 			Time.s_Time += scaled;
@@ -91,7 +90,6 @@ namespace UnityEngine
 				while (Time.s_FixedTime + Time.s_FixedDeltaTime <= maxTime + 1E-05f)
 				{
 					Time.s_FixedTime += Time.s_FixedDeltaTime;
-					Time.s_FixedUnscaledTime += Time.s_FixedDeltaTime;
 					Time.s_InFixedTimeStep = true;
 					try
 					{

@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 mousePosition { get; set; }
-		public static bool touchSupported { get; set; }
 
 		/// <summary>Presses (down = true) or releases a key; mouse buttons are KeyCode.Mouse0 and up.</summary>
 		public static void SetKey(KeyCode key, bool down)
@@ -138,11 +137,6 @@ namespace UnityEngine
 			get { return held.Count > 0; }
 		}
 
-		public static bool anyKeyDown
-		{
-			get { return pressedThisFrame.Count > 0; }
-		}
-
 		public static int touchCount
 		{
 			get { return currentTouches.Length; }
@@ -151,11 +145,6 @@ namespace UnityEngine
 		public static Touch[] touches
 		{
 			get { return (Touch[])currentTouches.Clone(); }
-		}
-
-		public static Touch GetTouch(int index)
-		{
-			return currentTouches[index];
 		}
 	}
 }

@@ -78,11 +78,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static int RootIndex(GameObject go)
-		{
-			return roots.IndexOf(go);
-		}
-
 		internal static void SetRootIndex(GameObject go, int index)
 		{
 			if (!roots.Remove(go))
@@ -392,11 +387,6 @@ namespace UnityEngine
 				mb.m_EnableNotified = false;
 				Call(mb, "OnDisable");
 			}
-		}
-
-		internal static bool IsAwake(MonoBehaviour mb)
-		{
-			return mb.m_Awoken;
 		}
 
 		/// <summary>The most derived declaration of a parameterless message method, private ones too.</summary>

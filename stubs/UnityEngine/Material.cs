@@ -168,11 +168,6 @@ namespace UnityEngine
 			keywords.Remove(keyword);
 		}
 
-		public bool IsKeywordEnabled(string keyword)
-		{
-			return keywords.Contains(keyword);
-		}
-
 		/// <summary>
 		/// Nothing is drawn; the pass is always there.
 		/// </summary>

@@ -15,8 +15,6 @@ namespace UnityEngine
 		[NonSerialized]
 		internal int m_AddedFrame;
 
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -59,12 +57,6 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine, methodName);
 		}
 
-		[Obsolete]
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
-		{
-			return StartCoroutine(routine);
-		}
-
 		public void StopCoroutine(IEnumerator routine)
 		{
 			if (routine == null)
@@ -100,15 +92,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time)
 		{
 			Coroutines.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			if (repeatRate <= 0.00001f && repeatRate != 0f)
-			{
-				throw new UnityException("Invoke repeat rate has to be larger than 0.00001F)");
-			}
-			Coroutines.AddInvoke(this, methodName, time, repeatRate);
 		}
 
 		public void CancelInvoke()

@@ -53,11 +53,6 @@ namespace UnityEngine
 			return m_InstanceID;
 		}
 
-		internal void RenewInstanceId()
-		{
-			m_InstanceID = nextInstanceId++;
-		}
-
 		public override int GetHashCode()
 		{
 			return m_InstanceID;
@@ -73,11 +68,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
-		}
-
-		internal bool IsAlive
-		{
-			get { return !m_Destroyed; }
 		}
 
 		private static bool CompareBaseObjects(Object lhs, Object rhs)
@@ -195,11 +185,6 @@ namespace UnityEngine
 				return;
 			}
 			Lifecycle.DestroyNow(obj);
-		}
-
-		public static void DestroyObject(Object obj)
-		{
-			Destroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -48,17 +48,6 @@ namespace UnityEngine
 			return Cast(origin, direction, maxDistance, layerMask, queryTriggerInteraction).Count > 0;
 		}
 
-		/// <summary>Every hit along the ray within maxDistance, nearest first.</summary>
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Cast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Cast(origin, direction, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-		}
-
 		/// <summary>Every collider touching or inside the sphere.</summary>
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{

@@ -128,20 +128,5 @@ namespace UnityEngine
 		{
 			return GetString(key, "");
 		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-		}
 	}
 }

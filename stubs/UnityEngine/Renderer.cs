@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Renderer: keeps its materials (material/materials give this renderer its own copies, as Unity) and reports bounds; draws nothing.
 using System;
-using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
@@ -8,9 +7,6 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		private bool m_Enabled = true;
-
-		[SerializeField]
-		private ShadowCastingMode m_CastShadows = ShadowCastingMode.On;
 
 		[SerializeField]
 		private Material[] m_Materials = new Material[0];
@@ -25,12 +21,6 @@ namespace UnityEngine
 		{
 			get { return m_Enabled; }
 			set { m_Enabled = value; }
-		}
-
-		public ShadowCastingMode shadowCastingMode
-		{
-			get { return m_CastShadows; }
-			set { m_CastShadows = value; }
 		}
 
 		public Material sharedMaterial

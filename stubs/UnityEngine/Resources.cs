@@ -270,10 +270,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public static void UnloadAsset(Object assetToUnload)
-		{
-		}
-
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();

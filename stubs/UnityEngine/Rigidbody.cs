@@ -61,16 +61,6 @@ namespace UnityEngine
 			angularVelocity = Vector3.zero;
 		}
 
-		public void WakeUp()
-		{
-			sleeping = false;
-		}
-
-		public bool IsSleeping()
-		{
-			return sleeping;
-		}
-
 		private Vector3 VelocityChangeFor(Vector3 amount, ForceMode mode)
 		{
 			if (isKinematic)

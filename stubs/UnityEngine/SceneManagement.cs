@@ -43,19 +43,9 @@ namespace UnityEngine.SceneManagement
 			get { return m_BuildIndex; }
 		}
 
-		public bool isLoaded
-		{
-			get { return m_Handle != 0 && (m_Handle == SceneManager.s_ActiveHandle || m_Handle == SceneManager.DontDestroyHandle); }
-		}
-
 		public bool IsValid()
 		{
 			return m_Handle != 0;
-		}
-
-		public int rootCount
-		{
-			get { return GetRootGameObjects().Length; }
 		}
 
 		public GameObject[] GetRootGameObjects()
@@ -111,16 +101,6 @@ namespace UnityEngine.SceneManagement
 		public static event Action<Scene> sceneUnloaded;
 		public static event Action<Scene, Scene> activeSceneChanged;
 
-		public static int sceneCount
-		{
-			get { return s_ActiveHandle == 0 ? 0 : 1; }
-		}
-
-		public static int sceneCountInBuildSettings
-		{
-			get { return s_Scenes.Count; }
-		}
-
 		internal static void Register(string name, Action build)
 		{
 			for (int i = 0; i < s_Scenes.Count; i++)
@@ -132,11 +112,6 @@ namespace UnityEngine.SceneManagement
 				}
 			}
 			s_Scenes.Add(new KeyValuePair<string, Action>(name, build));
-		}
-
-		internal static bool IsRegistered(string name)
-		{
-			return IndexOf(name) >= 0;
 		}
 
 		private static int IndexOf(string name)
@@ -169,26 +144,6 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene()
 		{
 			return new Scene(s_ActiveHandle, s_ActiveName, s_ActiveIndex);
-		}
-
-		public static Scene GetSceneAt(int index)
-		{
-			return GetActiveScene();
-		}
-
-		public static Scene GetSceneByName(string name)
-		{
-			return string.Equals(name, s_ActiveName, StringComparison.OrdinalIgnoreCase) && s_ActiveHandle != 0 ? GetActiveScene() : new Scene();
-		}
-
-		public static Scene GetSceneByBuildIndex(int buildIndex)
-		{
-			return buildIndex == s_ActiveIndex && s_ActiveHandle != 0 ? GetActiveScene() : new Scene();
-		}
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			return scene.m_Handle == s_ActiveHandle;
 		}
 
 		public static void LoadScene(string sceneName)
@@ -292,7 +247,6 @@ namespace UnityEngine.SceneManagement
 				s_ActiveHandle = s_NextHandle++;
 				s_ActiveName = s_Scenes[index].Key;
 				s_ActiveIndex = index;
-				Time.s_LevelLoadTime = Time.s_Time;
 			}
 			Headless.RunRuntimeInitializers(true);
 			try

@@ -40,18 +40,11 @@ namespace UnityEngine
 			get { return PlayerPrefs.GetInt(FullScreenKey, 0) == 1; }
 			set { PlayerPrefs.SetInt(FullScreenKey, value ? 1 : 0); }
 		}
-		public static float dpi { get { return 96f; } }
 		public static ScreenOrientation orientation { get; set; }
 		public static bool autorotateToPortrait { get; set; }
 		public static bool autorotateToLandscapeLeft { get; set; }
 		public static bool autorotateToLandscapeRight { get; set; }
 		public static int sleepTimeout { get; set; }
-
-		/// <summary>The display's own (desktop) resolution.</summary>
-		public static Resolution currentResolution
-		{
-			get { return available[available.Length - 1]; }
-		}
 
 		public static Resolution[] resolutions
 		{

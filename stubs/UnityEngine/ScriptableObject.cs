@@ -59,10 +59,6 @@ namespace UnityEngine
 				Lifecycle.Call(so, "OnEnable");
 			}
 		}
-
-		public void SetDirty()
-		{
-		}
 	}
 
 	public class TextAsset : Object
@@ -106,11 +102,6 @@ namespace UnityEngine
 				}
 				return m_Bytes;
 			}
-		}
-
-		public long dataSize
-		{
-			get { return bytes.Length; }
 		}
 
 		private static string DecodeString(byte[] data)

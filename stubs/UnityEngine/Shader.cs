@@ -50,12 +50,5 @@ namespace UnityEngine
 		{
 			globalFloats[nameID] = value;
 		}
-
-		public static float GetGlobalFloat(string name)
-		{
-			float value;
-			globalFloats.TryGetValue(PropertyToID(name), out value);
-			return value;
-		}
 	}
 }

@@ -5,12 +5,9 @@ namespace UnityEngine
 	{
 		internal static float s_Time;
 		internal static float s_DeltaTime;
-		internal static float s_UnscaledTime;
 		internal static float s_UnscaledDeltaTime;
 		internal static float s_Realtime;
-		internal static float s_LevelLoadTime;
 		internal static float s_FixedTime;
-		internal static float s_FixedUnscaledTime;
 		internal static int s_FrameCount;
 		internal static float s_TimeScale = 1f;
 		internal static float s_FixedDeltaTime = 0.02f;
@@ -26,19 +23,9 @@ namespace UnityEngine
 			get { return s_InFixedTimeStep ? s_FixedDeltaTime : s_DeltaTime; }
 		}
 
-		public static float unscaledTime
-		{
-			get { return s_UnscaledTime; }
-		}
-
 		public static float unscaledDeltaTime
 		{
 			get { return s_UnscaledDeltaTime; }
-		}
-
-		public static float smoothDeltaTime
-		{
-			get { return deltaTime; }
 		}
 
 		public static float timeScale
@@ -53,29 +40,9 @@ namespace UnityEngine
 			set { s_FixedDeltaTime = value < 0.0001f ? 0.0001f : value; }
 		}
 
-		public static float fixedUnscaledDeltaTime
-		{
-			get { return s_FixedDeltaTime; }
-		}
-
-		public static float fixedTime
-		{
-			get { return s_FixedTime; }
-		}
-
-		public static float fixedUnscaledTime
-		{
-			get { return s_FixedUnscaledTime; }
-		}
-
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		public static int captureFramerate { get; set; }
-
-		public static bool inFixedTimeStep
-		{
-			get { return s_InFixedTimeStep; }
-		}
 
 		public static float realtimeSinceStartup
 		{
@@ -87,21 +54,13 @@ namespace UnityEngine
 			get { return s_FrameCount; }
 		}
 
-		public static float timeSinceLevelLoad
-		{
-			get { return s_Time - s_LevelLoadTime; }
-		}
-
 		internal static void Reset()
 		{
 			s_Time = 0f;
 			s_DeltaTime = 0f;
-			s_UnscaledTime = 0f;
 			s_UnscaledDeltaTime = 0f;
 			s_Realtime = 0f;
-			s_LevelLoadTime = 0f;
 			s_FixedTime = 0f;
-			s_FixedUnscaledTime = 0f;
 			s_FrameCount = 0;
 			s_TimeScale = 1f;
 			s_FixedDeltaTime = 0.02f;

@@ -104,17 +104,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Matrix4x4 worldToLocalMatrix
-		{
-			get { return localToWorldMatrix.inverse; }
-		}
-
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 v = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
@@ -250,13 +239,6 @@ namespace UnityEngine
 			rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
 		}
 
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			RotateAroundInternal(axis, angle);
-		}
-
 		public void LookAt(Transform target)
 		{
 			LookAt(target, Vector3.up);
@@ -348,12 +330,6 @@ namespace UnityEngine
 			return m_Children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			if (m_Parent == null) return Lifecycle.RootIndex(m_GameObject);
-			return m_Parent.m_Children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (m_Parent == null)
@@ -368,33 +344,6 @@ namespace UnityEngine
 			list.Insert(index, this);
 		}
 
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-			{
-				if (t == parent) return true;
-			}
-			return false;
-		}
-
 		public Transform Find(string n)
 		{
 			if (n == null) return null;
@@ -405,12 +354,6 @@ namespace UnityEngine
 				if (t == null) return null;
 			}
 			return t;
-		}
-
-		[Obsolete]
-		public Transform FindChild(string n)
-		{
-			return Find(n);
 		}
 
 		internal static Transform FindDirectChild(Transform t, string name, bool includeInactive)

@@ -70,12 +70,6 @@ namespace I2.Loc
 			}
 		}
 
-		public static string CurrentLanguage
-		{
-			get { return GetLanguageFromCode(CurrentLanguageCode); }
-			set { SetLanguageAndCode(value, GetLanguageCode(value)); }
-		}
-
 		public static CultureInfo CurrentCulture
 		{
 			get
@@ -144,16 +138,6 @@ namespace I2.Loc
 				ApplyLanguage(LanguageCode);
 				LocalizeAll(Force);
 			}
-		}
-
-		public static List<string> GetAllLanguages(bool SkipDisabled = true)
-		{
-			List<string> names = new List<string>();
-			foreach (string code in Source.LanguageCodes)
-			{
-				names.Add(GetLanguageFromCode(code));
-			}
-			return names;
 		}
 
 		public static List<string> GetAllLanguagesCode(bool allowRegions = true, bool SkipDisabled = true)

@@ -42,12 +42,6 @@ namespace I2.Loc
 			set { SetTerm(value); }
 		}
 
-		public string SecondaryTerm
-		{
-			get { return mTermSecondary; }
-			set { SetTerm(null, value); }
-		}
-
 		protected virtual void Awake()
 		{
 			LocalizationManager.AddLiveComponent(this);

@@ -37,11 +37,6 @@ namespace InControl
 			get { return !IsPressed && LastState; }
 		}
 
-		public bool HasChanged
-		{
-			get { return IsPressed != LastState || Value != LastValue; }
-		}
-
 		public void UpdateWithState(bool state, ulong updateTick, float deltaTime)
 		{
 			UpdateWithValue(state ? 1f : 0f, updateTick, deltaTime);

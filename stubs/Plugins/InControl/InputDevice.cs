@@ -216,11 +216,6 @@ namespace InControl
 			RightVibration = rightMotor;
 		}
 
-		public void StopVibration()
-		{
-			Vibrate(0f, 0f);
-		}
-
 		public float LightFlashOnDuration { get; protected set; }
 		public float LightFlashOffDuration { get; protected set; }
 

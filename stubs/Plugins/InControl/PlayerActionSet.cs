@@ -19,11 +19,6 @@ namespace InControl
 			InputManager.AttachPlayerActionSet(this);
 		}
 
-		public ReadOnlyCollection<PlayerAction> Actions
-		{
-			get { return actions.AsReadOnly(); }
-		}
-
 		public InputDevice ActiveDevice
 		{
 			get { return Device ?? InputManager.ActiveDevice; }

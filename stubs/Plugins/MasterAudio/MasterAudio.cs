@@ -158,19 +158,6 @@ namespace DarkTonic.MasterAudio
 			return new PlaySoundResult { SoundPlayed = true, ActingVariation = chosen };
 		}
 
-		public static void StopAllOfSound(string sType)
-		{
-			MasterAudioGroup group = GrabGroup(sType, false);
-			if (group == null)
-			{
-				return;
-			}
-			foreach (SoundGroupVariation variation in group.groupVariations)
-			{
-				variation.Stop();
-			}
-		}
-
 		/// <summary>
 		/// Makes a group named groupName from the variations of a DynamicSoundGroup; an existing
 		/// group of that name is left as it is.
@@ -236,16 +223,6 @@ namespace DarkTonic.MasterAudio
 		public static void MuteBus(string busName)
 		{
 			Instance.mutedBuses.Add(busName);
-		}
-
-		public static void UnmuteBus(string busName)
-		{
-			Instance.mutedBuses.Remove(busName);
-		}
-
-		public static bool IsBusMuted(string busName)
-		{
-			return Instance.mutedBuses.Contains(busName);
 		}
 
 		/// <summary>

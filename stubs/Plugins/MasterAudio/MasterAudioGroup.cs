@@ -18,10 +18,5 @@ namespace DarkTonic.MasterAudio
 		public TargetDespawnedBehavior targetDespawnedBehavior = TargetDespawnedBehavior.None;
 		public string busName = string.Empty;
 		public bool isMuted;
-
-		public string GroupName
-		{
-			get { return name; }
-		}
 	}
 }

@@ -9,7 +9,6 @@ namespace DarkTonic.MasterAudio
 		public string alias = string.Empty;
 		public AudioClip clip;
 		public string songName = string.Empty;
-		public bool isLoop;
 
 		/// <summary>
 		/// The name the song is found by: its song name, else alias, else its clip's name.

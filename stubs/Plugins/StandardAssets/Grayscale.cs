@@ -6,7 +6,6 @@ namespace UnityStandardAssets.ImageEffects
 	public class Grayscale : MonoBehaviour
 	{
 		public Shader shader;
-		public Texture textureRamp;
 		public float rampOffset;
 		public float amount;
 	}

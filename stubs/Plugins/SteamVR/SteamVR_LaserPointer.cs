@@ -5,5 +5,4 @@ public class SteamVR_LaserPointer : MonoBehaviour
 {
 	public bool active = true;
 	public Color color;
-	public float thickness = 0.002f;
 }

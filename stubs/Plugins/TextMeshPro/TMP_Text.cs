@@ -78,16 +78,6 @@ namespace TMPro
 			}
 		}
 
-		public float fontSizeMin
-		{
-			get { return m_fontSizeMin; }
-			set
-			{
-				m_fontSizeMin = value;
-				m_havePropertiesChanged = true;
-			}
-		}
-
 		public float fontSizeMax
 		{
 			get { return m_fontSizeMax; }

@@ -39,11 +39,6 @@ namespace UnityEngine.Events
 			return listeners.ToArray();
 		}
 
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
-		}
-
 		/// <summary>
 		/// The method named functionName, of any visibility, on obj's class or a base class, whose parameters are exactly argumentTypes; null if none.
 		/// </summary>

@@ -6,13 +6,5 @@ namespace UnityEngine.Profiling
 		public static bool enabled { get; set; }
 		public static string logFile { get; set; } = "";
 		public static bool enableBinaryLog { get; set; }
-
-		public static void BeginSample(string name)
-		{
-		}
-
-		public static void EndSample()
-		{
-		}
 	}
 }

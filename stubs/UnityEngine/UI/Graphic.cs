@@ -14,9 +14,6 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private Color m_Color = Color.white;
 
-		[SerializeField]
-		private bool m_RaycastTarget = true;
-
 		public virtual Color color
 		{
 			get { return m_Color; }
@@ -43,12 +40,6 @@ namespace UnityEngine.UI
 				}
 				return s_DefaultUI;
 			}
-		}
-
-		public virtual bool raycastTarget
-		{
-			get { return m_RaycastTarget; }
-			set { m_RaycastTarget = value; }
 		}
 
 		public Canvas canvas

@@ -7,7 +7,6 @@ namespace UnityEngine.XR
 		public static bool enabled { get; set; }
 		public static bool showDeviceView { get; set; } = true;
 		public static float eyeTextureResolutionScale { get; set; } = 1f;
-		public static bool isDeviceActive { get { return false; } }
 		public static string loadedDeviceName { get; private set; } = "";
 
 		public static void LoadDeviceByName(string deviceName)
