@@ -44,6 +44,11 @@ namespace Assets.Scripts.Rules
 
 		public bool ButtonPushed(WhosOnFirstComponent component, int index)
 		{
+			// Between stages the display is blank (index -1), and no button is the one to press.
+			if (component.CurrentDisplayTermIndex < 0)
+			{
+				return false;
+			}
 			string displayTerm = DisplayTerms[component.CurrentDisplayTermIndex];
 			string readTerm = component.Buttons[DisplayPositions[displayTerm]].GetTerm();
 			string solutionTerm = null;

@@ -33,8 +33,9 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
 
         public virtual bool CanCauseStrike(BombComponent component)
         {
-            // A solved component accepts no more input, so it cannot produce a strike.
-            return !component.IsSolved;
+            // A solved component accepts no more input, and one not ready takes none yet, so
+            // neither can produce a strike.
+            return !component.IsSolved && IsReadyToBeSolved(component);
         }
     }
 }

@@ -8,9 +8,13 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
     {
         public NeedyDischargeSolver(DefuseBot bot) : base(bot, ComponentTypeEnum.NeedyCapacitor) { }
 
+        /// <summary>
+        /// The capacitor runs on; the bot turns to it once half its time has run down.
+        /// </summary>
         public override bool IsReadyToBeSolved(BombComponent component)
         {
-            return ((NeedyComponent)component).State == NeedyComponent.NeedyStateEnum.Running;
+            NeedyComponent needy = (NeedyComponent)component;
+            return needy.State == NeedyComponent.NeedyStateEnum.Running && needy.TimeRemaining < needy.CountdownTime / 2f;
         }
 
         public override bool CanBeInterrupted()

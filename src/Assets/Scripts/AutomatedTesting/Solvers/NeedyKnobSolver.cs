@@ -8,9 +8,23 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
     {
         public NeedyKnobSolver(DefuseBot bot) : base(bot, ComponentTypeEnum.NeedyKnob) { }
 
+        /// <summary>
+        /// Only a running knob that points the wrong way needs the bot; one pointing right is left
+        /// for the modules still to solve.
+        /// </summary>
         public override bool IsReadyToBeSolved(BombComponent component)
         {
-            return ((NeedyComponent)component).State == NeedyComponent.NeedyStateEnum.Running;
+            NeedyKnobComponent knob = (NeedyKnobComponent)component;
+            return knob.State == NeedyComponent.NeedyStateEnum.Running && knob.PointingKnob.CurrentRotation != RuleManager.Instance.NeedyKnobRuleSet.GetSolution(knob);
+        }
+
+        /// <summary>
+        /// A running knob that points right strikes once it is turned away.
+        /// </summary>
+        public override bool CanCauseStrike(BombComponent component)
+        {
+            NeedyKnobComponent knob = (NeedyKnobComponent)component;
+            return knob.State == NeedyComponent.NeedyStateEnum.Running && knob.PointingKnob.CurrentRotation == RuleManager.Instance.NeedyKnobRuleSet.GetSolution(knob);
         }
 
         /// <summary>

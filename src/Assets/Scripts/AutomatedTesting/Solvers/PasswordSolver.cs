@@ -9,7 +9,8 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
 
         public override bool IsReadyToBeSolved(BombComponent component)
         {
-            return true;
+            // The wheels get their letters when the module activates.
+            return component.IsActive;
         }
 
         /// <summary>

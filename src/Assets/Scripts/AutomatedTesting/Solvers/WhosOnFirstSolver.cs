@@ -10,7 +10,9 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
 
         public override bool IsReadyToBeSolved(BombComponent component)
         {
-            return ((WhosOnFirstComponent)component).ButtonsEmerged;
+            // Between stages the buttons stay up a moment with no display term.
+            WhosOnFirstComponent whosOnFirst = (WhosOnFirstComponent)component;
+            return whosOnFirst.ButtonsEmerged && whosOnFirst.CurrentDisplayTermIndex >= 0;
         }
 
         public override IEnumerator PerformSolveStep(BombComponent component)
