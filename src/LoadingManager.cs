@@ -63,7 +63,12 @@ public class LoadingManager : MonoBehaviour
 		ProgressionManager.Instance.Initialize();
 		RuleManager.Instance.Initialize();
 
-		AbstractPlatformUtil.Instance.Initialize();
+		// The platform, its player and the command line are set up once per program run; a
+		// language change loads this scene again.
+		if (AbstractPlatformUtil.Instance.PlayerController == null)
+		{
+			AbstractPlatformUtil.Instance.Initialize();
+		}
 
 		if (KTInputManager.Instance == null)
 		{

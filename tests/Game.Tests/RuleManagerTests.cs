@@ -87,7 +87,7 @@ namespace Game.Tests
 			Assert.Equal(RulesTests.Fingerprint(new WireRuleSetGenerator().GenerateRuleSet(AbstractRuleSetGenerator.DEFAULT_SEED)), RulesTests.Fingerprint(rules.WireRuleSet));
 
 			Assert.Equal("241", rules.CurrentRules.ManualMetaData.LockCode);
-			Assert.Equal(rules.GetManualVersion(), rules.ValidManualMetaDatas["fr"].ManualVersion);
+			Assert.NotEqual(rules.GetManualVersion(), rules.ValidManualMetaDatas["fr"].ManualVersion);
 			Assert.True(rules.IsLockCodeValidInSomeLanguage("750"));
 			Assert.False(rules.IsLockCodeOutdated("750"));
 			Assert.True(rules.IsLockCodeOutdated("136"));

@@ -94,7 +94,9 @@ namespace Assets.Scripts.Rules
 			metaData.IsBeta = false;
 			metaData.IsValid = true;
 			metaData.LanguageCode = languageCode;
-			metaData.ManualVersion = version;
+			// Each language's manual is its own bomb class, so a language change asks for that
+			// manual's lock code.
+			metaData.ManualVersion = string.Format("{0}-{1}", version, languageCode);
 			metaData.LockCode = lockCode;
 			metaData.Seed = AbstractRuleSetGenerator.DEFAULT_SEED;
 			metaData.Revision = version;
