@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal string methodName;
 		internal bool done;
+		internal bool threw;
 		internal Coroutines.Wait wait;
 		internal int readyFrame;
 		internal float resumeTime;
@@ -250,6 +251,7 @@ namespace UnityEngine
 				}
 				catch (Exception e)
 				{
+					c.threw = true;
 					Debug.LogException(e, c.owner);
 					Finish(c);
 					return;
@@ -323,10 +325,15 @@ namespace UnityEngine
 			if (y is IEnumerator)
 			{
 				Coroutine child = Start(c.owner, (IEnumerator)y, null);
-				if (child.done) return true;
-				c.wait = Wait.Routine;
-				c.waitObject = child;
-				return false;
+				// A child that threw on its first step lets its parent go on no sooner than the
+				// next frame, so a loop over a failing step still lets the clock move.
+				if (child.done && !child.threw) return true;
+				if (!child.done)
+				{
+					c.wait = Wait.Routine;
+					c.waitObject = child;
+					return false;
+				}
 			}
 			c.wait = Wait.NextFrame;
 			c.readyFrame = frame + 1;

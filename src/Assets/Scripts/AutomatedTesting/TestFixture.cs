@@ -28,7 +28,6 @@ namespace Assets.Scripts.AutomatedTesting
 		protected TestReport report;
 		protected ILog logger;
 
-		protected Coroutine caseRoutine;
 		protected bool caseRunning;
 		protected bool anyCaseFailed;
 
@@ -61,7 +60,7 @@ namespace Assets.Scripts.AutomatedTesting
 			State = TestCaseStateEnum.Running;
 			float startTime = Time.realtimeSinceStartup;
 			caseRunning = true;
-			caseRoutine = StartCoroutine(RunSetupAndCase(testCase));
+			StartCoroutine(RunSetupAndCase(testCase));
 			while (caseRunning)
 			{
 				yield return null;
@@ -98,10 +97,8 @@ namespace Assets.Scripts.AutomatedTesting
 			report.ErrorMessage = message;
 			report.ErrorType = logType.ToString();
 			report.SystemErrorLog = stackTrace;
-			if (caseRoutine != null)
-			{
-				StopCoroutine(caseRoutine);
-			}
+			// The bot's steps run as routines nested in the case, so all of them stop with it.
+			StopAllCoroutines();
 			caseRunning = false;
 		}
 
