@@ -17,12 +17,6 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
             return needy.State == NeedyComponent.NeedyStateEnum.Running && needy.TimeRemaining < needy.CountdownTime / 2f;
         }
 
-        public override bool CanBeInterrupted()
-        {
-            // The lever is held down until the capacitor is discharged.
-            return false;
-        }
-
         /// <summary>
         /// Holds the lever down until the capacitor's timer is back near full, then lets go.
         /// </summary>

@@ -23,15 +23,26 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
         public override IEnumerator PerformStrikeStep(BombComponent component)
         {
             WireSetComponent wireSet = (WireSetComponent)component;
+            yield return defuseBot.ChangeToAndSelect(wireSet.wires[FindUncutWrongWire(wireSet)].GetComponent<Selectable>());
+        }
+
+        public override bool CanCauseStrike(BombComponent component)
+        {
+            // Once every wrong wire is cut, only the right one is left.
+            return base.CanCauseStrike(component) && FindUncutWrongWire((WireSetComponent)component) >= 0;
+        }
+
+        protected int FindUncutWrongWire(WireSetComponent wireSet)
+        {
             int solution = RuleManager.Instance.WireRuleSet.GetSolutionIndex(wireSet);
             for (int i = 0; i < wireSet.WireCount; i++)
             {
                 if (i != solution && !wireSet.wires[i].Snipped)
                 {
-                    yield return defuseBot.ChangeToAndSelect(wireSet.wires[i].GetComponent<Selectable>());
-                    yield break;
+                    return i;
                 }
             }
+            return -1;
         }
     }
 }
