@@ -4,7 +4,8 @@ using InControl;
 /// <summary>
 /// A gamepad with no hardware behind it, for the game's own automated player (DefuseBot): an
 /// action is pressed by pressing the controls the action is bound to. A tap shows as pressed for
-/// one input update and released on the next; a hold stays down until cleared.
+/// one input update and released on the next, also when the same tap is asked for again before
+/// that update; a hold stays down until cleared.
 /// </summary>
 public class KTVirtualGamepadDevice : InputDevice
 {
@@ -22,6 +23,11 @@ public class KTVirtualGamepadDevice : InputDevice
 	/// The controls down now, each with whether it is held (true) or a tap (false).
 	/// </summary>
 	protected Dictionary<InputControlType, bool> pressedControls = new Dictionary<InputControlType, bool>();
+
+	/// <summary>
+	/// The taps shown as pressed in the last update.
+	/// </summary>
+	protected List<InputControlType> shownTaps = new List<InputControlType>();
 
 	public KTVirtualGamepadDevice() : base("Virtual Gamepad")
 	{
@@ -63,23 +69,25 @@ public class KTVirtualGamepadDevice : InputDevice
 
 	public override void Update(ulong updateTick, float deltaTime)
 	{
+		List<InputControlType> taps = new List<InputControlType>();
 		foreach (InputControlType controlType in ControlTypes)
 		{
-			UpdateWithState(controlType, pressedControls.ContainsKey(controlType), updateTick, deltaTime);
+			bool held;
+			// A tap right after a tap of the same control waits one update, so the game sees
+			// the release between the two presses.
+			bool pressed = pressedControls.TryGetValue(controlType, out held) && (held || !shownTaps.Contains(controlType));
+			UpdateWithState(controlType, pressed, updateTick, deltaTime);
+			if (pressed && !held)
+			{
+				taps.Add(controlType);
+			}
 		}
 
 		// A tap has now been seen once; it is released on the next update.
-		List<InputControlType> taps = new List<InputControlType>();
-		foreach (KeyValuePair<InputControlType, bool> pressed in pressedControls)
-		{
-			if (!pressed.Value)
-			{
-				taps.Add(pressed.Key);
-			}
-		}
 		foreach (InputControlType tap in taps)
 		{
 			pressedControls.Remove(tap);
 		}
+		shownTaps = taps;
 	}
 }
