@@ -18,12 +18,15 @@ namespace Assets.Scripts.Utility
 		};
 
 		/// <summary>
-		/// The screen's resolutions, each size once (refresh rates are not offered), smallest first.
+		/// The screen's resolutions and the current one (a window may have any size), each size
+		/// once (refresh rates are not offered), smallest first.
 		/// </summary>
 		public static List<Resolution> GetValidResolutions()
 		{
 			List<Resolution> resolutions = new List<Resolution>();
-			foreach (Resolution resolution in Screen.resolutions)
+			List<Resolution> offered = new List<Resolution>(Screen.resolutions);
+			offered.Add(GetCurrentResolution());
+			foreach (Resolution resolution in offered)
 			{
 				int index;
 				if (!ContainsResolution(resolutions, resolution, out index))
