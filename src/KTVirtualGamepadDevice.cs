@@ -4,7 +4,7 @@ using InControl;
 /// <summary>
 /// A gamepad with no hardware behind it, for the game's own automated player (DefuseBot): an
 /// action is pressed by pressing the controls the action is bound to. A tap shows as pressed for
-/// one input update and released on the next, also when the same tap is asked for again before
+/// one input update and released on the next, also when the same control is pressed again before
 /// that update; a hold stays down until cleared.
 /// </summary>
 public class KTVirtualGamepadDevice : InputDevice
@@ -73,9 +73,9 @@ public class KTVirtualGamepadDevice : InputDevice
 		foreach (InputControlType controlType in ControlTypes)
 		{
 			bool held;
-			// A tap right after a tap of the same control waits one update, so the game sees
+			// A press right after a tap of the same control waits one update, so the game sees
 			// the release between the two presses.
-			bool pressed = pressedControls.TryGetValue(controlType, out held) && (held || !shownTaps.Contains(controlType));
+			bool pressed = pressedControls.TryGetValue(controlType, out held) && !shownTaps.Contains(controlType);
 			UpdateWithState(controlType, pressed, updateTick, deltaTime);
 			if (pressed && !held)
 			{
