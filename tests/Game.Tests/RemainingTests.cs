@@ -1,8 +1,6 @@
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Input;
-using Assets.Scripts.Progression;
-using Assets.Scripts.Rules;
 using UnityEngine;
 using Xunit;
 
@@ -17,22 +15,9 @@ namespace Game.Tests
 		[Fact]
 		public void ViewManualButtonOpensInGameManualAndExitReturns()
 		{
-			Headless.Reset();
-			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-			GameScenes.Register();
-			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
-			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null && Object.FindObjectOfType<LoadingManager>().IsListeningForContinue, 10f));
-			ProgressionManager.Instance.RecordHasWatchedGameOverview();
-			ProgressionManager.Instance.RecordCompletedControlsTutorial();
-			ProgressionManager.Instance.RecordUnlockedBombClass(RuleManager.Instance.GetManualVersion());
-			ProgressionManager.Instance.RecordStartedAGame();
 			Cheats.Instance.EnableCheat(Cheats.CheatEnum.AllowInGameManual);
-			Input.SetKey(KeyCode.Space, true);
-			Headless.Step();
-			Input.SetKey(KeyCode.Space, false);
-			Assert.True(Headless.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Setup && !ScreenFaderUtil.StateChangeFader.IsFading, 20f));
-
-			SetupRoom room = Object.FindObjectOfType<SetupRoom>();
+			SetupRoom room = MissionTests.StartInSetupRoom(true);
+			Assert.True(Headless.RunUntil(() => !ScreenFaderUtil.StateChangeFader.IsFading, 20f));
 			Assert.True(room.ManualHoldable.ViewManualButton.gameObject.activeSelf);
 			KTInputManager.Instance.SelectableManager.Select(room.ManualHoldable.ViewManualButton, true);
 			KTInputManager.Instance.SelectableManager.HandleInteract();
