@@ -39,9 +39,10 @@ public class ModSelectable : Selectable
 			SelectableArea.Selectable = this;
 			SelectableArea.Colliders = new List<Collider>(proxy.SelectableColliders);
 		}
+		// A mod selectable without a handler is handled, as the game's own are.
 		OnInteract = delegate
 		{
-			return proxy.OnInteract != null && proxy.OnInteract();
+			return proxy.OnInteract == null || proxy.OnInteract();
 		};
 	}
 

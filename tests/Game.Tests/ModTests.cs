@@ -67,10 +67,10 @@ namespace Game.Tests
 		/// <summary>
 		/// With a mod installed the start shows the mod warning; continuing loads the mods (the
 		/// malformed bundle is logged and skipped) and goes on to the setup room. The mod's holdable
-		/// stands there, the binder lists the mod's table of contents, and its mission puts the mod's
-		/// module on the bomb, where its button solves it. Back in the setup room the brochure opens
-		/// the mod manager in its own scene, whose list of installed mods turns the mod off: after
-		/// Return it is not loaded.
+		/// stands there, and the pad picks it up and puts it down; the binder lists the mod's table of
+		/// contents, and its mission puts the mod's module on the bomb, where the pad goes into it and
+		/// its button solves it. Back in the setup room the brochure opens the mod manager in its own
+		/// scene, whose list of installed mods turns the mod off: after Return it is not loaded.
 		/// </summary>
 		[Fact]
 		public void WarningLoadsModsWhoseContentReachesTheGameUntilTurnedOff()
@@ -108,6 +108,14 @@ namespace Game.Tests
 			SetupRoom room = UnityEngine.Object.FindObjectOfType<SetupRoom>();
 			ModHoldable lamp = room.GetComponentInChildren<ModHoldable>();
 			Assert.Equal(room.SpawnPoints.AdditionalSpawnPoints[0].transform.position, lamp.transform.position);
+			// The pad picks the mod's holdable up, and Deselect puts it back.
+			DefuseBot bot = new GameObject("DefuseBot").AddComponent<DefuseBot>();
+			MenuTests.Run(bot, bot.PickupHoldable(lamp));
+			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, lamp.HoldState);
+			Assert.Same(lamp.GetComponent<Selectable>().Children[0], KTInputManager.Instance.GetCurrentSelectable());
+			MenuTests.Run(bot, bot.LetGo());
+			Assert.True(Headless.RunUntil(() => lamp.HoldState == FloatingHoldable.HoldStateEnum.Idle, 5f));
+			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
 
 			MissionTableOfContentsPageManager pages = room.BombBinder.MissionTableOfContentsPageManager;
 			Interact(room.BombBinder.Selectable);
@@ -123,8 +131,13 @@ namespace Game.Tests
 			Assert.Equal("Dial", dial.GetModuleDisplayName());
 			Assert.NotNull(SceneManager.Instance.GameplayState.Room.GetComponentInChildren<ModHoldable>());
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.GameplayState.RoundStarted, 20f));
-			Interact(dial.GetComponent<Selectable>());
-			Interact(dial.GetComponent<Selectable>().Children[0]);
+			// With the pad: the bomb in hand, Select on the mod's module moves into it, and its button solves it.
+			bot = new GameObject("DefuseBot").AddComponent<DefuseBot>();
+			MenuTests.Run(bot, bot.PickupHoldable(dial.Bomb.GetComponent<FloatingHoldable>()));
+			MenuTests.Run(bot, bot.ChangeToFace(dial.GetComponent<Selectable>().Parent.GetComponentInParent<BombFace>()));
+			MenuTests.Run(bot, bot.ChangeToAndSelect(dial.GetComponent<Selectable>()));
+			Assert.Same(dial.GetComponent<Selectable>().Children[0], KTInputManager.Instance.GetCurrentSelectable());
+			MenuTests.Run(bot, bot.Select());
 			Assert.True(dial.IsSolved);
 
 			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.PostGame, 60f));
