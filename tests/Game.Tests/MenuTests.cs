@@ -15,10 +15,10 @@ namespace Game.Tests
 	/// </summary>
 	public class MenuTests
 	{
-		private DefuserActions actions;
+		internal DefuserActions actions;
 		private KTVirtualGamepadDevice pad;
 
-		private void StartToTitle()
+		internal void StartToTitle()
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -40,7 +40,7 @@ namespace Game.Tests
 			KTInputManager.Instance.SetCurrentDevice(pad);
 		}
 
-		private void Press(InControl.PlayerAction action)
+		internal void Press(InControl.PlayerAction action)
 		{
 			pad.DoAction(action, false);
 			Headless.RunFrames(3);
@@ -49,7 +49,7 @@ namespace Game.Tests
 		/// <summary>
 		/// Steps the selection to target with the d-pad, then presses Select on it.
 		/// </summary>
-		private void Choose(Selectable target)
+		internal void Choose(Selectable target)
 		{
 			for (int i = 0; i < 20 && KTInputManager.Instance.GetCurrentSelectable() != target; i++)
 			{
@@ -63,13 +63,13 @@ namespace Game.Tests
 			Press(actions.Select);
 		}
 
-		private T WaitForScreen<T>() where T : MenuScreen
+		internal T WaitForScreen<T>() where T : MenuScreen
 		{
 			Assert.True(Headless.RunUntil(() => MenuManager.Instance != null && MenuManager.Instance.CurrentScreen is T && KTInputManager.Instance.GetCurrentSelectable() != null && KTInputManager.Instance.GetCurrentSelectable().Parent == MenuManager.Instance.CurrentScreen.GetComponent<Selectable>(), 20f), "waiting for " + typeof(T).Name);
 			return (T)MenuManager.Instance.CurrentScreen;
 		}
 
-		private void EnterCode(VerificationScreen screen, string code)
+		internal static void EnterCode(VerificationScreen screen, string code, System.Action<Selectable> press)
 		{
 			Selectable[] keys = screen.GetComponent<Selectable>().Children;
 			foreach (char c in code)
@@ -77,9 +77,9 @@ namespace Game.Tests
 				int digit = c - '0';
 				// Digits 1-9 fill three rows of a four-column keypad; 0 sits at 13.
 				int slot = digit == 0 ? 13 : (digit - 1) / 3 * 4 + (digit - 1) % 3;
-				Choose(keys[slot]);
+				press(keys[slot]);
 			}
-			Choose(keys[15]);
+			press(keys[15]);
 			Headless.RunFrames(5);
 		}
 
@@ -117,11 +117,11 @@ namespace Game.Tests
 			VerificationScreen verification = WaitForScreen<VerificationScreen>();
 			string code = RuleManager.Instance.CurrentRules.ManualMetaData.LockCode;
 			string wrong = (code[0] == '9' ? "1" : "9") + code.Substring(1);
-			EnterCode(verification, wrong);
+			EnterCode(verification, wrong, Choose);
 			Assert.False(ProgressionManager.Instance.HasUnlockedCurrentBombClass());
 			Assert.Equal(string.Empty, verification.Digits[0].text);
 
-			EnterCode(verification, code);
+			EnterCode(verification, code, Choose);
 			Assert.True(Headless.RunUntil(() => ProgressionManager.Instance.HasUnlockedCurrentBombClass(), 5f));
 			ControlsTutorialIntro intro = WaitForScreen<ControlsTutorialIntro>();
 			Choose(intro.ContinueButton);

@@ -3,6 +3,8 @@ using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.Input;
 using Assets.Scripts.Platform;
+using Assets.Scripts.Progression;
+using Assets.Scripts.Rules;
 using Assets.Scripts.VR;
 using UnityEngine;
 using UnityEngine.XR;
@@ -26,11 +28,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A new program picks its platform and headset wrapper again, and reads its settings.
+		/// A new program picks its platform and headset wrapper again, and reads its settings; no
+		/// elevator switch has set its round's room yet.
 		/// </summary>
 		private static void NewProgram()
 		{
 			PlatformTests.FreshStart();
+			GameplayState.GameplayRoomPrefabOverride = null;
 			foreach (Type type in new[] { typeof(AbstractPlatformUtil), typeof(AbstractVRDevice) })
 			{
 				type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
@@ -83,28 +87,100 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The right Touch controller reaches to the binder and pulls its trigger: the hands take over
-		/// from the gamepad and the binder hangs on the hand until the trigger is let go.
+		/// The right Touch controller's tip goes to the target, and its trigger is pulled and let go.
 		/// </summary>
-		[Fact]
-		public void TouchControllerTakesOverAndPicksUpTheBinder()
+		private static void PullTriggerAt(Selectable target)
 		{
-			SetupRoom room = StartWithHeadset("Oculus");
 			KTOVRCameraRig rig = (KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig;
-			Rigidbody hand = rig.TouchDevices[1].GetComponent<Rigidbody>();
 			Transform trackingSpace = rig.OVRCameraRig.rightHandAnchor.parent;
-			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(room.BombBinder.transform.position), Quaternion.identity);
+			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(target.transform.position), Quaternion.identity);
 			Headless.RunFrames(2);
-			Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
-
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
 			Headless.RunFrames(2);
+			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
+			Headless.RunFrames(2);
+		}
+
+		/// <summary>
+		/// A first start with the headset: the VR overview's button, pressed with the pad, leads to the
+		/// lock code. There the right Touch controller takes over from the gamepad and enters the code
+		/// by hand, and with the motion scheme the game goes on to the setup room, where the trigger
+		/// hangs the binder on the hand until it is let go.
+		/// </summary>
+		[Fact]
+		public void FirstStartThroughTheVROverviewTheTouchControllerEntersTheCodeAndPicksUpTheBinder()
+		{
+			XRDevice.SetPresent(true);
+			XRSettings.LoadDeviceByName("Oculus");
+			XRSettings.enabled = true;
+			NewProgram();
+			MenuTests menu = new MenuTests();
+			menu.StartToTitle();
+			menu.Press(menu.actions.Select);
+			LearnMoreScreenVR overview = menu.WaitForScreen<LearnMoreScreenVR>();
+			Assert.Equal("Next", overview.NextButtonText.text);
+			menu.Choose(overview.NextButton.GetComponent<Selectable>());
+			Assert.True(ProgressionManager.Instance.HasWatchedGameOverview());
+
+			VerificationScreen verification = menu.WaitForScreen<VerificationScreen>();
+			KTOVRCameraRig rig = (KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig;
+			Transform trackingSpace = rig.OVRCameraRig.rightHandAnchor.parent;
+			Selectable firstKey = verification.GetComponent<Selectable>().Children[0];
+			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(firstKey.transform.position), Quaternion.identity);
+			Headless.RunFrames(2);
+			Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
+			MenuTests.EnterCode(verification, RuleManager.Instance.CurrentRules.ManualMetaData.LockCode, PullTriggerAt);
 			Assert.Equal(ControlType.Motion, KTInputManager.Instance.CurrentControlType);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.Setup, 20f));
+			Assert.True(ProgressionManager.Instance.HasUnlockedCurrentBombClass());
+			Headless.RunFrames(2);
+
+			SetupRoom room = UnityEngine.Object.FindObjectOfType<SetupRoom>();
+			Rigidbody hand = rig.TouchDevices[1].GetComponent<Rigidbody>();
+			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(room.BombBinder.transform.position), Quaternion.identity);
+			Headless.RunFrames(2);
+			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
+			Headless.RunFrames(2);
 			Assert.Same(hand, room.BombBinder.GetComponent<FixedJoint>().connectedBody);
 
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
 			Headless.RunFrames(2);
 			Assert.Null(room.BombBinder.GetComponent<FixedJoint>());
+		}
+
+		/// <summary>
+		/// With the trigger pulled as the program starts, the hands take over at the title, before the
+		/// setup room is built: beside the freeplay device stands the elevator switch. The trigger at
+		/// the switch turns it on and lights its LED, and the freeplay round is played in the elevator
+		/// room, with its emergency light.
+		/// </summary>
+		[Fact]
+		public void ElevatorSwitchTurnedOnByHandPutsTheFreeplayRoundInTheElevator()
+		{
+			XRDevice.SetPresent(true);
+			XRSettings.LoadDeviceByName("Oculus");
+			XRSettings.enabled = true;
+			Headless.Reset();
+			Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
+			NewProgram();
+			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
+			SetupRoom room = MissionTests.ContinueToSetupRoom(true);
+			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
+			// The player is carried to the room's spawn point; the hand reaches out once it stands there.
+			Assert.True(Headless.RunUntil(() => !LeanTween.isTweening(AbstractPlatformUtil.Instance.PlayerController.gameObject), 5f));
+			Assert.Equal(ControlType.Motion, KTInputManager.Instance.CurrentControlType);
+			ElevatorSwitch elevatorSwitch = room.ElevatorSwitch;
+			Assert.True(elevatorSwitch.gameObject.activeInHierarchy);
+			Assert.False(elevatorSwitch.LEDOn.activeSelf);
+
+			PullTriggerAt(elevatorSwitch.Switch.GetComponent<Selectable>());
+			Assert.True(elevatorSwitch.On());
+			Assert.True(elevatorSwitch.LEDOn.activeSelf);
+			Assert.False(elevatorSwitch.LEDOff.activeSelf);
+
+			MissionTests.StartFreeplay(room.FreeplayDevice);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ElevatorRoom>());
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<Assets.Scripts.Props.EmergencyLight>());
 		}
 
 		/// <summary>
