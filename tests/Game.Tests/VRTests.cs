@@ -152,7 +152,7 @@ namespace Game.Tests
 		/// With the trigger pulled as the program starts, the hands take over at the title, before the
 		/// setup room is built: beside the freeplay device stands the elevator switch. The trigger at
 		/// the switch turns it on and lights its LED, and the freeplay round is played in the elevator
-		/// room, with its emergency light.
+		/// room, with its emergency light and its dossier, which opens on the gameplay page.
 		/// </summary>
 		[Fact]
 		public void ElevatorSwitchTurnedOnByHandPutsTheFreeplayRoundInTheElevator()
@@ -179,8 +179,11 @@ namespace Game.Tests
 			Assert.False(elevatorSwitch.LEDOff.activeSelf);
 
 			MissionTests.StartFreeplay(room.FreeplayDevice);
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ElevatorRoom>());
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<Assets.Scripts.Props.EmergencyLight>());
+			ElevatorRoom elevator = UnityEngine.Object.FindObjectOfType<ElevatorRoom>();
+			Assert.NotNull(elevator);
+			Assert.NotNull(elevator.EmergencyLight);
+			MissionTests.Interact(elevator.MainMenu.Selectable);
+			Assert.True(elevator.MainMenu.GameplayMenuPage.gameObject.activeSelf);
 		}
 
 		/// <summary>
