@@ -219,7 +219,10 @@ namespace Game.Tests
 		[Fact]
 		public void FreeplayBombMatchesTheDeviceSettings()
 		{
-			FreeplayDevice device = StartInSetupRoom(true).FreeplayDevice;
+			SetupRoom room = StartInSetupRoom(true);
+			// The elevator switch beside the device shows only under motion controls.
+			Assert.False(room.ElevatorSwitch.gameObject.activeInHierarchy);
+			FreeplayDevice device = room.FreeplayDevice;
 			Bomb bomb = StartFreeplay(device);
 
 			Assert.Equal(10f, device.DifficultyIndicator.Difficulty);
