@@ -83,10 +83,28 @@ namespace Game.Tests
 			Headless.RunFrames(5);
 		}
 
-		/// <summary>
-		/// A first start from the title through the overview, a wrong then the right lock code and the
-		/// controls tutorial, to the setup room.
-		/// </summary>
+		private static string FindCode(System.Predicate<string> accepts)
+		{
+			for (int n = 0; n < 1000; n++)
+			{
+				if (accepts(n.ToString("000")))
+				{
+					return n.ToString("000");
+				}
+			}
+			throw new Xunit.Sdk.XunitException("no such lock code");
+		}
+
+		private void ReadNotice(VerificationScreen verification, string code, string message)
+		{
+			EnterCode(verification, code);
+			IncorrectLanguageCodeScreen notice = WaitForScreen<IncorrectLanguageCodeScreen>();
+			Assert.Equal(message, notice.transform.Find("Message").GetComponent<TMPro.TextMeshPro>().text);
+			Assert.Equal("Continue", notice.ContinueButton.GetComponentInChildren<TMPro.TextMeshPro>().text);
+			Choose(notice.ContinueButton);
+			Assert.Same(verification, WaitForScreen<VerificationScreen>());
+		}
+
 		internal static void Run(MonoBehaviour host, System.Collections.IEnumerator routine)
 		{
 			bool done = false;
@@ -100,6 +118,11 @@ namespace Game.Tests
 			then();
 		}
 
+		/// <summary>
+		/// A first start from the title through the overview, a wrong lock code, another language's
+		/// and an outdated one with their notices, the right code and the controls tutorial, to the
+		/// setup room.
+		/// </summary>
 		[Fact]
 		public void FirstStartWalksTheUnlockScreensToTheSetupRoomWhereTheSoundPageSavesTheMusicVolume()
 		{
@@ -120,6 +143,15 @@ namespace Game.Tests
 			EnterCode(verification, wrong);
 			Assert.False(ProgressionManager.Instance.HasUnlockedCurrentBombClass());
 			Assert.Equal(string.Empty, verification.Digits[0].text);
+			Assert.Same(verification, MenuManager.Instance.CurrentScreen);
+
+			// The code of another language's manual and an outdated code each bring up their notice,
+			// whose Continue returns to the code entry.
+			string otherLanguage = FindCode(c => c != code && RuleManager.Instance.IsLockCodeValidInSomeLanguage(c));
+			ReadNotice(verification, otherLanguage, "That code is for the manual in another language. Enter the code from the manual in the language you are playing in.");
+			string outdated = FindCode(c => RuleManager.Instance.IsLockCodeOutdated(c) && !RuleManager.Instance.IsLockCodeValidInSomeLanguage(c));
+			ReadNotice(verification, outdated, "That code is from an older version of the manual. Enter the code from the current version of the manual.");
+			Assert.False(ProgressionManager.Instance.HasUnlockedCurrentBombClass());
 
 			EnterCode(verification, code);
 			Assert.True(Headless.RunUntil(() => ProgressionManager.Instance.HasUnlockedCurrentBombClass(), 5f));
