@@ -2,7 +2,7 @@ using Assets.Scripts.Platform;
 using UnityEngine;
 
 /// <summary>
-/// Mouse scheme: pointing at a selectable selects it, the left button interacts, a right click
+/// Mouse scheme: pointing at a selectable selects it, the left button presses it, a right click
 /// backs out, dragging with the right button held turns the held object, and resting the pointer
 /// at a screen edge glances that way.
 /// </summary>
@@ -51,17 +51,21 @@ public class MouseControls : AbstractControls
 
 		RaycastHit hit;
 		Ray ray = playerController.GetMainCamera().ScreenPointToRay(mousePosition);
+		Selectable pointedSelectable = null;
 		// Selectable areas are on layer 11. Nothing is pointed at while the held object turns.
 		if (!isRotating && Physics.Raycast(ray, out hit, 1000f, 1 << 11))
 		{
 			SelectableArea area = hit.collider.GetComponent<SelectableArea>();
 			if (area != null && area.Selectable != null)
 			{
-				inputManager.Select(area.Selectable);
+				pointedSelectable = area.Selectable;
+				inputManager.Select(pointedSelectable);
 			}
 		}
 
-		if (Input.GetMouseButtonDown(0))
+		// A click presses what the pointer is on; on nothing it presses nothing, though the last
+		// selection stays.
+		if (Input.GetMouseButtonDown(0) && pointedSelectable != null)
 		{
 			inputManager.SelectableManager.HandleInteract();
 		}

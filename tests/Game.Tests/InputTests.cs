@@ -170,6 +170,11 @@ namespace Game.Tests
 			Input.mousePosition = AbstractPlatformUtil.Instance.PlayerController.GetMainCamera().WorldToScreenPoint(target.transform.position);
 			Headless.Step();
 			Assert.Same(target.GetComponent<Selectable>(), KTInputManager.Instance.GetCurrentSelectable());
+			Click();
+		}
+
+		private static void Click()
+		{
 			Input.SetMouseButton(0, true);
 			Headless.Step();
 			Input.SetMouseButton(0, false);
@@ -179,14 +184,16 @@ namespace Game.Tests
 		[Fact]
 		public void MousePicksUpTheBombTurnsItOverAndSolvesAModuleOnItsRear()
 		{
-			FreeplayDevice device = MissionTests.StartInSetupRoom(true).FreeplayDevice;
-			// A click hands the controls to the mouse.
+			SetupRoom room = MissionTests.StartInSetupRoom(true);
+			FreeplayDevice device = room.FreeplayDevice;
+			// A click hands the controls to the mouse. The pointer is on nothing there, so a second
+			// click leaves the pad's selection, the binder, where it lies.
 			Input.mousePosition = new Vector3(960f, 540f, 0f);
-			Input.SetMouseButton(0, true);
-			Headless.Step();
-			Input.SetMouseButton(0, false);
-			Headless.Step();
+			Click();
 			Assert.Equal(ControlType.Mouse, KTInputManager.Instance.CurrentControlType);
+			Assert.Same(room.BombBinder.Selectable, KTInputManager.Instance.GetCurrentSelectable());
+			Click();
+			Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
 
 			Click(device);
 			Assert.Equal(FloatingHoldable.HoldStateEnum.Held, device.GetComponent<FloatingHoldable>().HoldState);
