@@ -65,7 +65,11 @@ public class ControlsTutorialScreen : MenuScreen
 
 	protected FloatingHoldable oldHoldable;
 
-	protected Quaternion oldRotation;
+	protected Quaternion oldBaseRotation;
+
+	protected float oldZSpin;
+
+	protected Vector3 oldTilt;
 
 	/// <summary>
 	/// Invoked from Update on the frame the held floating holdable goes from non-null to null.
@@ -312,7 +316,9 @@ public class ControlsTutorialScreen : MenuScreen
 	{
 		pausedParentSelectable = KTInputManager.Instance.SelectableManager.GetCurrentParent();
 		oldHoldable = KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable();
-		oldRotation = KTInputManager.Instance.GetControlRotation();
+		oldBaseRotation = KTInputManager.Instance.SelectableManager.GetBaseHeldObjectTransform().rotation;
+		oldZSpin = KTInputManager.Instance.SelectableManager.GetZSpin();
+		oldTilt = KTInputManager.Instance.SelectableManager.GetHeldObjectTiltEulerAngles();
 		Pause();
 		ReleaseSelection();
 		KTInputManager.Instance.SelectableManager.TutorialSetHoldable(null);
@@ -327,12 +333,15 @@ public class ControlsTutorialScreen : MenuScreen
 
 	/// <summary>
 	/// Once the dossier is put down, the bomb is back in hand as it was turned and the selection
-	/// where it was.
+	/// where it was: picking up the dossier set the held pose, spin and tilt for the dossier, and
+	/// the controls turn the bomb from what is restored here.
 	/// </summary>
 	protected void HideDossier()
 	{
 		KTInputManager.Instance.SelectableManager.TutorialSetHoldable(oldHoldable);
-		KTInputManager.Instance.SelectableManager.SetControlsRotation(oldRotation);
+		KTInputManager.Instance.SelectableManager.SetBaseHeldObjectTransformRotation(oldBaseRotation);
+		KTInputManager.Instance.SelectableManager.SetZSpin(oldZSpin);
+		KTInputManager.Instance.SelectableManager.SetHeldObjectTiltEulerAngles(oldTilt);
 		Resume();
 		SetupSelection();
 		KTInputManager.Instance.Select(pausedParentSelectable.GetCurrentChild());

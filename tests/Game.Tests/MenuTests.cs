@@ -164,7 +164,15 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.CutWire, 5f));
 			TutorialWireSetComponent wires = tutorial.Bomb1.GetComponentInChildren<TutorialWireSetComponent>();
 			Headless.RunFor(1f);
-			// The menu button brings up the dossier over the tutorial; putting it down gives the bomb back.
+			// The menu button brings up the dossier over the tutorial; putting it down gives the bomb
+			// back as the stick turned it.
+			Quaternion facing = tutorial.Bomb1.transform.rotation;
+			pad.DoAction(actions.RotateLeft, true);
+			Headless.RunFrames(5);
+			pad.ClearAction(actions.RotateLeft);
+			Headless.RunFor(0.5f);
+			Quaternion turned = tutorial.Bomb1.transform.rotation;
+			Assert.True(Quaternion.Angle(facing, turned) > 30f);
 			Selectable beforeDossier = KTInputManager.Instance.GetCurrentSelectable();
 			Press(actions.Menu);
 			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() != null && KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable().GetComponent<MainMenu>() != null, 10f));
@@ -174,6 +182,8 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.GetCurrentSelectable() == beforeDossier, 10f));
 			Assert.Same(tutorial.Bomb1.GetComponent<FloatingHoldable>(), KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
 			Assert.Equal(ControlsTutorialScreen.State.CutWire, tutorial.CurrentState);
+			Headless.RunFor(0.5f);
+			Assert.True(Quaternion.Angle(turned, tutorial.Bomb1.transform.rotation) < 1f);
 			Choose(wires.GetComponent<Selectable>());
 			Choose(wires.wires[2].GetComponent<Selectable>());
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState >= ControlsTutorialScreen.State.SelectNewBombA, 5f));
