@@ -282,8 +282,8 @@ namespace Game.Tests
 		/// In the setup room the dossier's options page toggles vibration, the sound page steps the
 		/// effects volume down, the graphics page steps anti-aliasing and the resolution and applies
 		/// them, the credits page turns to the licences and the freeplay vetoes page picks modules
-		/// to leave out of freeplay bombs; each page saves as it is left, and a fresh start reads
-		/// the settings and the applied resolution back.
+		/// to leave out of freeplay bombs; each page saves as it is left, a fresh start reads the
+		/// settings back, and after a restart the graphics page shows the applied resolution.
 		/// </summary>
 		[Fact]
 		public void DossierPagesChangeAndSaveTheSettings()
@@ -313,7 +313,7 @@ namespace Game.Tests
 			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Apply"));
 			Assert.Equal(4, QualitySettings.antiAliasing);
 			Assert.True(Screen.width < width);
-			width = Screen.width;
+			string resolution = ResolutionText(dossier);
 			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Back"));
 
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Credits"));
@@ -348,12 +348,22 @@ namespace Game.Tests
 			Assert.Equal(4, settings.AntiAliasing);
 			Assert.Equal(vetoes, settings.AccessibilitySettings.AccessibilityVeto);
 
-			// The applied resolution is there when the program starts again.
+			// The graphics page shows the applied resolution when the program starts again.
 			string saveFolder = Application.persistentDataPath;
 			Application.Quit();
 			Headless.Reset();
 			Application.persistentDataPath = saveFolder;
-			Assert.Equal(width, Screen.width);
+			PlatformTests.FreshStart();
+			dossier = MissionTests.ContinueToSetupRoom(true).MainMenu;
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "Options"));
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Graphics"));
+			Assert.Equal(resolution, ResolutionText(dossier));
+		}
+
+		private static string ResolutionText(MainMenu dossier)
+		{
+			return dossier.GraphicsMenuPage.transform.Find("Resolution").GetComponent<MenuEntryPlusMinus>().Value.text;
 		}
 
 		/// <summary>
