@@ -501,11 +501,6 @@ public class DefuseBot : MonoBehaviour
         if (!ProgressionManager.Instance.HasCompletedControlsTutorial() ||
             !ProgressionManager.Instance.HasWatchedGameOverview())
         {
-            // The unlock screens come after the title, which waits for a press.
-            while (SceneManager.Instance == null)
-            {
-                yield return this.ProgressPastTitleScreen();
-            }
             yield return this.WaitForState(SceneManager.State.Unlock);
 
             //this is going to do "nothing" if the if conditions are not met - which means we probably messed up the waiting for state and will result in some odd behavior
