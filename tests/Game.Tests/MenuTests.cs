@@ -83,10 +83,28 @@ namespace Game.Tests
 			Headless.RunFrames(5);
 		}
 
-		/// <summary>
-		/// A first start from the title through the overview, a wrong then the right lock code and the
-		/// controls tutorial, to the setup room.
-		/// </summary>
+		private static string FindCode(System.Predicate<string> accepts)
+		{
+			for (int n = 0; n < 1000; n++)
+			{
+				if (accepts(n.ToString("000")))
+				{
+					return n.ToString("000");
+				}
+			}
+			throw new Xunit.Sdk.XunitException("no such lock code");
+		}
+
+		private void ReadNotice(VerificationScreen verification, string code, string message)
+		{
+			EnterCode(verification, code, Choose);
+			IncorrectLanguageCodeScreen notice = WaitForScreen<IncorrectLanguageCodeScreen>();
+			Assert.Equal(message, notice.transform.Find("Message").GetComponent<TMPro.TextMeshPro>().text);
+			Assert.Equal("Continue", notice.ContinueButton.GetComponentInChildren<TMPro.TextMeshPro>().text);
+			Choose(notice.ContinueButton);
+			Assert.Same(verification, WaitForScreen<VerificationScreen>());
+		}
+
 		internal static void Run(MonoBehaviour host, System.Collections.IEnumerator routine)
 		{
 			bool done = false;
@@ -100,6 +118,11 @@ namespace Game.Tests
 			then();
 		}
 
+		/// <summary>
+		/// A first start from the title through the overview, a wrong lock code, another language's
+		/// and an outdated one with their notices, the right code and the controls tutorial, to the
+		/// setup room.
+		/// </summary>
 		[Fact]
 		public void FirstStartWalksTheUnlockScreensToTheSetupRoomWhereTheSoundPageSavesTheMusicVolume()
 		{
@@ -120,6 +143,15 @@ namespace Game.Tests
 			EnterCode(verification, wrong, Choose);
 			Assert.False(ProgressionManager.Instance.HasUnlockedCurrentBombClass());
 			Assert.Equal(string.Empty, verification.Digits[0].text);
+			Assert.Same(verification, MenuManager.Instance.CurrentScreen);
+
+			// The code of another language's manual and an outdated code each bring up their notice,
+			// whose Continue returns to the code entry.
+			string otherLanguage = FindCode(c => c != code && RuleManager.Instance.IsLockCodeValidInSomeLanguage(c));
+			ReadNotice(verification, otherLanguage, "That code is for the manual in another language. Enter the code from the manual in the language you are playing in.");
+			string outdated = FindCode(c => RuleManager.Instance.IsLockCodeOutdated(c) && !RuleManager.Instance.IsLockCodeValidInSomeLanguage(c));
+			ReadNotice(verification, outdated, "That code is from an older version of the manual. Enter the code from the current version of the manual.");
+			Assert.False(ProgressionManager.Instance.HasUnlockedCurrentBombClass());
 
 			EnterCode(verification, code, Choose);
 			Assert.True(Headless.RunUntil(() => ProgressionManager.Instance.HasUnlockedCurrentBombClass(), 5f));
@@ -132,7 +164,15 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.CutWire, 5f));
 			TutorialWireSetComponent wires = tutorial.Bomb1.GetComponentInChildren<TutorialWireSetComponent>();
 			Headless.RunFor(1f);
-			// The menu button brings up the dossier over the tutorial; putting it down gives the bomb back.
+			// The menu button brings up the dossier over the tutorial; putting it down gives the bomb
+			// back as the stick turned it.
+			Quaternion facing = tutorial.Bomb1.transform.rotation;
+			pad.DoAction(actions.RotateLeft, true);
+			Headless.RunFrames(5);
+			pad.ClearAction(actions.RotateLeft);
+			Headless.RunFor(0.5f);
+			Quaternion turned = tutorial.Bomb1.transform.rotation;
+			Assert.True(Quaternion.Angle(facing, turned) > 30f);
 			Selectable beforeDossier = KTInputManager.Instance.GetCurrentSelectable();
 			Press(actions.Menu);
 			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() != null && KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable().GetComponent<MainMenu>() != null, 10f));
@@ -142,6 +182,8 @@ namespace Game.Tests
 			Assert.True(Headless.RunUntil(() => KTInputManager.Instance.GetCurrentSelectable() == beforeDossier, 10f));
 			Assert.Same(tutorial.Bomb1.GetComponent<FloatingHoldable>(), KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
 			Assert.Equal(ControlsTutorialScreen.State.CutWire, tutorial.CurrentState);
+			Headless.RunFor(0.5f);
+			Assert.True(Quaternion.Angle(turned, tutorial.Bomb1.transform.rotation) < 1f);
 			Choose(wires.GetComponent<Selectable>());
 			Choose(wires.wires[2].GetComponent<Selectable>());
 			Assert.True(Headless.RunUntil(() => tutorial.CurrentState >= ControlsTutorialScreen.State.SelectNewBombA, 5f));
@@ -240,8 +282,8 @@ namespace Game.Tests
 		/// In the setup room the dossier's options page toggles vibration, the sound page steps the
 		/// effects volume down, the graphics page steps anti-aliasing and the resolution and applies
 		/// them, the credits page turns to the licences and the freeplay vetoes page picks modules
-		/// to leave out of freeplay bombs; each page saves as it is left, and a fresh start reads
-		/// the settings and the applied resolution back.
+		/// to leave out of freeplay bombs; each page saves as it is left, a fresh start reads the
+		/// settings back, and after a restart the graphics page shows the applied resolution.
 		/// </summary>
 		[Fact]
 		public void DossierPagesChangeAndSaveTheSettings()
@@ -271,7 +313,7 @@ namespace Game.Tests
 			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Apply"));
 			Assert.Equal(4, QualitySettings.antiAliasing);
 			Assert.True(Screen.width < width);
-			width = Screen.width;
+			string resolution = ResolutionText(dossier);
 			MissionTests.Interact(Entry(dossier.GraphicsMenuPage, "Back"));
 
 			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Credits"));
@@ -306,12 +348,22 @@ namespace Game.Tests
 			Assert.Equal(4, settings.AntiAliasing);
 			Assert.Equal(vetoes, settings.AccessibilitySettings.AccessibilityVeto);
 
-			// The applied resolution is there when the program starts again.
+			// The graphics page shows the applied resolution when the program starts again.
 			string saveFolder = Application.persistentDataPath;
 			Application.Quit();
 			Headless.Reset();
 			Application.persistentDataPath = saveFolder;
-			Assert.Equal(width, Screen.width);
+			PlatformTests.FreshStart();
+			dossier = MissionTests.ContinueToSetupRoom(true).MainMenu;
+			MissionTests.Interact(dossier.Selectable);
+			MissionTests.Interact(Entry(dossier.SetupMenuPage, "Options"));
+			MissionTests.Interact(Entry(dossier.OptionsMenuPage, "Graphics"));
+			Assert.Equal(resolution, ResolutionText(dossier));
+		}
+
+		private static string ResolutionText(MainMenu dossier)
+		{
+			return dossier.GraphicsMenuPage.transform.Find("Resolution").GetComponent<MenuEntryPlusMinus>().Value.text;
 		}
 
 		/// <summary>
