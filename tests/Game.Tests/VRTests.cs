@@ -41,12 +41,20 @@ namespace Game.Tests
 			}
 		}
 
-		private static SetupRoom StartWithHeadset(string deviceName)
+		/// <summary>
+		/// The stand-in headset of the device is connected, and the program starts anew.
+		/// </summary>
+		private static void ConnectHeadset(string deviceName)
 		{
 			XRDevice.SetPresent(true);
 			XRSettings.LoadDeviceByName(deviceName);
 			XRSettings.enabled = true;
 			NewProgram();
+		}
+
+		private static SetupRoom StartWithHeadset(string deviceName)
+		{
+			ConnectHeadset(deviceName);
 			SetupRoom room = MissionTests.StartInSetupRoom(false);
 			Assert.True(AbstractPlatformUtil.Instance.IsVRMode());
 			PlayerController player = AbstractPlatformUtil.Instance.PlayerController;
@@ -87,14 +95,22 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The right Touch controller's tip goes to the target, and its trigger is pulled and let go.
+		/// The right Touch controller's tip goes to the target.
 		/// </summary>
-		private static void PullTriggerAt(Selectable target)
+		private static void MoveRightHandTo(Component target)
 		{
 			KTOVRCameraRig rig = (KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig;
 			Transform trackingSpace = rig.OVRCameraRig.rightHandAnchor.parent;
 			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(target.transform.position), Quaternion.identity);
 			Headless.RunFrames(2);
+		}
+
+		/// <summary>
+		/// The right Touch controller's tip goes to the target, and its trigger is pulled and let go.
+		/// </summary>
+		private static void PullTriggerAt(Selectable target)
+		{
+			MoveRightHandTo(target);
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
 			Headless.RunFrames(2);
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
@@ -110,10 +126,7 @@ namespace Game.Tests
 		[Fact]
 		public void FirstStartThroughTheVROverviewTheTouchControllerEntersTheCodeAndPicksUpTheBinder()
 		{
-			XRDevice.SetPresent(true);
-			XRSettings.LoadDeviceByName("Oculus");
-			XRSettings.enabled = true;
-			NewProgram();
+			ConnectHeadset("Oculus");
 			MenuTests menu = new MenuTests();
 			menu.StartToTitle();
 			menu.Press(menu.actions.Select);
@@ -123,11 +136,7 @@ namespace Game.Tests
 			Assert.True(ProgressionManager.Instance.HasWatchedGameOverview());
 
 			VerificationScreen verification = menu.WaitForScreen<VerificationScreen>();
-			KTOVRCameraRig rig = (KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig;
-			Transform trackingSpace = rig.OVRCameraRig.rightHandAnchor.parent;
-			Selectable firstKey = verification.GetComponent<Selectable>().Children[0];
-			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(firstKey.transform.position), Quaternion.identity);
-			Headless.RunFrames(2);
+			MoveRightHandTo(verification.GetComponent<Selectable>().Children[0]);
 			Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
 			MenuTests.EnterCode(verification, RuleManager.Instance.CurrentRules.ManualMetaData.LockCode, PullTriggerAt);
 			Assert.Equal(ControlType.Motion, KTInputManager.Instance.CurrentControlType);
@@ -136,9 +145,8 @@ namespace Game.Tests
 			Headless.RunFrames(2);
 
 			SetupRoom room = UnityEngine.Object.FindObjectOfType<SetupRoom>();
-			Rigidbody hand = rig.TouchDevices[1].GetComponent<Rigidbody>();
-			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(room.BombBinder.transform.position), Quaternion.identity);
-			Headless.RunFrames(2);
+			Rigidbody hand = ((KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig).TouchDevices[1].GetComponent<Rigidbody>();
+			MoveRightHandTo(room.BombBinder);
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
 			Headless.RunFrames(2);
 			Assert.Same(hand, room.BombBinder.GetComponent<FixedJoint>().connectedBody);
@@ -157,12 +165,9 @@ namespace Game.Tests
 		[Fact]
 		public void ElevatorSwitchTurnedOnByHandPutsTheFreeplayRoundInTheElevator()
 		{
-			XRDevice.SetPresent(true);
-			XRSettings.LoadDeviceByName("Oculus");
-			XRSettings.enabled = true;
 			Headless.Reset();
 			Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
-			NewProgram();
+			ConnectHeadset("Oculus");
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
 			SetupRoom room = MissionTests.ContinueToSetupRoom(true);
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
