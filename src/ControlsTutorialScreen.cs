@@ -288,13 +288,17 @@ public class ControlsTutorialScreen : MenuScreen
 	protected override void Update()
 	{
 		FloatingHoldable previousHoldable = currentFloatingHoldable;
-		currentFloatingHoldable = KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable();
+		currentFloatingHoldable = GetHeldHoldable();
+		if (currentFloatingHoldable != null && currentFloatingHoldable != previousHoldable)
+		{
+			OnHeld(currentFloatingHoldable);
+		}
 		if (previousHoldable != null && currentFloatingHoldable == null && OnLetGoOfAllObjects != null)
 		{
 			OnLetGoOfAllObjects();
 		}
 		// Turning the held bomb over to its other face finishes the Rotate step.
-		if (currentState == State.Rotate && !paused && currentFloatingHoldable == rotateHoldable && rotateHoldable.ActiveFace != rotateStartFace)
+		if (currentState == State.Rotate && !paused && currentFloatingHoldable == rotateHoldable && HasTurnedOver())
 		{
 			PlayCorrectSound();
 			CurrentState = State.DeselectAndFinish;
@@ -306,6 +310,24 @@ public class ControlsTutorialScreen : MenuScreen
 			ShowDossier();
 		}
 		base.Update();
+	}
+
+	protected virtual FloatingHoldable GetHeldHoldable()
+	{
+		return KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable();
+	}
+
+	/// <summary>
+	/// Called on the frame a holdable comes into hand; the gamepad's own interaction already drives
+	/// the steps.
+	/// </summary>
+	protected virtual void OnHeld(FloatingHoldable holdable)
+	{
+	}
+
+	protected virtual bool HasTurnedOver()
+	{
+		return rotateHoldable.ActiveFace != rotateStartFace;
 	}
 
 	/// <summary>

@@ -3,10 +3,10 @@ using Assets.Scripts.Input;
 using UnityEngine;
 
 /// <summary>
-/// A tracked hand controller. Its grab zone reaches holdables and its tip selectables: a pulled
-/// trigger hangs the holdable in reach on the hand by a FixedJoint to its rigidbody, or else
-/// presses the selectable at the tip, and any press makes the motion scheme current. Mod holdables
-/// read its stick and buttons through the two callbacks the device sets.
+/// A tracked hand controller. Its tip reaches selectables and its grab zone holdables: a pulled
+/// trigger presses the selectable at the tip, or else hangs the holdable in reach on the hand by a
+/// FixedJoint to its rigidbody, and any press makes the motion scheme current. Mod holdables read
+/// its stick and buttons through the two callbacks the device sets.
 /// </summary>
 public class KTTrackedController : MonoBehaviour
 {
@@ -51,6 +51,8 @@ public class KTTrackedController : MonoBehaviour
 			device.PrimaryIndexTriggerReleased += Release;
 			device.PrimaryHandTriggerPulled += Press;
 			device.PrimaryHandTriggerReleased += Release;
+			OnGetAxis = axis => axis == KMHoldable.AxisEnum.Horizontal ? device.Joystick.x : device.Joystick.y;
+			OnGetButtonState = button => button == KMHoldable.ButtonEnum.Primary ? device.Button1 : device.Button2;
 		}
 	}
 
@@ -111,21 +113,20 @@ public class KTTrackedController : MonoBehaviour
 			return;
 		}
 
+		pressedSelectable = tipZone.GetSelectable();
+		if (pressedSelectable != null)
+		{
+			inputManager.Select(pressedSelectable);
+			inputManager.SelectableManager.HandleInteract();
+			return;
+		}
+
 		GameObject holdable = BodyGrabZone.GetComponent<OverlapSphereZone>().GetFloatingHoldableGO();
 		if (holdable != null)
 		{
 			heldObject = holdable.GetComponent<FloatingHoldable>();
 			heldObject.OnMotionHeld(GetComponent<Rigidbody>(), Mathf.Infinity, Mathf.Infinity);
 			heldObject.GetComponent<Selectable>().OnMotionHeld();
-		}
-		else
-		{
-			pressedSelectable = tipZone.GetSelectable();
-			if (pressedSelectable != null)
-			{
-				inputManager.Select(pressedSelectable);
-				inputManager.SelectableManager.HandleInteract();
-			}
 		}
 	}
 
@@ -153,21 +154,22 @@ public class KTTrackedController : MonoBehaviour
 			}
 		}
 
-		// In the motion scheme the tip shows, and highlights, what a pull would take: a holdable
-		// in reach, else the selectable at the tip.
+		// In the motion scheme the tip shows, and highlights, what a pull would take: the selectable
+		// at the tip, else a holdable in reach.
 		Selectable touched = null;
 		TrackedControllerTip.TipStateEnum state = TrackedControllerTip.TipStateEnum.Hidden;
 		if (KTInputManager.Instance != null && KTInputManager.Instance.IsMotionControlMode())
 		{
-			GameObject holdable = heldObject == null ? BodyGrabZone.GetComponent<OverlapSphereZone>().GetFloatingHoldableGO() : null;
-			touched = holdable != null ? holdable.GetComponent<Selectable>() : tipZone.GetSelectable();
-			if (holdable != null)
-			{
-				state = TrackedControllerTip.TipStateEnum.Holdable;
-			}
-			else if (touched != null)
+			touched = tipZone.GetSelectable();
+			GameObject holdable = touched == null && heldObject == null ? BodyGrabZone.GetComponent<OverlapSphereZone>().GetFloatingHoldableGO() : null;
+			if (touched != null)
 			{
 				state = touched.GetHighlightType() == Highlightable.HighlightTypeEnum.Interaction ? TrackedControllerTip.TipStateEnum.Interactive : TrackedControllerTip.TipStateEnum.Selectable;
+			}
+			else if (holdable != null)
+			{
+				touched = holdable.GetComponent<Selectable>();
+				state = TrackedControllerTip.TipStateEnum.Holdable;
 			}
 			else
 			{

@@ -564,6 +564,10 @@ public class SetupState : MonoBehaviour
 		{
 			InteractionHint.Instance.StartHint ();
 		}
+
+		if (KTInputManager.Instance.IsMotionControlMode ()) {
+			KTInputManager.Instance.SelectableManager.EnableMotionControls ();
+		}
 	}
 
 }

@@ -6,6 +6,7 @@ using Assets.Scripts.Platform;
 using Assets.Scripts.Progression;
 using Assets.Scripts.Rules;
 using Assets.Scripts.VR;
+using BombGame;
 using UnityEngine;
 using UnityEngine.XR;
 using Xunit;
@@ -95,25 +96,36 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The right Touch controller's tip goes to the target.
+		/// The Touch controller's tip (the right one's unless another is named) goes to the target.
 		/// </summary>
-		private static void MoveRightHandTo(Component target)
+		private static void MoveHandTo(Component target, OVRInput.Controller hand = OVRInput.Controller.RTouch)
 		{
 			KTOVRCameraRig rig = (KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig;
 			Transform trackingSpace = rig.OVRCameraRig.rightHandAnchor.parent;
-			OVRInput.SetPose(OVRInput.Controller.RTouch, trackingSpace.InverseTransformPoint(target.transform.position), Quaternion.identity);
+			OVRInput.SetPose(hand, trackingSpace.InverseTransformPoint(target.transform.position), Quaternion.identity);
 			Headless.RunFrames(2);
 		}
 
 		/// <summary>
-		/// The right Touch controller's tip goes to the target, and its trigger is pulled and let go.
+		/// The right Touch controller's tip goes to the target's hit area, and its trigger is pulled
+		/// and let go.
 		/// </summary>
 		private static void PullTriggerAt(Selectable target)
 		{
-			MoveRightHandTo(target);
+			MoveHandTo(target.SelectableArea);
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
 			Headless.RunFrames(2);
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
+			Headless.RunFrames(2);
+		}
+
+		/// <summary>
+		/// The Touch controller goes to the target and its trigger is set.
+		/// </summary>
+		private static void SetTrigger(OVRInput.Controller hand, Component target, float value)
+		{
+			MoveHandTo(target, hand);
+			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, hand, value);
 			Headless.RunFrames(2);
 		}
 
@@ -136,7 +148,7 @@ namespace Game.Tests
 			Assert.True(ProgressionManager.Instance.HasWatchedGameOverview());
 
 			VerificationScreen verification = menu.WaitForScreen<VerificationScreen>();
-			MoveRightHandTo(verification.GetComponent<Selectable>().Children[0]);
+			MoveHandTo(verification.GetComponent<Selectable>().Children[0]);
 			Assert.Equal(ControlType.Gamepad, KTInputManager.Instance.CurrentControlType);
 			MenuTests.EnterCode(verification, RuleManager.Instance.CurrentRules.ManualMetaData.LockCode, PullTriggerAt);
 			Assert.Equal(ControlType.Motion, KTInputManager.Instance.CurrentControlType);
@@ -146,21 +158,74 @@ namespace Game.Tests
 
 			SetupRoom room = UnityEngine.Object.FindObjectOfType<SetupRoom>();
 			Rigidbody hand = ((KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig).TouchDevices[1].GetComponent<Rigidbody>();
-			MoveRightHandTo(room.BombBinder);
-			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
-			Headless.RunFrames(2);
+			SetTrigger(OVRInput.Controller.RTouch, room.BombBinder, 1f);
 			Assert.Same(hand, room.BombBinder.GetComponent<FixedJoint>().connectedBody);
 
-			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
-			Headless.RunFrames(2);
+			SetTrigger(OVRInput.Controller.RTouch, room.BombBinder, 0f);
 			Assert.Null(room.BombBinder.GetComponent<FixedJoint>());
+
+			// Once the room has faded in, the tip at a binder entry presses it: the mission's page opens.
+			Assert.True(Headless.RunUntil(() => !ScreenFaderUtil.StateChangeFader.IsFading, 5f));
+			int tocIndex, pageIndex;
+			MissionTableOfContentsMissionEntry entry;
+			Assert.True(room.BombBinder.MissionTableOfContentsPageManager.FindMissionInBinder("firsttime", out tocIndex, out pageIndex, out entry));
+			PullTriggerAt(entry.Selectable);
+			Assert.True(room.BombBinder.MissionDetailPage.gameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// A first start with the headset, the pad leading up to the controls tutorial's intro: the
+		/// right Touch controller's trigger at Continue makes the motion scheme current and opens the
+		/// motion-controls tutorial, which the two hands play to its end. The left hand takes the
+		/// first bomb, the right tip cuts its third wire; the left hand lets it go and takes the second
+		/// bomb, the right tip presses its button, and the left hand turns it over and lets it go.
+		/// </summary>
+		[Fact]
+		public void MotionControlsTutorialIsPlayedByHand()
+		{
+			ConnectHeadset("Oculus");
+			MenuTests menu = new MenuTests();
+			menu.StartToTitle();
+			menu.Press(menu.actions.Select);
+			menu.Choose(menu.WaitForScreen<LearnMoreScreenVR>().NextButton.GetComponent<Selectable>());
+			MenuTests.EnterCode(menu.WaitForScreen<VerificationScreen>(), RuleManager.Instance.CurrentRules.ManualMetaData.LockCode, menu.Choose);
+			PullTriggerAt(menu.WaitForScreen<ControlsTutorialIntro>().ContinueButton);
+			Assert.Equal(ControlType.Motion, KTInputManager.Instance.CurrentControlType);
+
+			MotionControlsTutorialScreen tutorial = menu.WaitForScreen<MotionControlsTutorialScreen>();
+			Assert.True(Headless.RunUntil(() => tutorial.CurrentState == ControlsTutorialScreen.State.SelectBomb, 5f));
+			Headless.RunFrames(2);
+			SetTrigger(OVRInput.Controller.LTouch, tutorial.Bomb1, 1f);
+			Assert.Equal(ControlsTutorialScreen.State.CutWire, tutorial.CurrentState);
+			PullTriggerAt(tutorial.Bomb1.GetComponentInChildren<TutorialWireSetComponent>().wires[2].GetComponent<Selectable>());
+			Assert.Equal(ControlsTutorialScreen.State.SelectNewBombA, tutorial.CurrentState);
+			SetTrigger(OVRInput.Controller.LTouch, tutorial.Bomb1, 0f);
+			Assert.Equal(ControlsTutorialScreen.State.SelectNewBombB, tutorial.CurrentState);
+
+			SetTrigger(OVRInput.Controller.LTouch, tutorial.Bomb2, 1f);
+			Assert.Equal(ControlsTutorialScreen.State.PressButton, tutorial.CurrentState);
+			PullTriggerAt(tutorial.Bomb2.GetComponentInChildren<TutorialButtonComponent>().button.GetComponent<Selectable>());
+			Assert.Equal(ControlsTutorialScreen.State.Rotate, tutorial.CurrentState);
+			Transform trackingSpace = ((KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig).OVRCameraRig.leftHandAnchor.parent;
+			OVRInput.SetPose(OVRInput.Controller.LTouch, trackingSpace.InverseTransformPoint(tutorial.Bomb2.transform.position), Quaternion.Euler(0f, 0f, 60f));
+			Headless.RunFrames(2);
+			Assert.Equal(ControlsTutorialScreen.State.Rotate, tutorial.CurrentState);
+			OVRInput.SetPose(OVRInput.Controller.LTouch, trackingSpace.InverseTransformPoint(tutorial.Bomb2.transform.position), Quaternion.Euler(0f, 0f, 180f));
+			Headless.RunFrames(2);
+			Assert.Equal(ControlsTutorialScreen.State.DeselectAndFinish, tutorial.CurrentState);
+			SetTrigger(OVRInput.Controller.LTouch, tutorial.Bomb2, 0f);
+
+			PullTriggerAt(menu.WaitForScreen<ControlsTutorialComplete>().ContinueButton);
+			Assert.True(Headless.RunUntil(() => SceneManager.Instance.CurrentState == SceneManager.State.Setup, 10f));
+			Assert.True(ProgressionManager.Instance.HasCompletedControlsTutorial());
 		}
 
 		/// <summary>
 		/// With the trigger pulled as the program starts, the hands take over at the title, before the
 		/// setup room is built: beside the freeplay device stands the elevator switch. The trigger at
-		/// the switch turns it on and lights its LED, and the freeplay round is played in the elevator
-		/// room, with its emergency light and its dossier, which opens on the gameplay page.
+		/// the switch turns it on and lights its LED, and at the device's Start it starts the freeplay
+		/// round in the elevator room, with its emergency light and its dossier, which opens on the
+		/// gameplay page. There the left hand holds the bomb while the right hand's tip taps a button.
 		/// </summary>
 		[Fact]
 		public void ElevatorSwitchTurnedOnByHandPutsTheFreeplayRoundInTheElevator()
@@ -171,8 +236,9 @@ namespace Game.Tests
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 1f);
 			SetupRoom room = MissionTests.ContinueToSetupRoom(true);
 			OVRInput.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.RTouch, 0f);
-			// The player is carried to the room's spawn point; the hand reaches out once it stands there.
-			Assert.True(Headless.RunUntil(() => !LeanTween.isTweening(AbstractPlatformUtil.Instance.PlayerController.gameObject), 5f));
+			// The player is carried to the room's spawn point; the hand reaches out once it stands there
+			// and the room has faded in.
+			Assert.True(Headless.RunUntil(() => !LeanTween.isTweening(AbstractPlatformUtil.Instance.PlayerController.gameObject) && !ScreenFaderUtil.StateChangeFader.IsFading, 5f));
 			Assert.Equal(ControlType.Motion, KTInputManager.Instance.CurrentControlType);
 			ElevatorSwitch elevatorSwitch = room.ElevatorSwitch;
 			Assert.True(elevatorSwitch.gameObject.activeInHierarchy);
@@ -183,8 +249,24 @@ namespace Game.Tests
 			Assert.True(elevatorSwitch.LEDOn.activeSelf);
 			Assert.False(elevatorSwitch.LEDOff.activeSelf);
 
-			MissionTests.StartFreeplay(room.FreeplayDevice);
+			GameplayState.BombSeedToUse = 1;
+			PullTriggerAt(room.FreeplayDevice.StartButton);
+			Bomb bomb = MissionTests.WaitForBomb();
 			ElevatorRoom elevator = UnityEngine.Object.FindObjectOfType<ElevatorRoom>();
+
+			// With the lights on, the left hand takes the bomb and the right hand's tip taps the big
+			// button: a tap solves it where the rules say press, else it strikes.
+			ButtonComponent module = (ButtonComponent)bomb.BombComponents.Find(component => component is ButtonComponent);
+			Selectable button = module.button.GetComponent<Selectable>();
+			Assert.True(Headless.RunUntil(() => button.SelectableArea != null && button.SelectableArea.IsActive, 10f));
+			SetTrigger(OVRInput.Controller.LTouch, bomb, 1f);
+			Rigidbody leftHand = ((KTOVRCameraRig)AbstractPlatformUtil.Instance.PlayerController.CameraRig).TouchDevices[0].GetComponent<Rigidbody>();
+			Assert.Same(leftHand, bomb.GetComponent<FixedJoint>().connectedBody);
+			bool tap = Rule.GetFirstRuleMet(RuleManager.Instance.ButtonRuleSet.RuleList, module).Solution == ButtonSolutions.Press;
+			PullTriggerAt(button);
+			Assert.Equal(tap, module.IsSolved);
+			Assert.Equal(tap ? 0 : 1, bomb.NumStrikes);
+			Assert.Same(leftHand, bomb.GetComponent<FixedJoint>().connectedBody);
 			Assert.NotNull(elevator);
 			Assert.NotNull(elevator.EmergencyLight);
 			MissionTests.Interact(elevator.MainMenu.Selectable);

@@ -62,6 +62,7 @@ public static class OVRInput
 	{
 		public Button Held, HeldLastFrame, Pressed, Released;
 		public Dictionary<Axis1D, float> Axes = new Dictionary<Axis1D, float>();
+		public Dictionary<Axis2D, Vector2> Sticks = new Dictionary<Axis2D, Vector2>();
 		public Vector3 Position;
 		public Quaternion Rotation = Quaternion.identity;
 	}
@@ -88,6 +89,12 @@ public static class OVRInput
 	public static void SetAxis(Axis1D axis, Controller controller, float value)
 	{
 		State(controller).Axes[axis] = value;
+	}
+
+	/// <summary>Pushes a stick of one controller, each axis -1 to 1.</summary>
+	public static void SetAxis(Axis2D axis, Controller controller, Vector2 value)
+	{
+		State(controller).Sticks[axis] = value;
 	}
 
 	/// <summary>Places one controller in the rig's tracking space; the rig's hand anchor follows it.</summary>
@@ -169,6 +176,14 @@ public static class OVRInput
 
 	public static Vector2 Get(Axis2D virtualMask, Controller controllerMask = Controller.Active)
 	{
+		foreach (ControllerState state in Matching(controllerMask))
+		{
+			Vector2 stick;
+			if (state.Sticks.TryGetValue(virtualMask, out stick))
+			{
+				return stick;
+			}
+		}
 		return Vector2.zero;
 	}
 
