@@ -33,14 +33,8 @@ public class MotionControlsTutorialScreen : ControlsTutorialScreen
 
 	protected override FloatingHoldable GetHeldHoldable()
 	{
-		foreach (Selectable bomb in new Selectable[] { Bomb1, Bomb2 })
-		{
-			if (GetHoldingHand(bomb) != null)
-			{
-				return bomb.GetComponent<FloatingHoldable>();
-			}
-		}
-		return null;
+		Selectable held = GetHoldingHand(Bomb1) != null ? Bomb1 : GetHoldingHand(Bomb2) != null ? Bomb2 : null;
+		return held != null ? held.GetComponent<FloatingHoldable>() : null;
 	}
 
 	protected override void OnHeld(FloatingHoldable holdable)
