@@ -19,9 +19,9 @@ public class AdjustableIntensityLED : MonoBehaviour
     {
         if (hold)
         {
-            // Stops any running blink. Intensity tweens already running are not cancelled and
-            // still finish.
+            // Stops any running blink. Intensity tweens already running are cancelled too.
             StopAllCoroutines();
+            LeanTween.cancel(gameObject);
         }
         LeanTween.value(gameObject, UpdateMaterialIntensity, currentIntensity, targetIntensity, time);
     }
