@@ -225,9 +225,8 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
 
             // Press-rule buttons need a hold to strike, so they are reported the same as hold-rule
             // buttons, which can always strike.
-            Solution sln = rule.Solution;
             // If our solution is currently pressing, we will have to hold to strike, so a strike can currently be caused
-            return sln != ButtonSolutions.Press;
+            return true;
         }
     }
 }
