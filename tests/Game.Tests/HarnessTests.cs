@@ -11,9 +11,9 @@ namespace Game.Tests
 	{
 		/// <summary>
 		/// The game's own harness started from its command line on a fresh save, running the first
-		/// bomb fixture.
+		/// bomb fixture unless told otherwise.
 		/// </summary>
-		private static void StartFirstBombFixture()
+		private static void StartFirstBombFixture(params string[] arguments)
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -21,16 +21,16 @@ namespace Game.Tests
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null, 5f));
-			CommonPlatformHelper.ParseCommandLineArgs(new string[] { "player", "-testFixtures", "FirstBombTestFixture" });
+			CommonPlatformHelper.ParseCommandLineArgs(arguments.Length > 0 ? arguments : new string[] { "player", "-testFixtures", "FirstBombTestFixture" });
 		}
 
-		private static void AssertReport(string tests, string failures)
+		private static void AssertReport(string tests, string failures, string errors = "0")
 		{
 			Assert.True(Headless.QuitRequested);
 			XElement suite = XElement.Load(Path.Combine(Application.persistentDataPath, "test_report.xml"));
 			Assert.Equal(tests, (string)suite.Attribute("tests"));
 			Assert.Equal(failures, (string)suite.Attribute("failures"));
-			Assert.Equal("0", (string)suite.Attribute("errors"));
+			Assert.Equal(errors, (string)suite.Attribute("errors"));
 		}
 
 		/// <summary>
@@ -62,6 +62,20 @@ namespace Game.Tests
 
 			AssertReport("1", "1");
 			Assert.False(ProgressionManager.Instance.HasBeatenMission("firsttime"));
+		}
+
+		/// <summary>
+		/// A run told to repeat for 36 seconds, with a fixture name that is not found, reports that
+		/// on each pass, one frame after the last, and quits once the time is up.
+		/// </summary>
+		[Fact]
+		public void ARepeatingRunWithNoFixtureFoundQuitsWhenItsTimeIsUp()
+		{
+			StartFirstBombFixture("player", "-testFixtures", "NoSuchTestFixture", "-stopAfter", "0.01");
+
+			Headless.RunUntil(() => false, 60f);
+
+			AssertReport("1", "0", "1");
 		}
 	}
 }

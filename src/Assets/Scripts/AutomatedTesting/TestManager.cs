@@ -296,12 +296,12 @@ namespace Assets.Scripts.AutomatedTesting
 			if (StopAfter<0)
 			{
 				logger.Debug("Automated testing complete. Repeating forever...");
-				RunTestFixtures();
+				StartCoroutine(RunTestFixturesNextFrame());
 			}
 			else if (StopAfter>elapsedTime)
 			{
 				logger.DebugFormat("Automated testing complete. Repeating because only {0} hours have elapsed", elapsedTime);
-				RunTestFixtures();
+				StartCoroutine(RunTestFixturesNextFrame());
 			}
 			else
 			{
@@ -315,6 +315,12 @@ namespace Assets.Scripts.AutomatedTesting
 					Application.Quit ();
 				}
 			}
+		}
+
+		private IEnumerator RunTestFixturesNextFrame()
+		{
+			yield return null;
+			RunTestFixtures();
 		}
 
 		protected List<Type> FindAllTestFixturesInAssembly()
