@@ -152,7 +152,7 @@ namespace Assets.Scripts.Rules
 
 			if (falseMatches.Contains(correctWord))
 			{
-				falseMatches.Remove(correctWord);
+				falseMatches.RemoveAll(w => w == correctWord);
 			}
 			else
 			{
