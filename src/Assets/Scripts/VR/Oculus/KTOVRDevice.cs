@@ -51,10 +51,9 @@ namespace Assets.Scripts.VR.Oculus {
       var trackedControllers = new List<KTTrackedController>();
       var rig = GetCameraRig();
 
-      if (rig != null)
+      if (rig != null && rig.TouchDevices != null)
       {
-        // Throws if the rig is found but TouchDevices was never set, which happens when motion
-        // control is unsupported or LateInitialize has not run.
+        // TouchDevices stays unset when motion control is unsupported or LateInitialize has not run.
         foreach (KTOculusTouchDevice device in rig.TouchDevices)
         {
           // A controller without KTTrackedController adds a null entry.
