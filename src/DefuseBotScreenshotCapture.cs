@@ -90,7 +90,7 @@ public class DefuseBotScreenshotCapture
             }
             // Every "LANG" in the name becomes the language code, so a name without it makes each
             // language overwrite the same file.
-            string langCustomFilename = customFilename.Replace("LANG", langCode);
+            string langCustomFilename = customFilename != null ? customFilename.Replace("LANG", langCode) : null;
             TakeCroppedScreenshot(viewRect, langCustomFilename, null, renderWidth, renderHeight, antialiasing);
         }
         Localization.ChangeLanguageByLanguageCode(initialLang, true);
@@ -113,7 +113,7 @@ public class DefuseBotScreenshotCapture
             RuleManager.Instance.Initialize();
             // Waits one frame so the language change and rule rebuild are drawn before the render.
             yield return new WaitForEndOfFrame();
-            string langCustomFilename = customFilename.Replace("LANG", langCode);
+            string langCustomFilename = customFilename != null ? customFilename.Replace("LANG", langCode) : null;
             TakeCroppedScreenshot(viewRect, langCustomFilename, cameraToCopy, renderWidth, renderHeight, antialiasing);
         }
         // Time scale is restored before the original language, so the final frame runs at normal
@@ -198,7 +198,10 @@ public class DefuseBotScreenshotCapture
 
         File.WriteAllBytes(filename, bytes);
         RenderTexture.active = oldActiveRenderTexture;
-        // Only the camera object is destroyed; the render texture is left to Unity.
+        // The camera object and its render texture are destroyed once the file is written.
+        tempCamera.targetTexture = null;
+        renderTexture.Release();
+        UnityEngine.Object.Destroy(renderTexture);
         UnityEngine.Object.Destroy(tempCamera.gameObject);
     }
 

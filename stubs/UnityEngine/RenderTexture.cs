@@ -24,5 +24,12 @@ namespace UnityEngine
 		public int depth { get; set; }
 
 		public int antiAliasing { get; set; }
+
+		/// <summary>
+		/// Frees the texture's memory on the graphics card; the stand-in holds none.
+		/// </summary>
+		public void Release()
+		{
+		}
 	}
 }
