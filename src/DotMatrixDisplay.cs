@@ -79,6 +79,11 @@ public class DotMatrixDisplay : MonoBehaviour
 				else
 				{
 					StopAllCoroutines();
+
+					if (on)
+					{
+						CenterText();
+					}
 				}
 			}
 		}
@@ -96,6 +101,11 @@ public class DotMatrixDisplay : MonoBehaviour
 			MeasureTextBounds();
 			// New text restarts from the right edge with freshly measured bounds.
 			ResetTextOffset();
+
+			if (!scroll)
+			{
+				CenterText();
+			}
 		}
 	}
 
