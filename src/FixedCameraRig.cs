@@ -83,6 +83,10 @@ public class FixedCameraRig : AbstractCameraRig
         if (nonVROrthoCamera != null && !AbstractPlatformUtil.Instance.ShouldDisableOrthogonalCamera()) {
             nonVROrthoCamera.gameObject.SetActive(true);
         }
+        // Resumes a zoom that was cancelled by OnDisable before it reached its target.
+        float resumeTarget = zoomTarget;
+        zoomTarget = zoomLevel;
+        SetZoomLevel(resumeTarget, zoomSpeed == FastZoomSpeed);
     }
 
     void OnDisable() {
@@ -112,6 +116,7 @@ public class FixedCameraRig : AbstractCameraRig
     }
 
     public override void Reset() {
+      LeanTween.cancel(gameObject);
       CameraAnimator = null;
       transform.position = Vector3.zero;
       AnimationRotationControl.localRotation = Quaternion.identity;
