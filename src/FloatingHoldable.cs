@@ -664,6 +664,8 @@ public class FloatingHoldable : MonoBehaviour
         if (punchTween != null)
         {
             punchTween.cancel();
+            punchTween = null;
+            punchAmount = 0f;
         }
 
         HoldState = HoldStateEnum.Idle;
