@@ -88,9 +88,9 @@ public class GameplayMusicController : MonoBehaviour
         {
             float remainingTime = SceneManager.Instance.GameplayState.GetTimeRemaining();
             float fullTime = SceneManager.Instance.GameplayState.GetTotalRoundTime();
-            // Spreads tracks over all but the last one; with 5 tracks and half left, 5 - 0.5*4 =
-            // 3, clamped to at most 3.
-            int index = (int)(playlistLength - (remainingTime / fullTime) * (playlistLength-1));
+            // Spreads tracks over all but the last one; with 5 tracks and half left, 4 - 0.5*4 =
+            // 2, clamped to at most 3.
+            int index = (int)((playlistLength - 1) - (remainingTime / fullTime) * (playlistLength-1));
             index = Mathf.Clamp(index, 0, playlistLength - 2);
 
             if (songIndex != index)
