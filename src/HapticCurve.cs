@@ -55,9 +55,9 @@ public class HapticCurve : ScriptableObject
             // The curve is sampled from 0 up to last key times (RepeatCount+1), so the repeats
             // depend on the curve's wrap mode. The cosine adds OscillationsPerSecond cycles per
             // second.
-            var yScale = (byte)(hapticCurve.Curve.Evaluate(unit * x * hapticCurve.TimeScale) * 
+            var yScale = (byte)Mathf.Clamp(hapticCurve.Curve.Evaluate(unit * x * hapticCurve.TimeScale) * 
                 Mathf.Cos(x * Mathf.PI * 2 / samplesPerSecond * hapticCurve.OscillationsPerSecond) 
-                * hapticCurve.IntensityScale);
+                * hapticCurve.IntensityScale, 0f, 255f);
 
             buffer[x] = yScale;
         }
