@@ -40,9 +40,9 @@ public class KTHorizontalLayoutGroup : MonoBehaviour
         {
             Transform child = this.transform.GetChild(i);
 
-            // GetComponentInParent also checks the child itself, so this is true when the child or
-            // any ancestor has such a layout group.
-            bool hasUnityLayoutGroup = child.GetComponentInParent<HorizontalLayoutGroup>() != null || child.GetComponentInParent<GridLayoutGroup>() != null;
+            // True when this row's own transform has such a layout group, which drives the
+            // child's position.
+            bool hasUnityLayoutGroup = this.GetComponent<HorizontalLayoutGroup>() != null || this.GetComponent<GridLayoutGroup>() != null;
 
             this.childData.Add(new CachedChildData()
             {
