@@ -82,6 +82,7 @@ public class LanguageConfirmScreen : MenuScreen
 		}
 		Localization.SetParameter("NEW_LANGUAGE", text, this.TextTitle.gameObject);
 		Localization.SetParameter("NEW_MANUAL_VERSION", manual, this.TextTitle.gameObject);
+		Localization.SetParameter("NEW_MANUAL_VERSION", manual, this.TextBody.gameObject);
 		Localization.SetParameter("NEW_MANUAL_VERSION", manual, this.TextBodyPSVR.gameObject);
 	}
 
