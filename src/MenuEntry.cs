@@ -186,9 +186,9 @@ public class MenuEntryCurrentProfile : MenuEntry
             }
             else
             {
-                // The picture stays visible even without a new texture, keeping whatever texture
-                // was previously on the material.
-                ProfilePic.gameObject.SetActive(true);
+                // Without a picture the previous texture is cleared and the picture is hidden.
+                ProfilePic.material.mainTexture = null;
+                ProfilePic.gameObject.SetActive(false);
             }
         }
     }
