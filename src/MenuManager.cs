@@ -125,7 +125,10 @@ public class MenuManager : MonoBehaviour
 
 	protected virtual void OnDestroy()
 	{
-		Instance = null;
+		if (Instance == this)
+		{
+			Instance = null;
+		}
 	}
 
 	public virtual MenuScreen LoadScreen(ScreenType screen)
