@@ -66,8 +66,8 @@ public class NeedyDischargeComponent : NeedyComponent
 		}
 		
 		if(buttonHeld && timer.TimeRemaining <= timer.TotalTime) {
-			// With DischargeSpeed 5 and TotalTime 40, each held second adds 0.125 s.
-			timer.TimeRemaining = timer.TimeRemaining+Time.deltaTime*DischargeSpeed/timer.TotalTime;
+			// With DischargeSpeed 5, each held second adds 5 s.
+			timer.TimeRemaining = timer.TimeRemaining+Time.deltaTime*DischargeSpeed;
 			UpdateDeathBar();
 			DischargeLight.Brightness = deathBarCountdown.Value;
 			if(deathBarCountdown.Value < 0.0f) {
