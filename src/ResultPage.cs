@@ -125,6 +125,7 @@ public abstract class ResultPage : MonoBehaviour, IAdditionalPageSelectable
 		else
 		{
 			BombBinder.Selectable.Children = new Selectable[1];
+			BombBinder.Selectable.DefaultSelectableIndex = 0;
 		}
 
 		if (DemoManager.Instance.Settings.ShowRestartDemoLabels)
