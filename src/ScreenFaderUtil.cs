@@ -175,8 +175,10 @@ public class ScreenFaderUtil : MonoBehaviour
         // caller continue before this fade stops that routine.
         if (lastOnComplete != null)
         {
-            lastOnComplete();
-            logger.WarnFormat("Starting a fade but lastOnComplete is not null! Calling lastOnComplete early since you were relying on it! {0} {1}", lastOnComplete.Target, lastOnComplete.Method);
+            BombGame.VoidDelegate pendingOnComplete = lastOnComplete;
+            lastOnComplete = null;
+            pendingOnComplete();
+            logger.WarnFormat("Starting a fade but lastOnComplete is not null! Calling lastOnComplete early since you were relying on it! {0} {1}", pendingOnComplete.Target, pendingOnComplete.Method);
         }
 
         // Stops the previous FadeRoutine so two routines never write CurrentColor at once.
