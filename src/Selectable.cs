@@ -373,11 +373,6 @@ public class Selectable : MonoBehaviour
             {
                 Parent.OnDefocus();
             }
-
-            if (Parent.OnDefocus != null)
-            {
-                Parent.OnDefocus();
-            }
         }
 
         if (OnCancel != null)
@@ -576,7 +571,7 @@ public class Selectable : MonoBehaviour
 
         // Sets the search range from the larger of the column count and the row count. The
         // division rounds down, so 7 children in rows of 3 give a row count of 2.
-        int maxLength = Mathf.Max(Parent.ChildRowLength, Parent.Children.Length / Parent.ChildRowLength);
+        int maxLength = Mathf.Max(Parent.ChildRowLength, Parent.Children.Length / Mathf.Max(1, Parent.ChildRowLength));
 
         for (int i = 0; i < maxLength; ++i)
         {
