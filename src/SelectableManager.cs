@@ -469,6 +469,8 @@ public class SelectableManager : MonoBehaviour
         {
             zSpin = 180;
         }
+
+        KTInputManager.Instance.ResetRotation();
     }
 
     public bool IsRotatingToFocus()
