@@ -276,7 +276,10 @@ public class SetupState : MonoBehaviour
 			ListenToHoldableInput(setupRoom.FreeplayDevice.gameObject);
 			ListenToHoldableInput(setupRoom.BombBinder.gameObject);
 			ListenToHoldableInput(setupRoom.MainMenu.gameObject);
-			ListenToHoldableInput(setupRoom.ManualHoldable.gameObject);
+			if (setupRoom.ManualHoldable != null)
+			{
+				ListenToHoldableInput(setupRoom.ManualHoldable.gameObject);
+			}
 
 			SpawnUI ();
 		}
