@@ -100,6 +100,7 @@ public class TypewrittenText : MonoBehaviour
 			letterDurations[i] = letterDuration;
 			totalTime += letterDuration;
 		}
+		Cancel();
 		textMesh.text = string.Empty;
 		textMesh.enabled = true;
 		routine = StartCoroutine(TypeRoutine(delay));
