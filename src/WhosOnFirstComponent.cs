@@ -125,6 +125,7 @@ public class WhosOnFirstComponent : BombComponent, IButtonParent
         // -1 marks "no display term" while the next stage is built; the display stays blank until
         // SetRandomState runs after the buttons emerge.
         CurrentDisplayTermIndex = -1;
+        ButtonsEmerged = false;
         DisplayText.text = string.Empty;
         yield return new WaitForSeconds(0.75f);
         // Order matters: labels change only while buttons are sunk, so the old labels are never

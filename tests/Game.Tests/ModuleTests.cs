@@ -168,11 +168,11 @@ namespace Game.Tests
 			int solution = WhosOnFirstSolution(module);
 			Press(module.Buttons[(solution + 1) % module.Buttons.Length]);
 			Assert.Equal(1, module.Bomb.NumStrikes);
-			// The buttons stay up a moment with a blank display before the next stage: a press
-			// then is wrong too.
-			Assert.True(module.ButtonsEmerged && module.CurrentDisplayTermIndex < 0);
+			// The display goes blank before the next stage, and the buttons take no press until
+			// it is up.
+			Assert.True(!module.ButtonsEmerged && module.CurrentDisplayTermIndex < 0);
 			Press(module.Buttons[solution]);
-			Assert.Equal(2, module.Bomb.NumStrikes);
+			Assert.Equal(1, module.Bomb.NumStrikes);
 
 			for (int stage = 0; stage < 3; stage++)
 			{
