@@ -1293,7 +1293,6 @@ public class DefuseBot : MonoBehaviour
 
     public IEnumerator TakeScreenshot(Rect viewRect, int renderWidth, int renderHeight, string customFilename = null, bool disableHighlights = true, bool takeScreenshotsAllLanguages = false, Camera camPrefab = null, bool antialiasing = true, bool clearAlphaChannel = false, bool isPNG = true)
     {
-        bool allLanguages = takeScreenshotsAllLanguages;
         Camera cameraToCopy = camPrefab;
         bool prevTransparentBackground = this.ScreenshotCapture.TransparentBackground;
         DefuseBotScreenshotCapture.ImageTypeEnum prevImageType = this.ScreenshotCapture.ImageType;
@@ -1322,7 +1321,7 @@ public class DefuseBot : MonoBehaviour
 
         yield return new WaitForEndOfFrame();
 
-        if (allLanguages)
+        if (takeScreenshotsAllLanguages)
         {
             // Captures across all languages start from English, so each switch starts from a known
             // language.
