@@ -119,12 +119,12 @@ public class DotMatrixDisplay : MonoBehaviour
 	{
 		// Measures an unrotated copy at the origin so the bounds come out as its own size, free of
 		// the display's placement.
-		TextMesh originalTM = Instantiate(DisplayTextMesh);
-		originalTM.transform.localRotation = Quaternion.identity;
-		originalTM.transform.localPosition = Vector3.zero;
-		localTextBounds = originalTM.GetComponent<Renderer>().bounds;
+		TextMesh textMeshCopy = Instantiate(DisplayTextMesh);
+		textMeshCopy.transform.localRotation = Quaternion.identity;
+		textMeshCopy.transform.localPosition = Vector3.zero;
+		localTextBounds = textMeshCopy.GetComponent<Renderer>().bounds;
 
-		Destroy(originalTM.gameObject);
+		Destroy(textMeshCopy.gameObject);
 	}
 
 	public virtual void ResetTextOffset()
