@@ -44,12 +44,12 @@ public class GazeTracker : MonoBehaviour {
       if (currentSelectable != null && currentSelectable.StickyGaze) {
         // The four offset rays are shifted in world X and Y, not along the head's own axes, so the
         // hold area does not turn with the head.
-        Ray rayPosUp = new Ray(new Vector3(this.transform.position.x, this.transform.position.y - RayRadius, this.transform.position.z), this.transform.forward);
-        Ray rayPosDown = new Ray(new Vector3(this.transform.position.x - RayRadius, this.transform.position.y, this.transform.position.z), this.transform.forward);
-        Ray rayPosLeft = new Ray(new Vector3(this.transform.position.x + RayRadius, this.transform.position.y, this.transform.position.z), this.transform.forward);
-        Ray rayPosRight = new Ray(new Vector3(this.transform.position.x, this.transform.position.y + RayRadius, this.transform.position.z), this.transform.forward);
+        Ray rayPosDown = new Ray(new Vector3(this.transform.position.x, this.transform.position.y - RayRadius, this.transform.position.z), this.transform.forward);
+        Ray rayPosLeft = new Ray(new Vector3(this.transform.position.x - RayRadius, this.transform.position.y, this.transform.position.z), this.transform.forward);
+        Ray rayPosRight = new Ray(new Vector3(this.transform.position.x + RayRadius, this.transform.position.y, this.transform.position.z), this.transform.forward);
+        Ray rayPosUp = new Ray(new Vector3(this.transform.position.x, this.transform.position.y + RayRadius, this.transform.position.z), this.transform.forward);
 
-        Ray[] rayArray = { rayPosUp, rayPosDown, rayPosLeft, rayPosRight };
+        Ray[] rayArray = { rayPosDown, rayPosLeft, rayPosRight, rayPosUp };
 
         // Check the other rays around the center and see if they hit the same thing the center ray did.
         foreach (Ray ray in rayArray) {
