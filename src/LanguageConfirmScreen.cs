@@ -68,22 +68,22 @@ public class LanguageConfirmScreen : MenuScreen
 
 	protected void SetupText()
 	{
-		bool flag = false;
-		this.TextBody.gameObject.SetActive(!flag);
-		this.TextBodyPSVR.gameObject.SetActive(flag);
-		string manual = RuleManager.Instance.ValidManualMetaDatas[LanguageConfirmScreen.NextLanguageCode].ManualVersion;
+		bool isPSVR = false;
+		this.TextBody.gameObject.SetActive(!isPSVR);
+		this.TextBodyPSVR.gameObject.SetActive(isPSVR);
+		string manualVersion = RuleManager.Instance.ValidManualMetaDatas[LanguageConfirmScreen.NextLanguageCode].ManualVersion;
 		string languageName = LocalizationManager.GetLanguageFromCode(LanguageConfirmScreen.NextLanguageCode, true);
-		string text = LocalizationManager.GetTranslation("General/languageDisplayName", false, 0, true, false, null, languageName);
+		string languageDisplayName = LocalizationManager.GetTranslation("General/languageDisplayName", false, 0, true, false, null, languageName);
 		// The language name gets the RTL fix only when the target language is right-to-left and
 		// the current one is not.
 		if (LocalizationManager.IsRTL(LanguageConfirmScreen.NextLanguageCode) && !Localization.IsCurrentLanguageRTL())
 		{
-			text = Localization.ApplyRTLFix(text);
+			languageDisplayName = Localization.ApplyRTLFix(languageDisplayName);
 		}
-		Localization.SetParameter("NEW_LANGUAGE", text, this.TextTitle.gameObject);
-		Localization.SetParameter("NEW_MANUAL_VERSION", manual, this.TextTitle.gameObject);
-		Localization.SetParameter("NEW_MANUAL_VERSION", manual, this.TextBody.gameObject);
-		Localization.SetParameter("NEW_MANUAL_VERSION", manual, this.TextBodyPSVR.gameObject);
+		Localization.SetParameter("NEW_LANGUAGE", languageDisplayName, this.TextTitle.gameObject);
+		Localization.SetParameter("NEW_MANUAL_VERSION", manualVersion, this.TextTitle.gameObject);
+		Localization.SetParameter("NEW_MANUAL_VERSION", manualVersion, this.TextBody.gameObject);
+		Localization.SetParameter("NEW_MANUAL_VERSION", manualVersion, this.TextBodyPSVR.gameObject);
 	}
 
 	protected override void Update()
