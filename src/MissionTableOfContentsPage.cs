@@ -81,12 +81,12 @@ public class MissionTableOfContentsPage : MonoBehaviour
 
             bool isFirstInSection = true;
             int subSection = 0;
-            foreach (string misionID in section.MissionIDs)
+            foreach (string missionID in section.MissionIDs)
             {
                 // The counter is increased before skipping, so subsection numbers stay absolute
                 // across pages.
                 subSection++;
-                if (!foundStartingMission && misionID != startingMissionID) continue;
+                if (!foundStartingMission && missionID != startingMissionID) continue;
                 foundStartingMission = true;
 
                 MissionTableOfContentsEntry entry = null;
@@ -96,18 +96,18 @@ public class MissionTableOfContentsPage : MonoBehaviour
                     var missionEntry = entry.GetComponent<MissionTableOfContentsMissionEntry>();
                     missionEntry.BombBinder = PageManager.BombBinder;
 
-                    Mission mission = MissionManager.Instance.GetMission(misionID);
+                    Mission mission = MissionManager.Instance.GetMission(missionID);
 
                     missionEntry.Setup(section.SectionNum, subSection,
                                         mission != null ? mission.DisplayNameTerm : "BombBinder/error_missionNotFound",
-                                        misionID, section.IsUnlocked || (mission != null && mission.IsDebugMission),
-                                        ProgressionManager.Instance.HasBeatenMission(misionID));
+                                        missionID, section.IsUnlocked || (mission != null && mission.IsDebugMission),
+                                        ProgressionManager.Instance.HasBeatenMission(missionID));
                 }
                 else
                 {
                     // In table of contents list mode, each ID in a section refers to another table
                     // of contents rather than a mission.
-                    string tocID = misionID;
+                    string tocID = missionID;
                     string tocName = PageManager.GetToC(tocID).DisplayNameTerm;
 
                     entry = Instantiate(ToCEntryPrefab, Vector3.zero, Quaternion.identity);
@@ -136,7 +136,7 @@ public class MissionTableOfContentsPage : MonoBehaviour
                         Destroy(header.gameObject);
                     }
 
-                    nextStartingMissionID = misionID;
+                    nextStartingMissionID = missionID;
                     nextStartingSection = section;
                     break;
                 }
