@@ -35,19 +35,19 @@ namespace Assets.Scripts.DossierMenu
 		{
 			base.Initialize();
 			menuTerm = "Dossier/label_accessibilityVetos";
-			ComponentTypeEnum[] array = MissionUtil.GetBaseGameSpecialComponentList(SpecialComponentTypeEnum.ALL_SOLVABLE).ToArray();
-			string[] keysSorted = new string[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			ComponentTypeEnum[] moduleTypes = MissionUtil.GetBaseGameSpecialComponentList(SpecialComponentTypeEnum.ALL_SOLVABLE).ToArray();
+			string[] keysSorted = new string[moduleTypes.Length];
+			for (int i = 0; i < moduleTypes.Length; i++)
 			{
-				keysSorted[i] = MissionUtil.GetLocalizedModuleName(array[i]);
+				keysSorted[i] = MissionUtil.GetLocalizedModuleName(moduleTypes[i]);
 			}
 			// Sorts the types by localized name so the cycle order follows the on-screen
 			// alphabetical order.
-			Array.Sort(keysSorted, array);
+			Array.Sort(keysSorted, moduleTypes);
 			// Empty is always at index 0, meaning no veto, so cycling backward can always reach
 			// it.
 			solvableTypes = new List<ComponentTypeEnum> { ComponentTypeEnum.Empty };
-			solvableTypes.AddRange(array);
+			solvableTypes.AddRange(moduleTypes);
 			UpdateText();
 		}
 
@@ -77,24 +77,23 @@ namespace Assets.Scripts.DossierMenu
 
 		protected override void SetupSelectionHierarchy()
 		{
-			int num = entryList.Where((MenuEntry x) => !x.IsHidden).Count();
+			int visibleCount = entryList.Where((MenuEntry x) => !x.IsHidden).Count();
 			// One extra slot is kept for Back, written last; if Back is not hidden it appears both
 			// in the loop and at the end.
-			selectable.Children = new Selectable[num + 1];
+			selectable.Children = new Selectable[visibleCount + 1];
 			selectable.ChildRowLength = 2;
-			int num2 = 0;
+			int childIndex = 0;
 			foreach (MenuEntry entry in entryList)
 			{
 				if (!entry.IsHidden)
 				{
-					selectable.Children[num2++] = entry.GetComponent<Selectable>();
+					selectable.Children[childIndex++] = entry.GetComponent<Selectable>();
 				}
 			}
 			selectable.Children[selectable.Children.Length - 1] = BackEntry.GetComponent<Selectable>();
-			Selectable[] children = selectable.Children;
-			foreach (Selectable selectable in children)
+			foreach (Selectable child in selectable.Children)
 			{
-				selectable.Parent = this.selectable;
+				child.Parent = this.selectable;
 			}
 			this.selectable.Init();
 			if (KTInputManager.Instance.IsMotionControlMode())
@@ -136,33 +135,33 @@ namespace Assets.Scripts.DossierMenu
 		protected ComponentTypeEnum CycleVeto(int vetoIndex, CycleDirection direction)
 		{
 			ComponentTypeEnum[] accessibilityVeto = PlayerSettingsManager.Instance.PlayerSettings.AccessibilitySettings.AccessibilityVeto;
-			ComponentTypeEnum componentTypeEnum = accessibilityVeto[vetoIndex];
+			ComponentTypeEnum currentVeto = accessibilityVeto[vetoIndex];
 			// A value not in solvableTypes gives -1, so forward starts at Empty and backward finds
 			// nothing and keeps the value.
-			int num = solvableTypes.IndexOf(componentTypeEnum);
-			ComponentTypeEnum result = componentTypeEnum;
-			int num2 = ((direction == CycleDirection.Forward) ? (num + 1) : (num - 1));
-			int num3 = ((direction == CycleDirection.Forward) ? solvableTypes.Count : 0);
-			int num4 = ((direction == CycleDirection.Forward) ? 1 : (-1));
+			int currentIndex = solvableTypes.IndexOf(currentVeto);
+			ComponentTypeEnum result = currentVeto;
+			int startIndex = ((direction == CycleDirection.Forward) ? (currentIndex + 1) : (currentIndex - 1));
+			int endIndex = ((direction == CycleDirection.Forward) ? solvableTypes.Count : 0);
+			int step = ((direction == CycleDirection.Forward) ? 1 : (-1));
 			// There is no wrap-around: at either end the current value is kept. Example: at index
 			// 0 going backward, i = -1 fails i >= 0 at once.
-			for (int i = num2; (direction == CycleDirection.Forward) ? (i < num3) : (i >= num3); i += num4)
+			for (int i = startIndex; (direction == CycleDirection.Forward) ? (i < endIndex) : (i >= endIndex); i += step)
 			{
-				ComponentTypeEnum componentTypeEnum2 = solvableTypes[i];
-				bool flag = true;
+				ComponentTypeEnum candidate = solvableTypes[i];
+				bool isAvailable = true;
 				for (int j = 0; j < accessibilityVeto.Length; j++)
 				{
 					// A type already held by another slot is skipped; Empty may repeat in any
 					// number of slots.
-					if (j != vetoIndex && componentTypeEnum2 != ComponentTypeEnum.Empty && accessibilityVeto[j] == componentTypeEnum2)
+					if (j != vetoIndex && candidate != ComponentTypeEnum.Empty && accessibilityVeto[j] == candidate)
 					{
-						flag = false;
+						isAvailable = false;
 						break;
 					}
 				}
-				if (flag)
+				if (isAvailable)
 				{
-					result = componentTypeEnum2;
+					result = candidate;
 					break;
 				}
 			}
