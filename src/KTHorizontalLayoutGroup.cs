@@ -73,45 +73,45 @@ public class KTHorizontalLayoutGroup : MonoBehaviour
     /// </summary>
     public void SetRTL()
     {
-        List<CachedChildData> list = new List<CachedChildData>();
+        List<CachedChildData> rowChildren = new List<CachedChildData>();
         for (int i = 0; i < this.childData.Count; i++)
         {
             Selectable childSelectable = this.childData[i].GO.GetComponent<Selectable>();
             // Keeps only children driven by a Unity layout group or owned by a selectable parent.
             if (this.childData[i].IsControlledByUnityUILayoutGroup || (childSelectable != null && childSelectable.Parent != null))
             {
-                list.Add(this.childData[i]);
+                rowChildren.Add(this.childData[i]);
             }
             else
             {
                 logger.DebugFormat("Skipping {0} as it does not belong to this row", this.childData[i].GO.name);
             }
         }
-        // Swaps the outer pairs inward; with an odd count the middle element stays. Only list[i]
+        // Swaps the outer pairs inward; with an odd count the middle element stays. Only rowChildren[i]
         // is checked for layout control, which assumes each pair matches.
-        for (int i = 0; i < list.Count / 2; i++)
+        for (int i = 0; i < rowChildren.Count / 2; i++)
         {
             int index = i;
-            int num2 = (list.Count - 1) - i;
-            if (!list[i].IsControlledByUnityUILayoutGroup)
+            int mirrorIndex = (rowChildren.Count - 1) - i;
+            if (!rowChildren[i].IsControlledByUnityUILayoutGroup)
             {
                 if (this.MirrorOnXAxisInsteadOfSwapPositions)
                 {
                     // Mirror mode negates each element's own X rather than exchanging positions,
                     // yet still exchanges rotations.
-                    list[index].GO.transform.localPosition = new Vector3(-list[index].OriginalPosition.x, list[index].OriginalPosition.y, list[index].OriginalPosition.z);
-                    list[index].GO.transform.localRotation = list[num2].OriginalRotation;
+                    rowChildren[index].GO.transform.localPosition = new Vector3(-rowChildren[index].OriginalPosition.x, rowChildren[index].OriginalPosition.y, rowChildren[index].OriginalPosition.z);
+                    rowChildren[index].GO.transform.localRotation = rowChildren[mirrorIndex].OriginalRotation;
 
-                    list[num2].GO.transform.localPosition = new Vector3(-list[num2].OriginalPosition.x, list[num2].OriginalPosition.y, list[num2].OriginalPosition.z);
-                    list[num2].GO.transform.localRotation = list[index].OriginalRotation;
+                    rowChildren[mirrorIndex].GO.transform.localPosition = new Vector3(-rowChildren[mirrorIndex].OriginalPosition.x, rowChildren[mirrorIndex].OriginalPosition.y, rowChildren[mirrorIndex].OriginalPosition.z);
+                    rowChildren[mirrorIndex].GO.transform.localRotation = rowChildren[index].OriginalRotation;
                 }
                 else
                 {
-                    list[index].GO.transform.localPosition = list[num2].OriginalPosition;
-                    list[index].GO.transform.localRotation = list[num2].OriginalRotation;
+                    rowChildren[index].GO.transform.localPosition = rowChildren[mirrorIndex].OriginalPosition;
+                    rowChildren[index].GO.transform.localRotation = rowChildren[mirrorIndex].OriginalRotation;
 
-                    list[num2].GO.transform.localPosition = list[index].OriginalPosition;
-                    list[num2].GO.transform.localRotation = list[index].OriginalRotation;
+                    rowChildren[mirrorIndex].GO.transform.localPosition = rowChildren[index].OriginalPosition;
+                    rowChildren[mirrorIndex].GO.transform.localRotation = rowChildren[index].OriginalRotation;
                 }
             }
             else
@@ -119,8 +119,8 @@ public class KTHorizontalLayoutGroup : MonoBehaviour
                 // If the child is controlled by a Unity UI layout group,
                 // don't swap the position of the parent, as that will get
                 // overridden anyway.  Instead, swap the sibling indices.
-                list[index].GO.transform.SetSiblingIndex(num2);
-                list[num2].GO.transform.SetSiblingIndex(index);
+                rowChildren[index].GO.transform.SetSiblingIndex(mirrorIndex);
+                rowChildren[mirrorIndex].GO.transform.SetSiblingIndex(index);
             }
         }
 
@@ -128,7 +128,7 @@ public class KTHorizontalLayoutGroup : MonoBehaviour
         bool changed = false;
         int rowIndex = -1;
         Selectable selectableParent = null;
-        foreach (CachedChildData data in list)
+        foreach (CachedChildData data in rowChildren)
         {
             Selectable s = data.GO.GetComponent<Selectable>();
             if (s != null)
@@ -141,7 +141,7 @@ public class KTHorizontalLayoutGroup : MonoBehaviour
                     changed = true;
                     // Row of the first moved selectable, e.g. index 7 with row length 4 is row 1.
                     // Only that one row is reversed.
-                    rowIndex = (int)(index / s.Parent.ChildRowLength);
+                    rowIndex = index / s.Parent.ChildRowLength;
                     break;
                 }
             }
@@ -161,12 +161,12 @@ public class KTHorizontalLayoutGroup : MonoBehaviour
         }
 
         // Update the selectable index monitor so we know when to do this again.
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < rowChildren.Count; i++)
         {
-            Selectable s = list[i].GO.GetComponent<Selectable>();
+            Selectable s = rowChildren[i].GO.GetComponent<Selectable>();
             if (s != null)
             {
-                list[i].SelectableIndex = this.GetChildIndex(s);
+                rowChildren[i].SelectableIndex = this.GetChildIndex(s);
             }
         }
     }
@@ -175,7 +175,7 @@ public class KTHorizontalLayoutGroup : MonoBehaviour
     {
         logger.DebugFormat("Reversing row index {0}", rowIndex);
         // For row 1 with length 4, indices 4..7 are reversed by swapping 4 with 7 and 5 with 6.
-        int startIndex = (int)(rowIndex * parent.ChildRowLength);
+        int startIndex = rowIndex * parent.ChildRowLength;
         for (int i = 0; i < parent.ChildRowLength / 2; i++)
         {
             int index = startIndex + i;
