@@ -74,7 +74,7 @@ namespace Assets.Scripts.UI
 		protected TextMeshPro AddColumn(string name, string text, string term, float preferredWidth, float preferredHeight)
 		{
 			// Parented at creation, then reset locally, so the clone sits at the row's origin.
-			TextMeshPro textClone = (TextMeshPro)Instantiate(PrefabText, Vector3.zero, Quaternion.identity, this.transform);
+			TextMeshPro textClone = Instantiate(PrefabText, Vector3.zero, Quaternion.identity, this.transform);
 			textClone.gameObject.name = name;
 			textClone.transform.localPosition = Vector3.zero;
 			textClone.transform.localRotation = Quaternion.identity;
