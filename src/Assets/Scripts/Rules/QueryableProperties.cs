@@ -47,8 +47,8 @@ namespace Assets.Scripts.Rules
 				if (memComp != null)
 				{
 					// The argument must be a boxed int, otherwise the cast throws.
-					int int_val = (int)args ["displaydigit"];
-					if (memComp.DisplayText.text.Equals (int_val.ToString ())) {
+					int displayDigit = (int)args ["displaydigit"];
+					if (memComp.DisplayText.text.Equals (displayDigit.ToString ())) {
 						matches = true;
 					}
 				}
