@@ -123,14 +123,14 @@ public class PrefabOverride : MonoBehaviour
 			return;
 		}
 
-		GameObject pathToTest = Resources.Load<GameObject>(path);
-		if (pathToTest == null)
+		GameObject prefab = Resources.Load<GameObject>(path);
+		if (prefab == null)
 		{
 			logger.ErrorFormat("Prefab override failed because there is no prefab at the path specified for this config: InputBased: InputBased: {0}, CurrentControlType: {1}, Path: {2}", InputBasedOverride, KTInputManager.Instance.CurrentControlType, path);
 			return;
 		}
 
-		prefabInstance = Instantiate(pathToTest);
+		prefabInstance = Instantiate(prefab);
 
 		if (prefabInstance == null)
 		{
