@@ -38,12 +38,12 @@ public class RTLTransformX : MonoBehaviour {
     }
 
     void SetXTransform() {
-        Vector3 mod = transform.localPosition;
+        Vector3 position = transform.localPosition;
 		if (Localization.IsCurrentLanguageRTL()) {
-            mod.x = this.RtlX;
+            position.x = this.RtlX;
         } else {
-            mod.x = this.defaultX;
+            position.x = this.defaultX;
         }
-        transform.localPosition = mod;
+        transform.localPosition = position;
     }
 }
