@@ -216,8 +216,8 @@ public class SubComponentMachine :  MonoBehaviour
     /// <summary>
     /// An interactive button was pressed
     /// </summary>
-    /// <param name="obj">The interactive object</param>
-    public virtual void Interact(InteractiveObject obj)
+    /// <param name="interactiveObject">The interactive object</param>
+    public virtual void Interact(InteractiveObject interactiveObject)
     {
         // Presses during a slide are dropped, not queued.
         if (animatingCount <= 0)
@@ -225,9 +225,9 @@ public class SubComponentMachine :  MonoBehaviour
             var newComp = subComponents[currentComp];
 
             // Logged only; the current part is still the one marked interacted.
-            if (obj.GetComponent<RhythmSubComponent>() != newComp)
+            if (interactiveObject.GetComponent<RhythmSubComponent>() != newComp)
             {
-                logger.ErrorFormat("Received interaction from {0} when the current component is {1} (type {2})", obj.GetComponent<RhythmSubComponent>(), newComp, currentComp);
+                logger.ErrorFormat("Received interaction from {0} when the current component is {1} (type {2})", interactiveObject.GetComponent<RhythmSubComponent>(), newComp, currentComp);
             }
 
             // A part counts once; further presses do nothing until the next switch resets it.
