@@ -287,10 +287,10 @@ public class MusicManager : MonoBehaviour
             song.alias = System.IO.Path.GetFileNameWithoutExtension(filename);
 
             // Spins on the main thread until the file is read, blocking the frame for each file.
-            WWW url = new WWW("file:///" + filename.Replace("\\", "/"));
-            while (!url.isDone) { };
+            WWW request = new WWW("file:///" + filename.Replace("\\", "/"));
+            while (!request.isDone) { };
 
-            song.clip = url.GetAudioClip();
+            song.clip = request.GetAudioClip();
             song.clip.name = System.IO.Path.GetFileName(filename);
 
             playlist.MusicSettings.Add(song);
