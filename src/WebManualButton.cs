@@ -67,9 +67,9 @@ public class WebManualButton : MonoBehaviour
         RectTransform canvasRectTransform = canvas.GetComponent<RectTransform>();
 
         CanvasScaler scaler = GetComponentInParent<CanvasScaler>();
-        const float portraitScreenWidtth = 0.445f;
+        const float portraitScreenWidth = 0.445f;
 
-        return canvasRectTransform.rect.width * portraitScreenWidtth;
+        return canvasRectTransform.rect.width * portraitScreenWidth;
     }
 
     /// <summary>
