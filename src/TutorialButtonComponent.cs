@@ -165,10 +165,10 @@ public class TutorialButtonComponent : MonoBehaviour, PressableButton.IParent
 		return null;
 	}
 
-	private void SetButtonInstruction(ButtonInstruction val)
+	private void SetButtonInstruction(ButtonInstruction instruction)
 	{
-		ButtonInstruction = val;
-		button.SetTerm(GetButtonInstructionTerm(val));
+		ButtonInstruction = instruction;
+		button.SetTerm(GetButtonInstructionTerm(instruction));
 	}
 
 	public void OnHold()
