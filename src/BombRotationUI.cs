@@ -255,9 +255,9 @@ public class BombRotationUI : AbstractUI
         if (OnLeft != null && OnRight != null)
         {
             MasterAudio.PlaySoundAndForget("selectiontick");
-            var topOrBottom = (mPitchState == PitchState.Bottom);
-            // Only Bottom mirrors the direction, even though the variable is named topOrBottom.
-            if (topOrBottom)
+            var isBottom = (mPitchState == PitchState.Bottom);
+            // Only Bottom mirrors the direction.
+            if (isBottom)
             {
                 OnRight();
             }
@@ -273,8 +273,8 @@ public class BombRotationUI : AbstractUI
         if (OnRight != null && OnLeft != null)
         {
             MasterAudio.PlaySoundAndForget("selectiontick");
-            var topOrBottom = (mPitchState == PitchState.Bottom);
-            if (topOrBottom)
+            var isBottom = (mPitchState == PitchState.Bottom);
+            if (isBottom)
             {
                 OnLeft();
             }
@@ -290,8 +290,8 @@ public class BombRotationUI : AbstractUI
         if (OnRollLeft != null && OnRollRight != null)
         {
             MasterAudio.PlaySoundAndForget("selectiontick");
-            var topOrBottom = (mPitchState == PitchState.Bottom);
-            if (topOrBottom)
+            var isBottom = (mPitchState == PitchState.Bottom);
+            if (isBottom)
             {
                 OnRollRight();
             }
@@ -307,8 +307,8 @@ public class BombRotationUI : AbstractUI
         if (OnRollRight != null && OnRollLeft != null)
         {
             MasterAudio.PlaySoundAndForget("selectiontick");
-            var topOrBottom = (mPitchState == PitchState.Bottom);
-            if (topOrBottom)
+            var isBottom = (mPitchState == PitchState.Bottom);
+            if (isBottom)
             {
                 OnRollLeft();
             }
