@@ -235,8 +235,8 @@ public class GameplayState : MonoBehaviour
 
                 // This uses the same row-major index as the bomb. A spawn point sharing the bomb's
                 // or dossier's grid cell replaces that entry.
-                int index2 = roomSelectable.ChildRowLength * spawnPoint.SelectableIndexY + spawnPoint.SelectableIndexX;
-                roomSelectable.Children[index2] = instance.GetComponent<Selectable>();
+                int holdableSelectableIndex = roomSelectable.ChildRowLength * spawnPoint.SelectableIndexY + spawnPoint.SelectableIndexX;
+                roomSelectable.Children[holdableSelectableIndex] = instance.GetComponent<Selectable>();
 
                 index++;
             }
