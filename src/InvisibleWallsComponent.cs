@@ -106,7 +106,7 @@ public class InvisibleWallsComponent : BombComponent, IButtonParent {
     MazeCell GetRandomCell() {
         // The upper bound of int Random.Range is exclusive, so this yields 0..5 on each axis,
         // matching MAX_CELLS.
-        return Maze.GetCell( Random.Range( 0, 6), Random.Range( 0, 6));
+        return Maze.GetCell( Random.Range( 0, MAX_CELLS), Random.Range( 0, MAX_CELLS));
     }
 
     void InitCells() {
@@ -136,7 +136,7 @@ public class InvisibleWallsComponent : BombComponent, IButtonParent {
 
                 // The cell is instantiated at the origin and placed in local space only after it
                 // is parented to the background.
-                InvisibleMazeCell cell = (InvisibleMazeCell)Instantiate( CellProto, Vector3.zero, Quaternion.identity);
+                InvisibleMazeCell cell = Instantiate( CellProto, Vector3.zero, Quaternion.identity);
 
                 //set cell's parent to background object
                 cell.transform.parent = Background.transform;
