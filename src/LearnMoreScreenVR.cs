@@ -47,17 +47,17 @@ public class LearnMoreScreenVR : LearnMoreScreen
 			// the first one may take the position of the last one.
 			// By flipping the order, they take the position of the panel that's already
 			// on the other side, so no collisions occur.
-			Stack<Quaternion> temp = new Stack<Quaternion>();
+			Stack<Quaternion> rotations = new Stack<Quaternion>();
 			// Pushing then popping hands page i the rotation of page Length-1-i. For example, with
 			// 3 pages the rotations of pages 0 and 2 swap and page 1 keeps its own.
 			for (int i = 0; i < Panels.Length; i++)
 			{
-				temp.Push(Panels[i].transform.localRotation);
+				rotations.Push(Panels[i].transform.localRotation);
 			}
 
 			for (int i = 0; i < Panels.Length; i++)
 			{
-				Panels[i].transform.localRotation = temp.Pop();
+				Panels[i].transform.localRotation = rotations.Pop();
 			}
 		}
 
