@@ -135,7 +135,7 @@ public class MenuManager : MonoBehaviour
 	{
 		// Cached screens are reused. They are instantiated, loaded and left inactive until they
 		// are pushed.
-		MenuScreen instance = preloadedScreens.ContainsKey(screen) ? preloadedScreens[screen] as MenuScreen : null;
+		MenuScreen instance = preloadedScreens.ContainsKey(screen) ? preloadedScreens[screen] : null;
 		// Enum values without a case leave instance null, and the Load call below then throws.
 		// None returns null without touching the cache.
 		if (instance == null && screen != ScreenType.None)
@@ -344,13 +344,13 @@ public class MenuManager : MonoBehaviour
 				stackChangeOnCompleteTargetCount = screenStack.Count;
 
 				screenStack.Peek().Pause();
-				int temp = 0;
+				int depth = 0;
 				// Stack enumeration starts at the top, so the current screen moves to depth 1, the
 				// one below it to 2, and so on.
 				foreach (MenuScreen oldScreen in screenStack)
 				{
-					temp++;
-					oldScreen.MoveToDepth(temp, replaceScreen);
+					depth++;
+					oldScreen.MoveToDepth(depth, replaceScreen);
 				}
 				break;
 
