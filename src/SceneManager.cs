@@ -235,7 +235,7 @@ public class SceneManager : MonoBehaviour
 	/// </summary>
 	private void StartScene()
 	{
-		bool flag = true;
+		bool useSetupHardwareLevels = true;
 		// The unlock screens are shown in three cases: verification is required and the bomb class
 		// is still locked, the overview is unwatched, or the controls tutorial is available but
 		// not completed.
@@ -258,12 +258,12 @@ public class SceneManager : MonoBehaviour
 		else
 		{
 			// This fallback requires GameplayState to exist. No other state is left to enter.
-			flag = false;
+			useSetupHardwareLevels = false;
 			FadeIn(GameplayState.FadeInTime);
 			CurrentState = State.Gameplay;
 			GameplayState.EnterState();
 		}
-		if (flag)
+		if (useSetupHardwareLevels)
 		{
 			AbstractPlatformUtil.Instance.SetHardwareLevelsSetup();
 		}
@@ -599,10 +599,10 @@ public class SceneManager : MonoBehaviour
 	public void UpdateSoundSettings(bool updateVolume)
 	{
 		// Volumes are stored as percentages and converted to 0 to 1; for example, 75 becomes 0.75.
-		float num = (float)PlayerSettingsManager.Instance.PlayerSettings.MusicVolume / 100f;
-		float num2 = (float)PlayerSettingsManager.Instance.PlayerSettings.SFXVolume / 100f;
-		MusicManager.Instance.SetVolume(num, updateVolume);
-		DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel = num2;
+		float musicVolume = PlayerSettingsManager.Instance.PlayerSettings.MusicVolume / 100f;
+		float sfxVolume = PlayerSettingsManager.Instance.PlayerSettings.SFXVolume / 100f;
+		MusicManager.Instance.SetVolume(musicVolume, updateVolume);
+		DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel = sfxVolume;
 	}
 
 	public void UpdateGraphicsSettings()
