@@ -24,15 +24,15 @@ public class ShadowInfo : MonoBehaviour {
     {
         get
         {
-            Vector3 plane1 = PlaneCenter;
-            plane1.x += PlaneXHalfSize;
-            Vector3 plane2 = PlaneCenter;
-            plane2.x -= PlaneXHalfSize;
-            Vector3 plane3 = PlaneCenter;
-            plane3.z += PlaneZHalfSize;
+            Vector3 point1 = PlaneCenter;
+            point1.x += PlaneXHalfSize;
+            Vector3 point2 = PlaneCenter;
+            point2.x -= PlaneXHalfSize;
+            Vector3 point3 = PlaneCenter;
+            point3.z += PlaneZHalfSize;
 
             // Three points at the same height, so the plane is horizontal whatever the rotation.
-            return new Plane(plane1, plane2, plane3);
+            return new Plane(point1, point2, point3);
         }
     }
 
