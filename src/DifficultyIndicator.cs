@@ -17,7 +17,7 @@ public class DifficultyIndicator : MonoBehaviour
         {
             difficulty = value;
             // Maps difficulty 0..10 linearly onto the rotation range: 5 gives the midpoint.
-            float rotation = Mathf.Clamp(MinDifficultyRotation + (((float)difficulty) / 10) * (float)(MaxDifficultyRotation - MinDifficultyRotation), MinDifficultyRotation, MaxDifficultyRotation);
+            float rotation = Mathf.Clamp(MinDifficultyRotation + (difficulty / 10) * (MaxDifficultyRotation - MinDifficultyRotation), MinDifficultyRotation, MaxDifficultyRotation);
             LeanTween.rotateLocal(Needle.gameObject, new Vector3(0, rotation, 0), NeedleTime).setEase(TweenType);
 
             // Hide the LED if the level is safe
@@ -29,7 +29,7 @@ public class DifficultyIndicator : MonoBehaviour
             else
             {
                 // Difficulty 6 gives 0.3 s and 10 gives 0.1 s, so higher difficulty blinks faster.
-                float blinkRate = Mathf.Clamp(0.1f + (1f - ((float)difficulty / 10)) * 0.5f, 0.1f, 0.5f);
+                float blinkRate = Mathf.Clamp(0.1f + (1f - (difficulty / 10)) * 0.5f, 0.1f, 0.5f);
                 RedLED.Blink(blinkRate, 1f);
             }
         }
@@ -41,21 +41,20 @@ public class DifficultyIndicator : MonoBehaviour
         float minutesPerModule = (secondsToSolve / 60) / moduleCount;
         // Grows quickly as time per module drops: 1 minute gives e - 1, about 1.72, and 0.5
         // minutes about 6.39.
-        float difficulty = (float)Mathf.Exp(1f / minutesPerModule) - 1f;
+        float score = Mathf.Exp(1f / minutesPerModule) - 1f;
 
         // Adjust score to take needy modules into account
         if (needyIncluded)
         {
-            difficulty++;
+            score++;
         }
 
         // Adjust score to take hardcore mode into account
         if (hardcoreMode)
         {
-            difficulty = difficulty + 2;
+            score = score + 2;
         }
 
-        float dif = Mathf.Clamp(difficulty, 0, 10);
-        Difficulty = dif;
+        Difficulty = Mathf.Clamp(score, 0, 10);
     }
 }
