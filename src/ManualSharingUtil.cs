@@ -25,16 +25,15 @@ public class ManualSharingUtil
             return;
         }
 
-        string myMessage = Localization.GetLocalizedString("General/shareManual_EmailSubject");
-        string myTitle = Localization.GetLocalizedString("General/shareManual_ShareTitle");
+        string subject = Localization.GetLocalizedString("General/shareManual_EmailSubject");
+        string title = Localization.GetLocalizedString("General/shareManual_ShareTitle");
         NativeShare share = new NativeShare();
-        share.SetSubject(myMessage);
-        share.SetTitle(myTitle);
+        share.SetSubject(subject);
+        share.SetTitle(title);
 
         // The path is the streaming assets folder, then the language folder, then the versioned
         // file name, so a missing language or version gives only a logged error and no share.
-        string filepath = Path.Combine(Path.Combine(Application.streamingAssetsPath, GetBombManualFolder()), GetManualFilepath());
-        string fileForCurrentLocale = filepath;
+        string fileForCurrentLocale = Path.Combine(Path.Combine(Application.streamingAssetsPath, GetBombManualFolder()), GetManualFilepath());
         if (File.Exists(fileForCurrentLocale))
         {
             logger.DebugFormat("Sharing {0}...", fileForCurrentLocale);
