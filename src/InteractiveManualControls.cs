@@ -155,9 +155,9 @@ public class InteractiveManualControls : MonoBehaviour
         // The action set is detached from its device before being destroyed.
         if (this.devices.ContainsKey(device))
         {
-            var vars = this.devices[device].actions;
-            vars.Device = InputDevice.Null;
-            vars.Destroy();
+            var deviceActions = this.devices[device].actions;
+            deviceActions.Device = InputDevice.Null;
+            deviceActions.Destroy();
 
             this.devices.Remove(device);
         }
@@ -172,7 +172,7 @@ public class InteractiveManualControls : MonoBehaviour
     public void ReplaceWithNewDevices(List<InputDevice> newDevices)
     {
         // Set when at least one device was newly added, not only on the very first device.
-        bool first = false;
+        bool anyDeviceAdded = false;
         List<InputDevice> toRemove = new List<InputDevice>();
         foreach (InputDevice device in this.devices.Keys)
         {
@@ -186,7 +186,7 @@ public class InteractiveManualControls : MonoBehaviour
             bool added = this.AddDevice(device);
             if (added)
             {
-                first = true;
+                anyDeviceAdded = true;
             }
         }
         // Removal runs after adding so the dictionary never passes through an empty state that
@@ -196,7 +196,7 @@ public class InteractiveManualControls : MonoBehaviour
             this.RemoveDevice(device);
         }
 
-        if (first)
+        if (anyDeviceAdded)
         {
             // The delay applies only the first time a device is ever assigned.
             if (!this.firstDeviceAssigned)
@@ -254,9 +254,9 @@ public class InteractiveManualControls : MonoBehaviour
         {
             foreach (var keyValPair in this.devices)
             {
-                var vars = keyValPair.Value.actions;
+                var deviceActions = keyValPair.Value.actions;
 
-                if(vars.ToggleHelp.WasPressed || vars.Deselect.WasPressed)
+                if(deviceActions.ToggleHelp.WasPressed || deviceActions.Deselect.WasPressed)
                 {
                     this.InteractiveManual.ToggleHelpOverlay();
                 }
@@ -279,10 +279,10 @@ public class InteractiveManualControls : MonoBehaviour
 
         foreach (var keyValPair in this.devices)
         {
-            var vars = keyValPair.Value.actions;
+            var deviceActions = keyValPair.Value.actions;
 
-            float selectionVertical = vars.ChangeSelection.Y;
-            float selectionHorizontal = vars.ChangeSelection.X;
+            float selectionVertical = deviceActions.ChangeSelection.Y;
+            float selectionHorizontal = deviceActions.ChangeSelection.X;
 
             Direction direction = InputUtil.GetDirection(selectionVertical, selectionHorizontal);
             // Fires once per new direction; holding the stick keeps the same direction and does
@@ -296,7 +296,7 @@ public class InteractiveManualControls : MonoBehaviour
 
             keyValPair.Value.currentDirection = direction;
 
-            if (vars.Select.WasPressed)
+            if (deviceActions.Select.WasPressed)
             {
                 this.SelectableManager.HandleInteract();
             }
@@ -306,44 +306,44 @@ public class InteractiveManualControls : MonoBehaviour
                 case InteractiveManual.ViewEnum.LargePages:
                     // These actions are exclusive per frame in this order, so a bumper press
                     // suppresses zoom that frame.
-                    if(vars.PreviousPage.WasPressed)
+                    if(deviceActions.PreviousPage.WasPressed)
                     {
                         this.InteractiveManual.LargePageView.PreviousPage();
                     }
-                    else if (vars.NextPage.WasPressed)
+                    else if (deviceActions.NextPage.WasPressed)
                     {
                         this.InteractiveManual.LargePageView.NextPage();
                     }
-                    else if (vars.Deselect.WasPressed)
+                    else if (deviceActions.Deselect.WasPressed)
                     {
                         this.InteractiveManual.LargePageView.SwitchToGridView();
                     }
-                    else if(vars.ZoomIn.Value > this.ZoomThreshold)
+                    else if(deviceActions.ZoomIn.Value > this.ZoomThreshold)
                     {
                         // Zoom scales with trigger depth and frame time; a full trigger at 60 fps
                         // and factor 2 gives about 0.033 per frame.
-                        this.InteractiveManual.LargePageView.Zoom(vars.ZoomIn.Value * Time.deltaTime * this.ZoomScaleFactor);
+                        this.InteractiveManual.LargePageView.Zoom(deviceActions.ZoomIn.Value * Time.deltaTime * this.ZoomScaleFactor);
                     }
-                    else if (vars.ZoomOut.Value > this.ZoomThreshold)
+                    else if (deviceActions.ZoomOut.Value > this.ZoomThreshold)
                     {
-                        this.InteractiveManual.LargePageView.Zoom(-vars.ZoomOut.Value * Time.deltaTime * this.ZoomScaleFactor);
+                        this.InteractiveManual.LargePageView.Zoom(-deviceActions.ZoomOut.Value * Time.deltaTime * this.ZoomScaleFactor);
                     }
-                    else if (vars.ToggleSideBySideView.WasPressed)
+                    else if (deviceActions.ToggleSideBySideView.WasPressed)
                     {
                         this.InteractiveManual.LargePageView.ToggleSideBySideView();
                     }
-                    else if(vars.ToggleHelp.WasPressed)
+                    else if(deviceActions.ToggleHelp.WasPressed)
                     {
                         this.InteractiveManual.ToggleHelpOverlay();
                     }
 
                     // Pan runs independently of the chain above and uses a 0.1 dead zone.
-                    if(vars.Pan.Value.magnitude > 0.1f)
+                    if(deviceActions.Pan.Value.magnitude > 0.1f)
                     {
                         // Each step is clamped to half the scale factor, 0.75 by default, which
                         // bounds a single step after a long frame.
-                        float x = Mathf.Clamp(vars.Pan.X * Time.deltaTime * this.PanScaleFactor, -this.PanScaleFactor * 0.5f, this.PanScaleFactor * 0.5f);
-                        float y = Mathf.Clamp(-vars.Pan.Y * Time.deltaTime * this.PanScaleFactor, -this.PanScaleFactor * 0.5f, this.PanScaleFactor * 0.5f);
+                        float x = Mathf.Clamp(deviceActions.Pan.X * Time.deltaTime * this.PanScaleFactor, -this.PanScaleFactor * 0.5f, this.PanScaleFactor * 0.5f);
+                        float y = Mathf.Clamp(-deviceActions.Pan.Y * Time.deltaTime * this.PanScaleFactor, -this.PanScaleFactor * 0.5f, this.PanScaleFactor * 0.5f);
 
                         // Panning applies only when vertical movement dominates, so horizontal pan
                         // input is dropped.
@@ -355,11 +355,11 @@ public class InteractiveManualControls : MonoBehaviour
 
                     break;
                 case InteractiveManual.ViewEnum.GridView:
-                    if (vars.ToggleHelp.WasPressed)
+                    if (deviceActions.ToggleHelp.WasPressed)
                     {
                         this.InteractiveManual.ToggleHelpOverlay();
                     }
-                    else if (vars.Deselect.WasPressed && !AbstractPlatformUtil.Instance.IsVRMode() && SceneManager.Instance.SetupState.ExitInGameManual())
+                    else if (deviceActions.Deselect.WasPressed && !AbstractPlatformUtil.Instance.IsVRMode() && SceneManager.Instance.SetupState.ExitInGameManual())
                     {
                         exitManual = true;
                     }
