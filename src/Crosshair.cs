@@ -55,8 +55,8 @@ public class Crosshair : MonoBehaviour
         RaycastHit hit;
         // Only layer 11 is tested by the gaze ray.
         int ignoreRaycastViewLayerMask = 1 << 11;
-        bool retval = Physics.Raycast(cameraGazeRay, out hit, 100f, ignoreRaycastViewLayerMask);
-        if (retval)
+        bool hitSomething = Physics.Raycast(cameraGazeRay, out hit, 100f, ignoreRaycastViewLayerMask);
+        if (hitSomething)
         {
             lastHitDistance = hit.distance;
             // Jumps larger than 0.2 snap at once; smaller changes are eased below so the crosshair
@@ -94,7 +94,7 @@ public class Crosshair : MonoBehaviour
             Mathf.Clamp(Mathf.Lerp(MinScale, MaxScale,  distanceFromCamera /10), MinScale, MaxScale);
         transform.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
 
-        if (retval && showCrosshair)
+        if (hitSomething && showCrosshair)
             SwitchRenderMode(CrosshairModeEnum.Hit);
         else
             SwitchRenderMode(CrosshairModeEnum.FadeOut);
