@@ -46,12 +46,12 @@ public class VerificationScreen : MenuScreen
 	/// </summary>
 	protected void SetupButtons(Selectable buttonParent)
 	{
-		int currentOn = 1;
+		int nextDigitValue = 1;
 		for (int i=0; i<12; i++) {
 			if((i+1)%4!=0) {
-				int thisNum = currentOn;
-				buttonParent.Children [i].OnInteract += () => {AddDigit(thisNum); return false;};
-				currentOn += 1;
+				int digitValue = nextDigitValue;
+				buttonParent.Children [i].OnInteract += () => {AddDigit(digitValue); return false;};
+				nextDigitValue += 1;
 			}
 		}
 		buttonParent.Children [13].OnInteract += () => {AddDigit(0); return false;};
@@ -215,11 +215,11 @@ public class VerificationScreen : MenuScreen
 	/// <summary>
 	/// Plays the press sound even when all slots are filled; extra digits are then ignored.
 	/// </summary>
-	public void AddDigit(int num)
+	public void AddDigit(int digit)
 	{
 		MasterAudio.PlaySound3DAtTransformAndForget("titlemenupressed",transform);
 		if(currentDigit<Digits.Length) {
-			Digits[currentDigit].text = string.Empty+num;
+			Digits[currentDigit].text = string.Empty+digit;
 			DigitBackings [currentDigit].SetAnimation (VerificationDigitBacking.AnimationState.Idle);
 			DigitBackings [currentDigit].Opacity = DigitBackings [currentDigit].MaxOpacity;
 
@@ -339,9 +339,9 @@ public class VerificationScreen : MenuScreen
 	{
 		base.Pause();
 
-		foreach (VerificationDigitBacking digit in DigitBackings)
+		foreach (VerificationDigitBacking backing in DigitBackings)
 		{
-			digit.Pause();
+			backing.Pause();
 		}
 
 		IncorrectBacking.Pause();
@@ -351,9 +351,9 @@ public class VerificationScreen : MenuScreen
 	{
 		base.Resume();
 
-		foreach (VerificationDigitBacking digit in DigitBackings)
+		foreach (VerificationDigitBacking backing in DigitBackings)
 		{
-			digit.Resume();
+			backing.Resume();
 		}
 
 		IncorrectBacking.Resume();
