@@ -110,12 +110,12 @@ public class WhosOnFirstComponent : BombComponent, IButtonParent
     {
         // Picks one layout from KeypadTerms and copies it, so shuffling never reorders the shared
         // rule-set list. The layout must hold at least Buttons.Length terms.
-        List<string> button_layout = WhosOnFirstRuleSet.KeypadTerms[UnityEngine.Random.Range(0, WhosOnFirstRuleSet.KeypadTerms.Count)];
-        List<string> shuffled_buttons = new List<string>(button_layout);
-        shuffled_buttons.Shuffle();
+        List<string> buttonLayout = WhosOnFirstRuleSet.KeypadTerms[UnityEngine.Random.Range(0, WhosOnFirstRuleSet.KeypadTerms.Count)];
+        List<string> shuffledTerms = new List<string>(buttonLayout);
+        shuffledTerms.Shuffle();
         for (int i = 0; i < Buttons.Length; i++)
         {
-            Buttons[i].SetTerm(shuffled_buttons[i]);
+            Buttons[i].SetTerm(shuffledTerms[i]);
         }
         logger.DebugFormat("State randomized: Phase: {0}, Buttons: {1}", currentStage, string.Join(",", Buttons.Select(x => string.Format("{0} (\"{1}\")", x.GetTerm(), x.Text.text)).ToArray()));
     }
