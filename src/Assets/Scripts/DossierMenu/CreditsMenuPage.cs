@@ -87,14 +87,14 @@ namespace Assets.Scripts.DossierMenu
 
 		protected string RemovePlatformSpecificText(string text)
 		{
-			string pattern = string.Join("|", removeTextTags.ToArray());
+			string removePattern = string.Join("|", removeTextTags.ToArray());
 			// Drops each removed tag with its content and any line breaks after it, so no blank
 			// lines are left; Singleline lets the lazy match span lines. With an empty remove list
 			// the pattern becomes "<(?:)>", matching only a literal "<>".
-			text = Regex.Replace(text, $"<(?:{pattern})>.*?</(?:{pattern})>(?:\r\n|\n)*", string.Empty, RegexOptions.Singleline);
-			string pattern2 = string.Join("|", keepTextTags.ToArray());
+			text = Regex.Replace(text, $"<(?:{removePattern})>.*?</(?:{removePattern})>(?:\r\n|\n)*", string.Empty, RegexOptions.Singleline);
+			string keepPattern = string.Join("|", keepTextTags.ToArray());
 			// Kept sections keep their content; only their opening and closing tags are stripped.
-			text = Regex.Replace(text, $"<(?:{pattern2})>|</(?:{pattern2})>", string.Empty);
+			text = Regex.Replace(text, $"<(?:{keepPattern})>|</(?:{keepPattern})>", string.Empty);
 			return text;
 		}
 
@@ -113,21 +113,20 @@ namespace Assets.Scripts.DossierMenu
 			string text = UnlocalizedCreditsText;
 			// Section titles are written as [term]; each bracketed term is looked up and replaced
 			// by its translation.
-			MatchCollection matchCollection = Regex.Matches(text, "\\[(.*?)\\]");
-			foreach (Match item in matchCollection)
+			foreach (Match match in Regex.Matches(text, "\\[(.*?)\\]"))
 			{
-				string groupName = item.Groups[1].Value;
-				string localizedString = Localization.GetLocalizedString(groupName, true);
+				string term = match.Groups[1].Value;
+				string localizedString = Localization.GetLocalizedString(term, true);
 				// An untranslated term is logged and left in the text with its brackets.
 				if (localizedString == null)
 				{
-					logger.ErrorFormat("No translation for credits term {0}", groupName);
+					logger.ErrorFormat("No translation for credits term {0}", term);
 				}
 				else
 				{
 					// The term goes into the pattern unescaped, so regex metacharacters in a term
 					// would change what it matches.
-					text = Regex.Replace(text, $"\\[(?:{groupName})\\]", localizedString);
+					text = Regex.Replace(text, $"\\[(?:{term})\\]", localizedString);
 				}
 			}
 			CreditsText.text = text;
@@ -149,10 +148,10 @@ namespace Assets.Scripts.DossierMenu
 			ToggleEntry.OnInteract += ToggleDisplay;
 			// Both entries pass analog input to the scroller, so either selected entry can scroll
 			// the text.
-			InteractiveObject interactiveObject = BackEntry.gameObject.AddComponent<InteractiveObject>();
-			interactiveObject.OnHandleAnalog += TextScroller.HandleAnalog;
-			InteractiveObject interactiveObject2 = ToggleEntry.gameObject.AddComponent<InteractiveObject>();
-			interactiveObject2.OnHandleAnalog += TextScroller.HandleAnalog;
+			InteractiveObject backInteractiveObject = BackEntry.gameObject.AddComponent<InteractiveObject>();
+			backInteractiveObject.OnHandleAnalog += TextScroller.HandleAnalog;
+			InteractiveObject toggleInteractiveObject = ToggleEntry.gameObject.AddComponent<InteractiveObject>();
+			toggleInteractiveObject.OnHandleAnalog += TextScroller.HandleAnalog;
 		}
 
 		protected override void PositionEntries()
@@ -161,22 +160,21 @@ namespace Assets.Scripts.DossierMenu
 
 		protected override void SetupSelectionHierarchy()
 		{
-			int num = entryList.Where((MenuEntry x) => !x.IsHidden).Count();
-			selectable.Children = new Selectable[num];
+			int visibleEntries = entryList.Where((MenuEntry x) => !x.IsHidden).Count();
+			selectable.Children = new Selectable[visibleEntries];
 			// Back and toggle share a single row of two.
 			selectable.ChildRowLength = 2;
-			int num2 = 0;
+			int childIndex = 0;
 			foreach (MenuEntry entry in entryList)
 			{
 				if (!entry.IsHidden)
 				{
-					selectable.Children[num2++] = entry.GetComponent<Selectable>();
+					selectable.Children[childIndex++] = entry.GetComponent<Selectable>();
 				}
 			}
-			Selectable[] children = selectable.Children;
-			foreach (Selectable selectable in children)
+			foreach (Selectable child in selectable.Children)
 			{
-				selectable.Parent = this.selectable;
+				child.Parent = this.selectable;
 			}
 			this.selectable.Init();
 			if (KTInputManager.Instance.IsMotionControlMode())
