@@ -71,37 +71,37 @@ public class LanguageScreen : MenuScreen
 	public override void SetupSelection()
 	{
 		base.SetupSelection();
-		List<Selectable> list = new List<Selectable>();
+		List<Selectable> children = new List<Selectable>();
 		// Children are read as rows of two to match LayoutButtons.
 		this.selectable.ChildRowLength = 2;
 		this.selectable.UseRowBasedChildSelection = true;
-		int num = 0;
+		int activeButtonCount = 0;
 		for (int i = 0; i < this.LanguageSelectButtons.Count; i++)
 		{
 			if (this.LanguageSelectButtons[i].gameObject.activeSelf)
 			{
-				list.Add(this.LanguageSelectButtons[i].Selectable);
-				num++;
+				children.Add(this.LanguageSelectButtons[i].Selectable);
+				activeButtonCount++;
 			}
 		}
 		// An odd count gets a null pad so the prev/next row starts on its own row.
-		if (num % 2 != 0)
+		if (activeButtonCount % 2 != 0)
 		{
-			list.Add(null);
+			children.Add(null);
 		}
 		// When either page button exists, a missing one is replaced by null so Prev stays on the
 		// left and Next on the right. With a single page, that row is not added at all.
-		bool flag = this.HasPrevPage() || this.HasNextPage();
+		bool hasPageButtons = this.HasPrevPage() || this.HasNextPage();
 		if (this.HasPrevPage())
 		{
-			list.Add(this.PrevButton);
+			children.Add(this.PrevButton);
 			this.PrevButton.gameObject.SetActive(true);
 		}
 		else
 		{
-			if (flag)
+			if (hasPageButtons)
 			{
-				list.Add(null);
+				children.Add(null);
 			}
 			// Hidden page buttons are deselected before they are deactivated.
 			this.PrevButton.HandleDeselect(null);
@@ -109,21 +109,21 @@ public class LanguageScreen : MenuScreen
 		}
 		if (this.HasNextPage())
 		{
-			list.Add(this.NextButton);
+			children.Add(this.NextButton);
 			this.NextButton.gameObject.SetActive(true);
 		}
 		else
 		{
-			if (flag)
+			if (hasPageButtons)
 			{
-				list.Add(null);
+				children.Add(null);
 			}
 			this.NextButton.HandleDeselect(null);
 			this.NextButton.gameObject.SetActive(false);
 		}
 		// Cancel always comes last, alone in the final row.
-		list.Add(this.CancelButton);
-		this.selectable.Children = list.ToArray();
+		children.Add(this.CancelButton);
+		this.selectable.Children = children.ToArray();
 		this.selectable.Init();
 		KTInputManager.Instance.RootSelectable = base.GetComponent<Selectable>();
 		KTInputManager.Instance.SelectRootDefault();
@@ -143,10 +143,9 @@ public class LanguageScreen : MenuScreen
 		languageSelectButton.Parent = this;
 		// The buttons animate in one after another, 0.05 s apart after baseDelay. For example,
 		// entry 3 waits 0.03 + 0.15 = 0.18 s.
-		languageSelectButton.GetComponent<MenuAnimateInBase>().InDelay = this.baseDelay + (float)index * 0.05f;
+		languageSelectButton.GetComponent<MenuAnimateInBase>().InDelay = this.baseDelay + index * 0.05f;
 		languageSelectButton.SetData(string.Empty, string.Empty, false);
-		Selectable component = languageSelectButton.GetComponent<Selectable>();
-		component.Parent = this.selectable;
+		languageSelectButton.GetComponent<Selectable>().Parent = this.selectable;
 		return languageSelectButton;
 	}
 
@@ -157,27 +156,26 @@ public class LanguageScreen : MenuScreen
 			LanguageSelectButton languageSelectButton = this.LanguageSelectButtons[i];
 			// Even indices go to the left at -HorizontalSpacing and odd ones to the right at
 			// +HorizontalSpacing. Each row i/2 steps down by VerticalSpacing.
-			int num = i / 2;
-			int num2 = i % 2;
-			languageSelectButton.transform.localPosition = new Vector3(-1f * this.HorizontalSpacing + (float)num2 * (this.HorizontalSpacing * 2f), (float)num * this.VerticalSpacing * -1f, 0f);
+			int row = i / 2;
+			int column = i % 2;
+			languageSelectButton.transform.localPosition = new Vector3(-1f * this.HorizontalSpacing + column * (this.HorizontalSpacing * 2f), row * this.VerticalSpacing * -1f, 0f);
 		}
 	}
 
 	protected void RefreshLanguageList(bool setupSelection)
 	{
-		int count = this.languages.Count;
 		// Keeps the start index inside the list. Example: with 30 languages and a start of 24,
 		// buttons 6 to 11 are hidden.
-		this.startingLanguageIndex = Mathf.Clamp(this.startingLanguageIndex, 0, count - 1);
-		int num = 0;
+		this.startingLanguageIndex = Mathf.Clamp(this.startingLanguageIndex, 0, this.languages.Count - 1);
+		int shownCount = 0;
 		for (int i = 0; i < this.LanguageSelectButtons.Count; i++)
 		{
-			int num2 = this.startingLanguageIndex + i;
-			if (num2 < this.languages.Count)
+			int languageIndex = this.startingLanguageIndex + i;
+			if (languageIndex < this.languages.Count)
 			{
 				this.LanguageSelectButtons[i].gameObject.SetActive(true);
-				this.LanguageSelectButtons[i].SetData(this.languages[num2].Code, this.languages[num2].DisplayName, this.languages[num2].IsBeta);
-				num++;
+				this.LanguageSelectButtons[i].SetData(this.languages[languageIndex].Code, this.languages[languageIndex].DisplayName, this.languages[languageIndex].IsBeta);
+				shownCount++;
 			}
 			else
 			{
@@ -185,7 +183,7 @@ public class LanguageScreen : MenuScreen
 			}
 		}
 		// Cancel animates in just after the last language button shown.
-		this.CancelButton.transform.parent.GetComponent<MenuAnimateInBase>().InDelay = this.baseDelay + (float)num * 0.05f;
+		this.CancelButton.transform.parent.GetComponent<MenuAnimateInBase>().InDelay = this.baseDelay + shownCount * 0.05f;
 		if (setupSelection)
 		{
 			this.SetupSelection();
