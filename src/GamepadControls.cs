@@ -232,11 +232,11 @@ public class GamepadControls : AbstractControls
 
             selectableManager.HandleFaceSelection();
 
-            // The Y and X axes are passed swapped into GetDirection and HandleAnalog; they must
-            // stay paired this way.
-            float changeSelectionHorizontal = actions.ChangeSelection.Y;
-            float changeSelectionVertical = actions.ChangeSelection.X;
-            BombGame.Direction newDirection = InputUtil.GetDirection(changeSelectionHorizontal, changeSelectionVertical);
+            // GetDirection takes the vertical (Y) axis first, while HandleAnalog takes the
+            // horizontal (X) axis first.
+            float changeSelectionVertical = actions.ChangeSelection.Y;
+            float changeSelectionHorizontal = actions.ChangeSelection.X;
+            BombGame.Direction newDirection = InputUtil.GetDirection(changeSelectionVertical, changeSelectionHorizontal);
             // Selection moves once per new stick direction, not on every frame it is held.
             if (newDirection != currentDirection && newDirection != BombGame.Direction.None)
             {
@@ -246,7 +246,7 @@ public class GamepadControls : AbstractControls
 
             if (inputManager.GetCurrentSelectable() != null)
             {
-                inputManager.GetCurrentSelectable().HandleAnalog(changeSelectionVertical, changeSelectionHorizontal);
+                inputManager.GetCurrentSelectable().HandleAnalog(changeSelectionHorizontal, changeSelectionVertical);
             }
 
             currentDirection = newDirection;
