@@ -206,9 +206,9 @@ public class Mod
 	{
 		var assetBundlePaths = new List<string>();
 		var filePaths = Directory.GetFiles(modDirectory, "*.bundle");
-		foreach(var i in filePaths)
+		foreach(var filePath in filePaths)
 		{
-			assetBundlePaths.Add(i);
+			assetBundlePaths.Add(filePath);
 		}
 		return assetBundlePaths;
 	}
@@ -244,12 +244,12 @@ public class Mod
 	/// game "2019.4.31f1" gives "201", so a mod built with "2017.4" counts as the same version and
 	/// its unmatched shaders are kept as custom.
 	/// </summary>
-	protected void ReplaceShaders(GameObject obj)
+	protected void ReplaceShaders(GameObject gameObject)
 	{
 		logger.Info("Replacing shaders...");
 		logger.InfoFormat("ModUnityVersion: {0} Game: {1}", modUnityVersion == null ? "Not set" : modUnityVersion, Application.unityVersion);
 
-		foreach (Renderer renderer in obj.GetComponentsInChildren<Renderer>(true))
+		foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
 		{
 			// i is the material slot index and also counts null slots, so ShaderNames[i] always
 			// lines up with sharedMaterials. KMMaterialInfo needs one name per slot.
@@ -312,10 +312,10 @@ public class Mod
 
 		// Since due to shader replacements everything should use the game's shader pool
 		// We have to exclude all meshes individually from the texture pack
-		foreach (MeshFilter filter in obj.GetComponentsInChildren<MeshFilter>(true))
+		foreach (MeshFilter filter in gameObject.GetComponentsInChildren<MeshFilter>(true))
 		{
-			ExcludeFromTexturePack componenent = filter.gameObject.AddComponent<ExcludeFromTexturePack>();
-			componenent.ExcludeFromRuntime = true;
+			ExcludeFromTexturePack excludeFromTexturePack = filter.gameObject.AddComponent<ExcludeFromTexturePack>();
+			excludeFromTexturePack.ExcludeFromRuntime = true;
 		}
 	}
 
