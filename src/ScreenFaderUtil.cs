@@ -111,8 +111,8 @@ public class ScreenFaderUtil : MonoBehaviour
         GL.Color(fadeMaterial.color);
         GL.Begin(GL.QUADS);
 
-        foreach (Vector3 frustrumCorner in frustumCorners)
-            GL.Vertex3(frustrumCorner.x, frustrumCorner.y, frustrumCorner.z);
+        foreach (Vector3 frustumCorner in frustumCorners)
+            GL.Vertex3(frustumCorner.x, frustumCorner.y, frustumCorner.z);
 
         GL.End();
 
@@ -127,9 +127,9 @@ public class ScreenFaderUtil : MonoBehaviour
             Color cosmeticColor = CosmeticFader.CurrentColor;
             // Each channel takes the larger of the two faders, so with both active a half-faded
             // black (alpha 0.5) over a full-alpha cosmetic colour draws at alpha 1.
-            Color choosenColor = new Color(Mathf.Max(stateColor.r, cosmeticColor.r), Mathf.Max(stateColor.g, cosmeticColor.g), Mathf.Max(stateColor.b, cosmeticColor.b), Mathf.Max(stateColor.a, cosmeticColor.a));
+            Color chosenColor = new Color(Mathf.Max(stateColor.r, cosmeticColor.r), Mathf.Max(stateColor.g, cosmeticColor.g), Mathf.Max(stateColor.b, cosmeticColor.b), Mathf.Max(stateColor.a, cosmeticColor.a));
 
-            DrawQuad(choosenColor, frustumCorners);
+            DrawQuad(chosenColor, frustumCorners);
 
         }
         else if (StateChangeFader.IsFading)
