@@ -40,7 +40,7 @@ namespace Assets.Scripts.DossierMenu
 			UpdateMaterial();
 		}
 
-		public void HandleAnalog(InteractiveObject obj, float horizontal, float vertical)
+		public void HandleAnalog(InteractiveObject interactiveObject, float horizontal, float vertical)
 		{
 			// A 0.2 dead zone; real input holds off auto scroll for PAUSE_TIME seconds after it
 			// stops.
