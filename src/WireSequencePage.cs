@@ -54,7 +54,7 @@ public class WireSequencePage : MonoBehaviour
     private void EnableTouchUi(bool enable)
     {
         Button[] buttons = touchUI.gameObject.GetComponentsInChildren<Button>(true);
-        int numPerPage = 3;
+        int numPerPage = WireSequenceRuleSetGenerator.NUM_PER_PAGE;
         for (int i = startIndex; i < startIndex + numPerPage; ++i)
         {
             // Touch buttons are used only when the touch UI has exactly numPerPage buttons;
@@ -71,11 +71,11 @@ public class WireSequencePage : MonoBehaviour
         }
     }
 
-	public void InitPage(int index, int numPerPage, List<WireSequenceComponent.WireConfiguration> ws, ModuleTouchUI touchUI)
+	public void InitPage(int index, int numPerPage, List<WireSequenceComponent.WireConfiguration> wireSequence, ModuleTouchUI touchUI)
     {
         // InitPage must run before the page is enabled with a touch UI, since EnableTouchUi reads
         // WireSequence and startIndex.
-        WireSequence = ws;
+        WireSequence = wireSequence;
         startIndex = index * numPerPage;
         this.touchUI = touchUI;
         OneText.text = string.Empty + (startIndex + 1);
