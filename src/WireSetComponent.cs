@@ -137,15 +137,15 @@ public class WireSetComponent : BombComponent, IWireParent
     // Gets the index of the last wire that has the specified color, or -1 if non exists.
     public int GetLastIndexOfColor(WireColor color)
     {
-        int ret = -1;
+        int lastIndex = -1;
         for (int i = 0; i < wires.Count; i++)
         {
             if (wires[i].GetColor() == color)
             {
-                ret = i;
+                lastIndex = i;
             }
         }
-        return ret;
+        return lastIndex;
     }
 
     // Gets the WireColor of the wire at the specified index.
