@@ -86,21 +86,20 @@ namespace Assets.Scripts.AutomatedTesting
             // Folders are named "yyyyMMdd_N". If "20240101_0" and "20240101_3" exist, the result
             // is "_4"; with none, it is "_0".
             int maxNum = 0;
-            DirectoryInfo[] files = profilerDataBaseDirInfo.GetDirectories();
-            foreach (DirectoryInfo file in files)
+            foreach (DirectoryInfo folder in profilerDataBaseDirInfo.GetDirectories())
             {
-                int num = 0;
-                if (file.Name.StartsWith(date))
+                int folderNum = 0;
+                if (folder.Name.StartsWith(date))
                 {
                     // Format is today's date, '_', and then a num, so strip off the first 9 characters
-                    string substr = file.Name.Substring(date.Length + 1);
-                    bool success = int.TryParse(substr, out num);
+                    string substr = folder.Name.Substring(date.Length + 1);
+                    bool success = int.TryParse(substr, out folderNum);
                     if (success)
                     {
-                        if (num >= maxNum)
+                        if (folderNum >= maxNum)
                         {
                             // Successfully parsed, and greater than found, check against all, then set max to parsed max+1
-                            maxNum = num + 1;
+                            maxNum = folderNum + 1;
                         }
                     }
                 }
