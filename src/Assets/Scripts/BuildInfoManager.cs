@@ -111,8 +111,7 @@ namespace Assets.Scripts
         public TextAsset GetTextAsset()
         {
             // Important to simply not specify another extension to ensure it can be Resource.Load-ed. e.g. .ass is not ok.
-            TextAsset textAsset = Resources.Load<TextAsset>(BUILD_INFO_PATH);
-            return textAsset;
+            return Resources.Load<TextAsset>(BUILD_INFO_PATH);
         }
     }
 }
