@@ -62,7 +62,6 @@ public class HapticCurve : ScriptableObject
             buffer[x] = yScale;
         }
         
-        var clip = new OVRHapticsClip(buffer, buffer.Length);
-        return clip;
+        return new OVRHapticsClip(buffer, buffer.Length);
     }
 }
