@@ -67,8 +67,7 @@ public class MissionTableOfContentsHeaderEntry : MissionTableOfContentsEntry
 
   public override float GetHeight()
   {
-    float height = BaseHeight;
-    return height;
+    return BaseHeight;
   }
 
   public override bool IsSelectable()
