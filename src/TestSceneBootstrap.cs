@@ -61,8 +61,8 @@ public class TestSceneBootstrap : MonoBehaviour
 
 		// The input manager must exist before it receives the player controller and a control
 		// type.
-		GameObject inputManagerPrefab = Object.Instantiate(Resources.Load<GameObject>("All/Prefabs/KTInputManager"));
-		inputManagerPrefab.GetComponent<KTInputManager>();
+		GameObject inputManagerObject = Object.Instantiate(Resources.Load<GameObject>("All/Prefabs/KTInputManager"));
+		inputManagerObject.GetComponent<KTInputManager>();
 		// No root selectable yet; TextSizeTestPage.SetupSelectable assigns one later.
 		KTInputManager.Instance.RootSelectable = null;
 		KTInputManager.Instance.SetPlayerController(AbstractPlatformUtil.Instance.PlayerController);
@@ -73,18 +73,18 @@ public class TestSceneBootstrap : MonoBehaviour
 	private void Start()
 	{
 		// Hooking up other things that need to occur once we're back in the scene.
-		BombBinder bombCase = FindObjectOfType<BombBinder>();
+		BombBinder bombBinder = FindObjectOfType<BombBinder>();
 		// Progression and missions are set up only in scenes that contain a binder.
-		if (bombCase != null)
+		if (bombBinder != null)
 		{
 			ProgressionManager.Instance.Initialize();
 			MissionManager.Instance.Initialize();
-			bombCase.MissionTableOfContentsPageManager.Init(false);
-			bombCase.ShowInitialPage(true);
+			bombBinder.MissionTableOfContentsPageManager.Init(false);
+			bombBinder.ShowInitialPage(true);
 		}
 
-		AbstractCameraRig[] cameras = FindObjectsOfType<AbstractCameraRig>();
-		foreach (AbstractCameraRig rig in cameras)
+		AbstractCameraRig[] cameraRigs = FindObjectsOfType<AbstractCameraRig>();
+		foreach (AbstractCameraRig rig in cameraRigs)
 		{
 			rig.Initialize();
 		}
