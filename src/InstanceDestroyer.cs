@@ -13,7 +13,7 @@ public class InstanceDestroyer : MonoBehaviour
 
 	public List<UnityEngine.Object> ObjectsToCleanUp = new List<UnityEngine.Object>();
 
-	public static InstanceDestroyer AddObjectToDestroy( GameObject go, UnityEngine.Object obj )
+	public static InstanceDestroyer AddObjectToDestroy( GameObject go, UnityEngine.Object objectToDestroy )
 	{
 		InstanceDestroyer destroyer = go.GetComponent<InstanceDestroyer>();
 
@@ -22,12 +22,12 @@ public class InstanceDestroyer : MonoBehaviour
 			destroyer = go.AddComponent<InstanceDestroyer>();
 		}
 
-		destroyer.ObjectsToCleanUp.Add( obj );
+		destroyer.ObjectsToCleanUp.Add( objectToDestroy );
 
 		return destroyer;
 	}
 
-	public static InstanceDestroyer AddObjectToDestroy( GameObject go, UnityEngine.Object[] objs )
+	public static InstanceDestroyer AddObjectToDestroy( GameObject go, UnityEngine.Object[] objectsToDestroy )
 	{
 		InstanceDestroyer destroyer = go.GetComponent<InstanceDestroyer>();
 
@@ -36,7 +36,7 @@ public class InstanceDestroyer : MonoBehaviour
 			destroyer = go.AddComponent<InstanceDestroyer>();
 		}
 
-		destroyer.ObjectsToCleanUp.AddRange( objs );
+		destroyer.ObjectsToCleanUp.AddRange( objectsToDestroy );
 
 		return destroyer;
 	}
@@ -46,9 +46,9 @@ public class InstanceDestroyer : MonoBehaviour
 	/// </summary>
 	protected void OnDestroy()
 	{
-		foreach ( UnityEngine.Object obj in ObjectsToCleanUp )
+		foreach ( UnityEngine.Object objectToDestroy in ObjectsToCleanUp )
 		{
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(objectToDestroy);
 		}
 
 		ObjectsToCleanUp.Clear();
