@@ -60,8 +60,8 @@ namespace Assets.Scripts.Components.VennWire
 			// Random.value is in [0,1], so this is 4 to 10; the clamp limits it to 4 to 6. For
 			// example 0.5 gives 7, clamped to 6, so the upper bound is much more likely than an
 			// even spread.
-			int wiresToRemove = (int)(UnityEngine.Random.value * MAX_WIRES) + MIN_WIRES;
-			int activeWireCount = Mathf.Clamp(wiresToRemove, MIN_WIRES, MAX_WIRES);
+			int unclampedWireCount = (int)(UnityEngine.Random.value * MAX_WIRES) + MIN_WIRES;
+			int activeWireCount = Mathf.Clamp(unclampedWireCount, MIN_WIRES, MAX_WIRES);
 
 			List<VennSnippableWire> wiresToDestroy = new List<VennSnippableWire>(Wires);
 			wiresToDestroy.Shuffle();
