@@ -32,8 +32,8 @@ namespace Assets.Scripts.Rules
 			{
 				// Words are upper-cased with the same culture as the alphabet so that character
 				// comparisons between them line up.
-				string str = Localization.GetLocalizedString(term).ToUpper(culture);
-				possibleWords.Add(str);
+				string localizedWord = Localization.GetLocalizedString(term).ToUpper(culture);
+				possibleWords.Add(localizedWord);
 			}
 
 			// Spaces are stripped, so the localized character list may be written with letters
@@ -121,8 +121,8 @@ namespace Assets.Scripts.Rules
 					// Removing a letter the false match needs, at a position where it differs from
 					// the correct word, rules that word out and keeps the correct word spellable.
 					int i = falseCharIndexes[UnityEngine.Random.Range(0, falseCharIndexes.Count)];
-					char falselChar = falseMatch[i];
-					charValues[i].Remove(falselChar);
+					char falseChar = falseMatch[i];
+					charValues[i].Remove(falseChar);
 				}
 				else
 				{
@@ -177,9 +177,9 @@ namespace Assets.Scripts.Rules
 				for (var wordCharIndex = 0; wordCharIndex < charValues.Count; wordCharIndex++)
 				{
 					var bCharMatch = false;
-					for (var valueChar = 0; valueChar < charValues[wordCharIndex].Count; valueChar++)
+					for (var valueCharIndex = 0; valueCharIndex < charValues[wordCharIndex].Count; valueCharIndex++)
 					{
-						if (charValues[wordCharIndex][valueChar] == charArr[wordCharIndex] ||
+						if (charValues[wordCharIndex][valueCharIndex] == charArr[wordCharIndex] ||
 							charValues[wordCharIndex].Count == 1)
 						{
 							// We found it! Time to check the next as quickly as possible
