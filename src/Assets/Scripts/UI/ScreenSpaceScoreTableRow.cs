@@ -76,7 +76,7 @@ namespace Assets.Scripts.UI
 		{
 			// Parented at creation, then reset locally, so the clone does not keep the prefab's
 			// world offset.
-			Text textClone = (Text)Instantiate(TextPrefab, Vector3.zero, Quaternion.identity, this.transform);
+			Text textClone = Instantiate(TextPrefab, Vector3.zero, Quaternion.identity, this.transform);
 			textClone.gameObject.name = name;
 			textClone.transform.localPosition = Vector3.zero;
 			textClone.transform.localRotation = Quaternion.identity;
