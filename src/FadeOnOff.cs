@@ -44,9 +44,9 @@ public class FadeOnOff : MonoBehaviour
 			return;
 		}
 		// Example: FadeSpeed 10 at 60 fps moves about 0.167 per frame, so a full fade takes 0.1 s.
-		float num = this.childTransparency.Transparency + ((!this.visible) ? -1f : 1f) * this.FadeSpeed * Time.deltaTime;
-		num = Mathf.Clamp(num, 0f, 1f);
-		this.childTransparency.Transparency = num;
+		float transparency = this.childTransparency.Transparency + ((!this.visible) ? -1f : 1f) * this.FadeSpeed * Time.deltaTime;
+		transparency = Mathf.Clamp(transparency, 0f, 1f);
+		this.childTransparency.Transparency = transparency;
 	}
 
 	/// <summary>
