@@ -85,10 +85,10 @@ public class ModHoldable : FloatingHoldable
 	/// </summary>
 	private KTTrackedController GetController()
 	{
-		FixedJoint component = base.GetComponent<FixedJoint>();
-		if (component != null)
+		FixedJoint fixedJoint = base.GetComponent<FixedJoint>();
+		if (fixedJoint != null)
 		{
-			Rigidbody connectedBody = component.connectedBody;
+			Rigidbody connectedBody = fixedJoint.connectedBody;
 			if (connectedBody.GetComponent<KTTrackedController>() != null)
 			{
 				return connectedBody.GetComponent<KTTrackedController>();
