@@ -25,8 +25,7 @@ public class Shadow : MonoBehaviour {
 				if (shadowInfo.ShadowPlane.Raycast(ray, out enter))
 				{
 					visible = true;
-					Vector3 v = ray.GetPoint(enter);
-					transform.position = v;
+					transform.position = ray.GetPoint(enter);
 				}
 			}
 		}
