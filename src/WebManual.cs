@@ -240,8 +240,8 @@ public class WebManual : MonoBehaviour
         string script = string.Format("document.querySelector('meta[name = viewport]').setAttribute('content','width=device-width,initial-scale=0.4');");
         manualWebView.EvaluateJavaScript(script);
 
-        string script2 = string.Format("document.body.style.background = '#d9c5a8';");
-        manualWebView.EvaluateJavaScript(script2);
+        string backgroundScript = string.Format("document.body.style.background = '#d9c5a8';");
+        manualWebView.EvaluateJavaScript(backgroundScript);
     }
 
 	protected void OnWebViewBackButtonClicked()
