@@ -145,22 +145,22 @@ public class TouchControls : AbstractControls
                 bool madeSelection = false;
                 if (didHit && !rightButtonHeld && hit.collider.gameObject.GetComponent<SelectableArea>() != null && hit.collider.gameObject.GetComponent<SelectableArea>().Selectable != null)
                 {
-                	var s = hit.collider.gameObject.GetComponent<SelectableArea>().Selectable;
+                	var touchedSelectable = hit.collider.gameObject.GetComponent<SelectableArea>().Selectable;
                 	// ignore this selection if its for panel that is not the current root level; for example, interacting with icons while code wall is shown
-                	var temp = s;
+                	var ancestor = touchedSelectable;
                 	bool rootIsValid = false;
                 	// Walk up the parent chain until it ends or a node is its own parent; the
                 	// selection only counts if the root selectable lies on that chain.
                 	do
                 	{
-                		if (temp == KTInputManager.Instance.RootSelectable)
+                		if (ancestor == KTInputManager.Instance.RootSelectable)
                 			rootIsValid = true;
-                		temp = temp.Parent;
-                	} while (temp != null && temp != temp.Parent);
+                		ancestor = ancestor.Parent;
+                	} while (ancestor != null && ancestor != ancestor.Parent);
                 	if (rootIsValid)
                 	{
                 		madeSelection = true;
-                		Select(s);
+                		Select(touchedSelectable);
                 	}
                 }
                 if (!madeSelection)
