@@ -142,7 +142,7 @@ public class TouchControlsTutorialScreen : MenuScreen
 			}
 			// Previous state, used below to skip re-subscribing when a state is re-entered from a
 			// later or sibling state.
-			State state = currentState;
+			State previousState = currentState;
 			currentState = value;
 			switch (currentState)
 			{
@@ -177,11 +177,11 @@ public class TouchControlsTutorialScreen : MenuScreen
 				break;
 			case State.PlacingNewBomb:
 			{
-				FloatingHoldable component5 = Bomb1.GetComponent<FloatingHoldable>();
+				FloatingHoldable bomb1Holdable = Bomb1.GetComponent<FloatingHoldable>();
 				// Repointing the original position sends Bomb1 to the anchor when let go, making
 				// room for Bomb2.
-				component5.OrigPosition = Bomb1PlacementAnchor.position;
-				component5.OrigRotation = Bomb1PlacementAnchor.rotation;
+				bomb1Holdable.OrigPosition = Bomb1PlacementAnchor.position;
+				bomb1Holdable.OrigRotation = Bomb1PlacementAnchor.rotation;
 				Bomb2.gameObject.SetActive(value: true);
 				if (Bomb2.SelectableArea != null)
 				{
@@ -194,19 +194,19 @@ public class TouchControlsTutorialScreen : MenuScreen
 				int onCompleteTargetCount = components.Length;
 				Action animationComplete = delegate
 				{
-					Selectable component = GetComponent<Selectable>();
-					Bomb2.Parent = component;
+					Selectable screenSelectable = GetComponent<Selectable>();
+					Bomb2.Parent = screenSelectable;
 					// Re-parents both bombs under this screen's Selectable and re-inits it so
 					// Bomb2 becomes selectable alongside Bomb1.
-					component.Children = new Selectable[2] { Bomb1, Bomb2 };
-					component.Init();
+					screenSelectable.Children = new Selectable[2] { Bomb1, Bomb2 };
+					screenSelectable.Init();
 					if (Bomb2.SelectableArea != null)
 					{
 						Bomb2.SelectableArea.ActivateSelectableArea();
 					}
 					// If the player is already back at this screen's level, skip straight to B;
 					// otherwise A waits for a let-go first.
-					if (KTInputManager.Instance.SelectableManager.GetCurrentParent() == component)
+					if (KTInputManager.Instance.SelectableManager.GetCurrentParent() == screenSelectable)
 					{
 						CurrentState = State.SelectNewBombB;
 					}
@@ -260,7 +260,7 @@ public class TouchControlsTutorialScreen : MenuScreen
 				VisualPing();
 				// Coming from A, Bomb2.OnInteract already has a handler, so adding another would
 				// double-play the chime.
-				if (state != State.SelectNewBombA)
+				if (previousState != State.SelectNewBombA)
 				{
 					Bomb2.OnInteract += delegate
 					{
@@ -288,7 +288,7 @@ public class TouchControlsTutorialScreen : MenuScreen
 				VisualPing();
 				// Returning from PressButtonDeselectWires must not resubscribe, or the release and
 				// deselect handlers would stack.
-				if (state < State.PressButton)
+				if (previousState < State.PressButton)
 				{
 					Bomb2.GetComponentInChildren<TutorialButtonComponent>().OnReleaseAction += delegate
 					{
@@ -310,26 +310,24 @@ public class TouchControlsTutorialScreen : MenuScreen
 					// other than one of its children.
 					Selectable.OnDeselectHandler handler = delegate(Selectable newSelectable)
 					{
-						bool flag2 = false;
-						Selectable[] children = Bomb2WireModule.Children;
-						foreach (Selectable selectable in children)
+						bool movedToWireChild = false;
+						foreach (Selectable child in Bomb2WireModule.Children)
 						{
-							if (newSelectable == selectable)
+							if (newSelectable == child)
 							{
-								flag2 = true;
+								movedToWireChild = true;
 							}
 						}
-						if (!flag2 && CurrentState == State.PressButtonDeselectWires)
+						if (!movedToWireChild && CurrentState == State.PressButtonDeselectWires)
 						{
 							CurrentState = State.PressButton;
 						}
 					};
-					Selectable[] children2 = Bomb2WireModule.Children;
-					foreach (Selectable selectable2 in children2)
+					foreach (Selectable child in Bomb2WireModule.Children)
 					{
-						if (selectable2 != null)
+						if (child != null)
 						{
-							selectable2.OnDeselect += handler;
+							child.OnDeselect += handler;
 						}
 					}
 				}
@@ -374,20 +372,18 @@ public class TouchControlsTutorialScreen : MenuScreen
 		// batching and static combining, then hidden until PlacingNewBomb.
 		if (!loaded)
 		{
-			GameObject gameObject = base.gameObject;
 			Bomb2.gameObject.SetActive(value: true);
-			BombComponent[] componentsInChildren = gameObject.GetComponentsInChildren<BombComponent>(includeInactive: true);
-			foreach (BombComponent bombComponent in componentsInChildren)
+			BombComponent[] bombComponents = gameObject.GetComponentsInChildren<BombComponent>(includeInactive: true);
+			foreach (BombComponent bombComponent in bombComponents)
 			{
 				bombComponent.PrepareForBatch();
 			}
 			StaticCombiner.CombineStatic(Bomb1.gameObject);
 			StaticCombiner.CombineStatic(Bomb2.gameObject);
 			Bomb2.gameObject.SetActive(value: false);
-			BombComponent[] array = componentsInChildren;
-			foreach (BombComponent bombComponent2 in array)
+			foreach (BombComponent bombComponent in bombComponents)
 			{
-				bombComponent2.BatchComplete();
+				bombComponent.BatchComplete();
 			}
 			loaded = true;
 			// Floating-holdable listeners and on-screen rotation/back UI are created only under
@@ -477,13 +473,13 @@ public class TouchControlsTutorialScreen : MenuScreen
 		base.SetupSelection();
 		if (hasStarted)
 		{
-			Selectable component = GetComponent<Selectable>();
+			Selectable screenSelectable = GetComponent<Selectable>();
 			// Without a saved selection, selects this screen's default child; otherwise restores
 			// where the player was before ReleaseSelection.
 			if (pausedRootSelectable == null || pausedParentSelectable == null)
 			{
-				KTInputManager.Instance.RootSelectable = component;
-				KTInputManager.Instance.Select(component.Children[component.DefaultSelectableIndex]);
+				KTInputManager.Instance.RootSelectable = screenSelectable;
+				KTInputManager.Instance.Select(screenSelectable.Children[screenSelectable.DefaultSelectableIndex]);
 			}
 			else
 			{
@@ -530,7 +526,7 @@ public class TouchControlsTutorialScreen : MenuScreen
 		CurrentState = State.SelectBomb;
 		if (selectionActive)
 		{
-			Selectable selectable = (KTInputManager.Instance.RootSelectable = GetComponent<Selectable>());
+			KTInputManager.Instance.RootSelectable = GetComponent<Selectable>();
 			KTInputManager.Instance.SelectRootDefault();
 		}
 		hasStarted = true;
@@ -538,9 +534,9 @@ public class TouchControlsTutorialScreen : MenuScreen
 
 	protected override void Update()
 	{
-		FloatingHoldable floatingHoldable = currentFloatingHoldable;
+		FloatingHoldable previousFloatingHoldable = currentFloatingHoldable;
 		currentFloatingHoldable = KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable();
-		if (floatingHoldable != null && currentFloatingHoldable == null && OnLetGoOfAllObjects != null)
+		if (previousFloatingHoldable != null && currentFloatingHoldable == null && OnLetGoOfAllObjects != null)
 		{
 			OnLetGoOfAllObjects();
 		}
@@ -561,17 +557,17 @@ public class TouchControlsTutorialScreen : MenuScreen
 		{
 			return;
 		}
-		Vector3 leftAngle = Quaternion.Euler(initialTilt) * Vector3.one;
-		Vector3 rightAngle = Quaternion.Euler(newValue) * Vector3.one;
+		Vector3 initialDirection = Quaternion.Euler(initialTilt) * Vector3.one;
+		Vector3 newDirection = Quaternion.Euler(newValue) * Vector3.one;
 		// Any change in the rotated x component marks horizontal motion, which is required in
 		// addition to the angle threshold.
-		if (!Mathf.Approximately(leftAngle.x - rightAngle.x, 0f))
+		if (!Mathf.Approximately(initialDirection.x - newDirection.x, 0f))
 		{
 			hasRotatedHorizontal = true;
 		}
 		// Both conditions must hold: more than 90 degrees total and some horizontal turn; a pure
 		// pitch past 90 does not finish the step.
-		if (Vector3.Angle(leftAngle, rightAngle) > RotateAngleThreshold && hasRotatedHorizontal && CurrentState < State.PressButton)
+		if (Vector3.Angle(initialDirection, newDirection) > RotateAngleThreshold && hasRotatedHorizontal && CurrentState < State.PressButton)
 		{
 			monitoringRotation = false;
 			hasRotatedHorizontal = false;
@@ -591,14 +587,14 @@ public class TouchControlsTutorialScreen : MenuScreen
 
 	private void ListenToFloatingHoldables()
 	{
-		FloatingHoldable component = Bomb1.GetComponent<FloatingHoldable>();
-		component.OnFocusSelfComplete += HandleOnBomb1FocusSelf;
-		component.OnFocusChildComplete += HandleOnBomb1FocusChild;
-		component.OnLetGo += HandleOnBomb1LetGo;
-		FloatingHoldable component2 = Bomb2.GetComponent<FloatingHoldable>();
-		component2.OnFocusSelfComplete += HandleOnBomb2FocusSelf;
-		component2.OnFocusChild += HandleOnBomb2FocusChild;
-		component2.OnLetGo += HandleOnBomb2LetGo;
+		FloatingHoldable bomb1Holdable = Bomb1.GetComponent<FloatingHoldable>();
+		bomb1Holdable.OnFocusSelfComplete += HandleOnBomb1FocusSelf;
+		bomb1Holdable.OnFocusChildComplete += HandleOnBomb1FocusChild;
+		bomb1Holdable.OnLetGo += HandleOnBomb1LetGo;
+		FloatingHoldable bomb2Holdable = Bomb2.GetComponent<FloatingHoldable>();
+		bomb2Holdable.OnFocusSelfComplete += HandleOnBomb2FocusSelf;
+		bomb2Holdable.OnFocusChild += HandleOnBomb2FocusChild;
+		bomb2Holdable.OnLetGo += HandleOnBomb2LetGo;
 		KTInputManager.Instance.SelectableManager.OnHeldObjectTiltChangedExternally += HandleOnBombRotated;
 	}
 
@@ -631,7 +627,7 @@ public class TouchControlsTutorialScreen : MenuScreen
 
 	private void HandleOnBomb2FocusChild(GameObject focusedObject)
 	{
-		IFocusable component = focusedObject.GetComponent<IFocusable>();
+		IFocusable focusable = focusedObject.GetComponent<IFocusable>();
 		if (mBackUI != null)
 		{
 			mBackUI.FadeIn();
@@ -685,8 +681,8 @@ public class TouchControlsTutorialScreen : MenuScreen
 		if (mBombRotationUI != null)
 		{
 			// Rotation buttons show only while focused on the whole Bomb2 and not free-rotating.
-			bool flag = focusedOnFullBomb && !KTInputManager.Instance.TouchControls.TouchRotation.FreeRotating;
-			if (flag)
+			bool showRotationUI = focusedOnFullBomb && !KTInputManager.Instance.TouchControls.TouchRotation.FreeRotating;
+			if (showRotationUI)
 			{
 				mBombRotationUI.FadeIn();
 			}
