@@ -28,19 +28,19 @@ public class LocalizedWordWrap : MonoBehaviour {
     public void AdjustWordWrap() {
         TextMeshPro tmpro = GetComponent<TextMeshPro>();
         if (tmpro != null) {
-            bool enabled = DefaultWordWrapEnabled;
+            bool wordWrapEnabled = DefaultWordWrapEnabled;
             string lang = Localization.GetCurrentLanguageCode();
             // Later configs win: the break only leaves the inner loop, so a code listed in two
             // configs takes the last one's setting.
             for (int i = 0; i < PerLanguageConfigs.Length; i++) {
                 for (int j = 0; j < PerLanguageConfigs[i].LanguageCodes.Length; j++) {
                     if (PerLanguageConfigs[i].LanguageCodes[j] == lang) {
-                        enabled = PerLanguageConfigs[i].WordWrapEnabled;
+                        wordWrapEnabled = PerLanguageConfigs[i].WordWrapEnabled;
                         break;
                     }
                 }
             }
-            tmpro.enableWordWrapping = enabled;
+            tmpro.enableWordWrapping = wordWrapEnabled;
         } else {
             logger.Error("Could not find TextMeshPro component. This should never happen if things are configured correctly.");
         }
