@@ -93,9 +93,9 @@ public class MusicComponent : BombComponent, IButtonParent
 			case (1):
 				// Solve reads the generator's playing state and note index, so it has to run
 				// before StopTune.
-				bool btnRet = Solve();
+				bool solved = Solve();
 				StopTune();
-				return btnRet;
+				return solved;
 		}
 		return false;
 	}
