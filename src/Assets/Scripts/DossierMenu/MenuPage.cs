@@ -67,7 +67,7 @@ namespace Assets.Scripts.DossierMenu
         #region Add entries helper methods
         protected MenuEntry AddEntry(string entryName, string entryTerm, Selectable.OnInteractHandler onInteract, string localizedText = null)
         {
-            GameObject newEntry = Instantiate(Parent.MenuEntryPrefab, Vector3.zero, Parent.EntryAnchor.rotation) as GameObject;
+            GameObject newEntry = Instantiate(Parent.MenuEntryPrefab, Vector3.zero, Parent.EntryAnchor.rotation);
             newEntry.name = entryName;
             // Parenting happens after Instantiate, so localScale is reset to one explicitly;
             // position is set later by PositionEntries.
@@ -82,7 +82,7 @@ namespace Assets.Scripts.DossierMenu
 
         protected MenuEntryPlusMinus AddPlusMinusEntry(string entryName, string labelTerm, string valueTerm, Selectable.OnInteractHandler onMinus, Selectable.OnInteractHandler onPlus)
         {
-            GameObject newEntry = Instantiate(Parent.MenuEntryPlusMinusPrefab, Vector3.zero, Parent.EntryAnchor.rotation) as GameObject;
+            GameObject newEntry = Instantiate(Parent.MenuEntryPlusMinusPrefab, Vector3.zero, Parent.EntryAnchor.rotation);
             newEntry.name = entryName;
             newEntry.transform.parent = transform;
             newEntry.transform.localScale = Vector3.one;
@@ -109,7 +109,7 @@ namespace Assets.Scripts.DossierMenu
 
         protected MenuEntryCurrentProfile AddCurrentProfileEntry(string entryName, Selectable.OnInteractHandler onChangeProfile)
         {
-            GameObject newEntry = Instantiate(Parent.MenuEntryCurrentProfilePrefab, Vector3.zero, Parent.EntryAnchor.rotation) as GameObject;
+            GameObject newEntry = Instantiate(Parent.MenuEntryCurrentProfilePrefab, Vector3.zero, Parent.EntryAnchor.rotation);
             newEntry.name = entryName;
             newEntry.transform.parent = transform;
             newEntry.transform.localScale = Vector3.one;
