@@ -33,7 +33,7 @@ public class SelectableManager : MonoBehaviour
     protected Quaternion baseHeldObjectSlerpStartRotation;
     protected Quaternion baseHeldObjectSlerpEndRotation;
     protected Quaternion controlsGORotationSlerpStartRotation;
-    protected Quaternion contorlsGORotationSlerpEndRotation;
+    protected Quaternion controlsGORotationSlerpEndRotation;
 
     public float FaceSelectionAngleFuzz = 10.0f;
 
@@ -439,7 +439,7 @@ public class SelectableManager : MonoBehaviour
         LeanTween.cancel(controlsRotationGO);
 
         controlsGORotationSlerpStartRotation = controlsRotationGO.transform.rotation;
-        contorlsGORotationSlerpEndRotation = targetRotation;
+        controlsGORotationSlerpEndRotation = targetRotation;
         LeanTween.value(controlsRotationGO.gameObject, 
             UpdateControlsRotation, 
             0,
@@ -452,7 +452,7 @@ public class SelectableManager : MonoBehaviour
 
     protected void UpdateControlsRotation(float val)
     {
-        controlsRotationGO.transform.rotation = Quaternion.Slerp(controlsGORotationSlerpStartRotation, contorlsGORotationSlerpEndRotation, val);
+        controlsRotationGO.transform.rotation = Quaternion.Slerp(controlsGORotationSlerpStartRotation, controlsGORotationSlerpEndRotation, val);
     }
 
     /// <summary>
