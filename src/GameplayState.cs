@@ -545,7 +545,7 @@ public class GameplayState : MonoBehaviour
         MirroredDisplayOverlay mirroredOverlay = SceneManager.Instance.PlayerController.CameraRig.GetMirroredDisplayOverlay();
         if (mirroredOverlay != null)
         {
-            mirroredOverlay.ShowSpecatorWarning();
+            mirroredOverlay.ShowSpectatorWarning();
         }
 
         // This is recorded before the waits, so GetElapsedRealTime includes the 8 s countdown.

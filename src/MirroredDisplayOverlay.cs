@@ -17,7 +17,7 @@ public class MirroredDisplayOverlay : MonoBehaviour
 		Scoreboard.SetActive(DemoManager.Instance.Settings != null && DemoManager.Instance.Settings.ShowScoreboardInMirrorOverlay);
 	}
 
-	public void ShowSpecatorWarning()
+	public void ShowSpectatorWarning()
 	{
 		SpectatorWarning.SetActive(true);
 		CancelInvoke("HideSpectatorWarning");
