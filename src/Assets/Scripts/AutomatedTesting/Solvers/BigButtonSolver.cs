@@ -198,31 +198,6 @@ namespace Assets.Scripts.AutomatedTesting.Solvers
 
         public override bool CanCauseStrike(BombComponent component)
         {
-            ButtonComponent button = (ButtonComponent)component;
-            ButtonRuleSet ruleSet = RuleManager.Instance.ButtonRuleSet;
-            Rule rule = null;
-            foreach (Rule testRule in ruleSet.RuleList)
-            {
-                bool passed = true;
-                foreach (Query query in testRule.Queries)
-                {
-                    if (!query.Property.QueryFunc(button, query.Args))
-                    {
-                        passed = false;
-                        break;
-                    }
-                }
-                if (passed)
-                {
-                    rule = testRule;
-                    break;
-                }
-            }
-            if (rule == null)
-            {
-                logger.Error("Could not find a Rule that passes for BigButton!");
-            }
-
             // Press-rule buttons need a hold to strike, so they are reported the same as hold-rule
             // buttons, which can always strike.
             // If our solution is currently pressing, we will have to hold to strike, so a strike can currently be caused
