@@ -120,11 +120,6 @@ public class KeypadButton : InteractiveObject {
 
         switch( currentAnimationState) {
             case AnimationState.PushDown:
-                // PushDown reads ButtonHeightOverride when it is set. A button without an override
-                // keeps the height found in Awake.
-                if( ButtonHeightOverride != 0) {
-                    buttonHeight = ButtonHeightOverride;
-                }
                 // A press lowers the button by half its height. With a height of 0.03 the target
                 // is -0.015 over 0.25s.
                 float pushedHeight = -buttonHeight * 0.5f;
