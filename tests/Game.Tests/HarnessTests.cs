@@ -10,10 +10,9 @@ namespace Game.Tests
 	public class HarnessTests
 	{
 		/// <summary>
-		/// The game's own harness started from its command line on a fresh save, running the first
-		/// bomb fixture unless told otherwise.
+		/// The game's own harness started from its command line on a fresh save.
 		/// </summary>
-		private static void StartFirstBombFixture(params string[] arguments)
+		private static void StartHarness(params string[] arguments)
 		{
 			Headless.Reset();
 			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -21,7 +20,7 @@ namespace Game.Tests
 			GameScenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.First);
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<LoadingManager>() != null, 5f));
-			CommonPlatformHelper.ParseCommandLineArgs(arguments.Length > 0 ? arguments : new string[] { "player", "-testFixtures", "FirstBombTestFixture" });
+			CommonPlatformHelper.ParseCommandLineArgs(arguments);
 		}
 
 		private static void AssertReport(string tests, string failures, string errors = "0")
@@ -40,7 +39,7 @@ namespace Game.Tests
 		[Fact]
 		public void CommandLineRunsTheFirstBombFixtureAndWritesAPassingReport()
 		{
-			StartFirstBombFixture();
+			StartHarness("player", "-testFixtures", "FirstBombTestFixture");
 
 			Headless.RunUntil(() => false, 600f);
 
@@ -54,7 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFailingCaseStopsTheBotAndTheRunEnds()
 		{
-			StartFirstBombFixture();
+			StartHarness("player", "-testFixtures", "FirstBombTestFixture");
 			Assert.True(Headless.RunUntil(() => Object.FindObjectOfType<Bomb>() != null && KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable() == Object.FindObjectOfType<Bomb>().GetComponent<FloatingHoldable>(), 300f));
 
 			Debug.LogError("A fault while the bot defuses");
@@ -71,7 +70,7 @@ namespace Game.Tests
 		[Fact]
 		public void ARepeatingRunWithNoFixtureFoundQuitsWhenItsTimeIsUp()
 		{
-			StartFirstBombFixture("player", "-testFixtures", "NoSuchTestFixture", "-stopAfter", "0.01");
+			StartHarness("player", "-testFixtures", "NoSuchTestFixture", "-stopAfter", "0.01");
 
 			Headless.RunUntil(() => false, 60f);
 
